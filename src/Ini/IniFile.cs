@@ -1,0 +1,29 @@
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace Ini {
+    public class IniFile {
+        public string path;
+        [DllImport("kernel32")]
+        private static extern long WritePrivateProfileString(string section, string key, string val, string filePath);
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath);
+
+        public IniFile(string INIPath) {
+            path = INIPath;
+        }
+
+        public void IniWriteValue(string Section, string Key, string Value) {
+            WritePrivateProfileString(Section, Key, Value, path);
+        }
+
+        public string IniReadValue(string Section, string Key, string Default) {
+            StringBuilder temp = new StringBuilder(255);
+            int i = GetPrivateProfileString(Section, Key, "", temp, 255, path);
+            if (temp.ToString() == "")
+                return Default;
+            else
+                return temp.ToString();
+        }
+    }
+}
