@@ -5,12 +5,11 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using XYStructLib;
 using MyUtilities;
 
 namespace Analysis
 {
-    public class cGravityDesign : cWallDesign
+    public partial class cGravityDesign : cWallDesign
     {
         /// <summary>
         /// Build the initial wall using a single cross section, for gravity walls

@@ -2,11 +2,10 @@ using System;
 using System.Drawing;
 using System.Linq;
 using MyUtilities;
-using R_ext;
 
 namespace Analysis
 {
-    public class cGravityDesign : cWallDesign
+    public partial class cGravityDesign : cWallDesign
     {
         public virtual void CalcWeights()
         {

@@ -2,7 +2,7 @@ using System;
 
 namespace Analysis
 {
-    public class cGravityDesign : cWallDesign
+    public partial class cGravityDesign : cWallDesign
     {
         //here comes the specific designmethod stuff
         public virtual void CalcLengths()

@@ -6,7 +6,7 @@ namespace Analysis
   /// <summary>
   /// Provides moment, force and overturning calculations for a gravity wall design.
   /// </summary>
-  public class cGravityDesign : cWallDesign
+  public partial class cGravityDesign : cWallDesign
   {
 
 

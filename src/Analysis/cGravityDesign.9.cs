@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using MyUtilities;
-using VBMath;
-using DAL;
 
 namespace Analysis
 {
@@ -448,7 +446,7 @@ namespace Analysis
                 blnBearing = true;
                 blnApproxBearing = true;
             }
-            if (_Section.DesignMethod == TDesignMethod.AASHTO_2002 || _Section.DesignMethod == TDesignMethod.NCMA)
+            if (_Section.DesignMethod == TDesignMethod.AASHTO_2002 || _Section.DesignMethod == TDesignMethod.NCMA_09_3rd_Ed)
                 if (!blnOverturning) return false;//Only check overturning for allowable stress design
             if (!blnSliding) return false;
             else if (!blnApproxBearing) return false;

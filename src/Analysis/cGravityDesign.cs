@@ -11,7 +11,7 @@ namespace Analysis
     /// inherited Calculate and CalcGeometry. It reads _Section, _structure and _thewall from the
     /// base class and writes the wall stages into _Section.TheWalls.
     /// </summary>
-    public class cGravityDesign : cWallDesign
+    public partial class cGravityDesign : cWallDesign
     {
         public cGravityDesign()
         {

@@ -1,6 +1,5 @@
 using System;
 using MyUtilities;
-using MyStatistics;
 namespace Analysis
 {
 	public class cGravityLRFD2012Design : cGravityLRFDDesign

@@ -1415,7 +1415,7 @@ a1+
                 bbearing = true;
             }
 
-            if ( (_Section.DesignMethod == TDesignMethod.AASHTO_96 || _Section.DesignMethod == TDesignMethod.AASHTO_2002))
+            if (_Section.DesignMethod == TDesignMethod.AASHTO_2002)
                 if (blpRetVal == false) return false;
             if (bslid == false) return false;
             if (btw == false) return false;

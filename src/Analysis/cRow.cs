@@ -7,7 +7,6 @@ using IO = System.IO;
 
 using System.Xml.Serialization;
 using MyUtilities;
-using Serialize = UWSerialize;
 using Analysis;
 
 namespace Analysis

@@ -9,7 +9,6 @@
 using System.Linq;
 using System.Drawing;
 using Serialize;
-using Units;
 
 namespace Analysis
 {

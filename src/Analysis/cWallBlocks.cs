@@ -5,7 +5,6 @@
  */
 using Serialize;
 using System.Drawing;
-using Units;
 
 namespace Analysis
 {

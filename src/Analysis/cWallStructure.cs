@@ -12,26 +12,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Serialize;
 using MyUtilities;
-using PTools;
 using LogSpiral;
 
 namespace Analysis
 {
-    #region ENUMERATORS
-    /// <summary>
-    ///Defines the type of streneth calculation by ultimate soil strength or ultimate SRW strength.
-    /// </summary>
-    public enum TCalcMode
-    {
-        /// <summary>
-        /// cmNone is the value every new wall starts with through the CalcMode field initializer.
-        /// </summary>
-        cmNone,
-        cmSoil,
-        cmStone
-    }
-    #endregion
-
 
     #region CLASSES
     /// <summary>

@@ -317,26 +317,26 @@ namespace Analysis
 		public void LoadObjectData(Serialize.cSaveItems items)
 		{
 			if (items==null) return;
-			Gd_DC		= items.GetValue<float[]>("GD_dc", 	new float[]{1,1,1,1,1});
-			Gd_EH		= items.GetValue<float[]>("GD_eh", 	new float[]{1,1,1,1,1});
-			Gd_EV		= items.GetValue<float[]>("GD_ev", 	new float[]{1,1,1,1,1});
-			Gd_ES		= items.GetValue<float[]>("GD_es", 	new float[]{1,1,1,1,1});
-			Gd_LL		= items.GetValue<float[]>("GD_ll", 	new float[]{1,1,1,1,1});
-			Gd_EL		= items.GetValue<float[]>("GD_el", 	new float[5]);
-			Gd_LS		= items.GetValue<float[]>("GD_ls", 	new float[5]);
-			Gd_PL		= items.GetValue<float[]>("GD_pl", 	new float[5]);
-			Gd_EVcn	= items.GetValue<float[]>("GD_evcn", 	new float[5]);
-			RF_BR		= items.GetValue<float[]>("RF_br", 	new float[3]);
-			RF_SL		= items.GetValue<float[]>("RF_sl", 	new float[3]);
-            RF_SLRein = items.GetValue<float[]>("RF_slrein", new float[3]);
-            RF_GBR = items.GetValue<float[]>("RF_gbr", new float[] { 1, 1, 1 });
-            RF_GSL = items.GetValue<float[]>("RF_gsl", new float[] { 1, 1, 1 });
-            RF_GSSSL = items.GetValue<float[]>("RF_gsssl", new float[] { 1, 1, 1 });
-            RF_PS = items.GetValue<float[]>("RF_ps", new float[] { 1, 1, 1 });
-            RF_GCIPSL = items.GetValue<float[]>("RF_gcipsl", new float[] { 1, 1, 1 });
-            RF_Ten = items.GetValue<float[]>("RF_ten", new float[3]);
-            RF_PO = items.GetValue<float[]>("RF_po", new float[3]);
-            RF_OT = items.GetValue<float[]>("RF_ot", new float[3]);
+			Gd_DC		= items.GetValue("GD_dc", 	new float[]{1,1,1,1,1});
+			Gd_EH		= items.GetValue("GD_eh", 	new float[]{1,1,1,1,1});
+			Gd_EV		= items.GetValue("GD_ev", 	new float[]{1,1,1,1,1});
+			Gd_ES		= items.GetValue("GD_es", 	new float[]{1,1,1,1,1});
+			Gd_LL		= items.GetValue("GD_ll", 	new float[]{1,1,1,1,1});
+			Gd_EL		= items.GetValue("GD_el", 	new float[5]);
+			Gd_LS		= items.GetValue("GD_ls", 	new float[5]);
+			Gd_PL		= items.GetValue("GD_pl", 	new float[5]);
+			Gd_EVcn	= items.GetValue("GD_evcn", 	new float[5]);
+			RF_BR		= items.GetValue("RF_br", 	new float[3]);
+			RF_SL		= items.GetValue("RF_sl", 	new float[3]);
+            RF_SLRein = items.GetValue("RF_slrein", new float[3]);
+            RF_GBR = items.GetValue("RF_gbr", new float[] { 1, 1, 1 });
+            RF_GSL = items.GetValue("RF_gsl", new float[] { 1, 1, 1 });
+            RF_GSSSL = items.GetValue("RF_gsssl", new float[] { 1, 1, 1 });
+            RF_PS = items.GetValue("RF_ps", new float[] { 1, 1, 1 });
+            RF_GCIPSL = items.GetValue("RF_gcipsl", new float[] { 1, 1, 1 });
+            RF_Ten = items.GetValue("RF_ten", new float[3]);
+            RF_PO = items.GetValue("RF_po", new float[3]);
+            RF_OT = items.GetValue("RF_ot", new float[3]);
 		}
 		public void SaveObjectData(Serialize.cSaveItems items)
 		{

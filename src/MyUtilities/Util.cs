@@ -28,6 +28,8 @@ namespace MyUtilities
         public const double mmtopxl = 3.7795276158179276;
         public const double fttopxl = 1152;
         public const double acrestoft = 43560;
+        public const double HalfPI = Math.PI / 2;
+        public const double QuarterPI = Math.PI / 4;
 
 
 
