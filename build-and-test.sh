@@ -4,6 +4,8 @@ set -u
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 unset DISPLAY
+# stubs/kernel32.c stands in for the Windows profile functions; the build copies it beside the assemblies.
+gcc -shared -fPIC -O2 -o stubs/libkernel32.so stubs/kernel32.c || { echo "0 passed, 1 failed"; exit 1; }
 dotnet build tests/WallDesign.Tests.csproj -c Release -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
 out=tests/bin/Release/net48
