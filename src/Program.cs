@@ -200,13 +200,23 @@ namespace Analysis
                 foreach (cReinforcing g in w.Reinforcing)
                     output.WriteLine("  grid at {0,6:F2}  length {1,6:F2}  {2,-20} tension {3,8:F1}  pullout {4,8:F1}  connection {5,8:F1}",
                         g.Origin.Y, g.Lngth, g.Name, g.Tension, g.Pullout, g.Conn);
-            PrintFactors("", w.OFoS, w.IFoS, gravity, output);
-            if (w.Seismic.SeismicOn) PrintFactors("seismic ", w.seisOFoS, w.seisIFoS, gravity, output);
+            bool lrfd = method == TDesignMethod.AASHTO_LRFD || method == TDesignMethod.AASHTO_LRFD_2012
+                || method == TDesignMethod.CAN_CSA_S6 || method == TDesignMethod.AS_4678;
+            PrintFactors("", w.OFoS, w.IFoS, gravity, lrfd, output);
+            if (w.Seismic.SeismicOn) PrintFactors("seismic ", w.seisOFoS, w.seisIFoS, gravity, lrfd, output);
         }
 
-        private static void PrintFactors(string label, cFactorsOfSafety o, cFactorsOfSafety i, bool gravity, TextWriter output)
+        private static void PrintFactors(string label, cFactorsOfSafety o, cFactorsOfSafety i, bool gravity, bool lrfd, TextWriter output)
         {
             if (o == null) return;
+            if (lrfd)
+            {
+                // capacity/demand ratios of the strength limit states
+                Factor(label + "sliding (CDR)", o.SlidingFndn, 1.0, true, output);
+                Factor(label + "bearing (CDR)", Math.Min(o.BearingLRFD_S1a, o.BearingLRFD_S1b), 1.0, true, output);
+                Factor(label + "eccentricity", Math.Max(o.Eccentricity_S1a, o.Eccentricity_s1b), i.Eccentricity, false, output);
+                return;
+            }
             Factor(label + "sliding", o.Sliding, i.Sliding, true, output);
             if (gravity) Factor(label + "overturning", o.Gr_Overturning, i.Gr_Overturning, true, output);
             else Factor(label + "overturning", o.Overturning, i.Overturning, true, output);
