@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using Analysis;
+using Serialize;
+using Xunit;
+
+namespace WallDesign.Tests
+{
+    public class StartTests
+    {
+        private static bool Lrfd(TDesignMethod m)
+        {
+            return m == TDesignMethod.AASHTO_LRFD || m == TDesignMethod.AASHTO_LRFD_2012
+                || m == TDesignMethod.CAN_CSA_S6 || m == TDesignMethod.AS_4678;
+        }
+
+        // true when every factor the printout reports meets its requirement
+        private static bool Passes(cWallStructure w, TDesignMethod m)
+        {
+            cFactorsOfSafety o = w.OFoS, i = w.IFoS;
+            if (Lrfd(m))
+                return o.SlidingFndn >= 1 && Math.Min(o.BearingLRFD_S1a, o.BearingLRFD_S1b) >= 1
+                    && Math.Max(o.Eccentricity_S1a, o.Eccentricity_s1b) <= i.Eccentricity;
+            return o.Sliding >= i.Sliding && o.Gr_Overturning >= i.Gr_Overturning
+                && o.Bearing >= i.Bearing_GR && o.Eccentricity <= i.Eccentricity;
+        }
+
+        private static cSection Run(string example, TDesignMethod method, out string printout)
+        {
+            cSection s = Program.Load(Paths.Example(example), Paths.Data).Sections[0];
+            s.DesignMethod = method;
+            StringWriter output = new StringWriter();
+            Program.Design(s, output);
+            printout = output.ToString();
+            return s;
+        }
+
+        [Theory]
+        [InlineData("gravity.wall", TDesignMethod.NCMA_09_3rd_Ed)]
+        [InlineData("gravity.wall", TDesignMethod.AASHTO_2002)]
+        [InlineData("metric.wall", TDesignMethod.AASHTO_LRFD)]
+        [InlineData("metric.wall", TDesignMethod.AASHTO_LRFD_2012)]
+        [InlineData("metric.wall", TDesignMethod.CAN_CSA_S6)]
+        [InlineData("metric.wall", TDesignMethod.AS_4678)]
+        public void GravityDesignMeetsEveryRequirement(string example, TDesignMethod method)
+        {
+            string printout;
+            cSection s = Run(example, method, out printout);
+            Assert.Equal(method, s.DesignMethod);
+            Assert.True(s.TheWall.WallBlocks.Count > 2);
+            Assert.True(Passes(s.TheWall, method), printout);
+            Assert.Contains("designed", printout);
+            Assert.DoesNotContain(" NG", printout);
+        }
+
+        [Fact]
+        public void CheckOfTheSavedLayoutGivesTheSameFactorsAndFailsWhenOverloaded()
+        {
+            string printout;
+            cSection s = Run("gravity.wall", TDesignMethod.NCMA_09_3rd_Ed, out printout);
+            double sliding = s.TheWall.OFoS.Sliding, overturning = s.TheWall.OFoS.Gr_Overturning;
+            int rows = s.TheWall.WallBlocks.Count;
+
+            string saved = Paths.Temp("designed.bin");
+            Assert.Equal(0, Program.Main(new[] { Paths.Example("gravity.wall"), saved }));
+            cSection again = Program.Load(saved, Paths.Data).Sections[0];
+            Assert.Equal(rows, again.TheWall.WallBlocks.Count);
+            StringWriter output = new StringWriter();
+            Program.Design(again, output);
+            Assert.Contains("checked", output.ToString());
+            Assert.Equal(sliding, again.TheWall.OFoS.Sliding, 3);
+            Assert.Equal(overturning, again.TheWall.OFoS.Gr_Overturning, 3);
+
+            // the same rows behind a heavy surcharge: the check reports the failing factors
+            cSection loaded = Program.Load(saved, Paths.Data).Sections[0];
+            loaded.TheWall.Geometry.LiveLoad = 1000;
+            loaded.TheWall.Geometry.LiveWidth = 10;
+            output = new StringWriter();
+            Program.Design(loaded, output);
+            Assert.Equal(rows, loaded.TheWall.WallBlocks.Count);
+            Assert.False(Passes(loaded.TheWall, TDesignMethod.NCMA_09_3rd_Ed));
+            Assert.Contains(" NG", output.ToString());
+        }
+
+        [Fact]
+        public void BadProjectsEndWithAMessageAndNonZeroExit()
+        {
+            Assert.Equal(1, Program.Main(new[] { Paths.Temp("no-such.wall") }));
+            string bad = Paths.Temp("bad-method.wall");
+            File.WriteAllText(bad, File.ReadAllText(Paths.Example("gravity.wall")).Replace("NCMA_09_3rd_Ed", "NoSuchMethod"));
+            Assert.Equal(1, Program.Main(new[] { bad }));
+            Assert.Equal(2, Program.Main(new string[0]));
+        }
+    }
+}
