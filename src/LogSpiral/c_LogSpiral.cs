@@ -358,14 +358,14 @@ namespace LogSpiral
                                     (_structure.lgspiral.fIntegral_3(fBeta_1) - _structure.lgspiral.fIntegral_3(fBeta_0)) +
                                     (1.0f / 2.0f) * ((_structure.Geometry.fq / (_structure.Geometry.Ht * _structure.InternalSoil.Gamma) / (1.0f - fKv)) + fzc) * (Math.Pow(fro1 * Math.Sin(fBeta_1), 2.0f) - Math.Pow(fro0 * Math.Sin(fBeta_0) + fH * Math.Tan(fBatter), 2.0f)) +
                                     (fIntegral_4(fBeta_1) - fIntegral_4(fBeta_0)) - 0.5f * (fKh / (1.0f - fKv)) * Math.Pow(fH, 2.0f) * Math.Tan(fBatter) * (fro0 * Math.Cos(fBeta_0) - (2.0 / 3.0) * fH) -
-                                    (fKh / (1.0f - fKv)) * fH * Math.Tan(fBatter) * (fro0 * Math.Cos(fBeta_0) - fro1 * Math.Cos(fBeta_1) - fH) * (-fro1 * Math.Cos(fBeta_1) + 0.5f * (fro0 * Math.Cos(fBeta_0) - fro1 * Math.Cos(fBeta_1) - fH)) -
-                                    (1.0f / 2.0f) * (fKh / (1.0f - fKv)) * (fro0 * Math.Cos(fBeta_0) - fro1 * Math.Cos(fBeta_1) - fH) * (fro0 * Math.Sin(fBeta_0) - fro1 * Math.Sin(fr0) - fH * Math.Tan(fBatter)) * (fro1 * Math.Cos(fBeta_1) + (1.0 / 3.0) * (fro0 * Math.Cos(fBeta_0) - fro1 * Math.Cos(fBeta_1) - fH)) +
+                                    (fKh / (1.0f - fKv)) * fH * Math.Tan(fBatter) * (fro0 * Math.Cos(fBeta_0) - fro1 * Math.Cos(fBeta_1) - fH) * (fro1 * Math.Cos(fBeta_1) + 0.5f * (fro0 * Math.Cos(fBeta_0) - fro1 * Math.Cos(fBeta_1) - fH)) -
+                                    (1.0f / 2.0f) * (fKh / (1.0f - fKv)) * (fro0 * Math.Cos(fBeta_0) - fro1 * Math.Cos(fBeta_1) - fH) * (fro1 * Math.Sin(fBeta_1) - fro0 * Math.Sin(fBeta_0) - fH * Math.Tan(fBatter)) * (fro1 * Math.Cos(fBeta_1) + (1.0 / 3.0) * (fro0 * Math.Cos(fBeta_0) - fro1 * Math.Cos(fBeta_1) - fH)) +
                                     (1.0f / 2.0f) * fzc * Math.Tan(fBatter) * (1.0f - fH) * (fro0 * Math.Sin(fBeta_0) + Math.Tan(fBatter) - (1.0 / 3.0) * Math.Tan(fBatter) * (1.0f - fH)) +
                                     (1.0f / 2.0f) * (fKh / (1.0f - fKv)) * fzc * (fro1 * Math.Sin(fBeta_0) - fro1 * Math.Sin(fBeta_1) - Math.Tan(fBatter)) * (fro0 * Math.Cos(fBeta_0) + fro1 * Math.Cos(fBeta_1) - 1.0f) +
                                     (1.0f / 2.0f) * (fKh / (1.0f - fKv)) * Math.Tan(fBatter) * Math.Pow(1.0f - fH, 2.0f) * (fro0 * Math.Cos(fBeta_0) - (2.0 / 3.0) * fH - (1.0 / 3.0)) -
                                     (1.0f / 2.0f) * (fKh / (1.0f - fKv)) * Math.Tan(fBatter) * (1.0f - fH) * (1.0f - fzc - fH) * (fro0 * Math.Cos(fBeta_0) - (2.0 / 3.0) * fH - (1.0 / 3.0) * (1.0f - fzc))) /
-                                    ((1.0f / 2.0f) * Math.Cos(fdelta) * (fro0 * Math.Cos(fBeta_0) - fBigD) +
-                                    Math.Tan(fdelta) * (fro0 * Math.Sin(fBeta_0) + fBigD * Math.Tan(fBatter)));
+                                    ((1.0f / 2.0f) * ((fro0 * Math.Cos(fBeta_0) - fBigD) +
+                                    Math.Tan(fdelta) * (fro0 * Math.Sin(fBeta_0) + fBigD * Math.Tan(fBatter))));
             // Same clamp as Calculate, so a negative value reads as zero pressure.
             if (_structure.lgspiral.fKa_h < 0.0f) _structure.lgspiral.fKa_h = 0.0f;
         }
