@@ -47,7 +47,7 @@ namespace Analysis
                 {
                     if (s.Deleted) continue;
                     s.TrialWdge = trialWedge;
-                    Design(s, Console.Out);
+                    Stability(s, Design(s, Console.Out), Console.Out);
                     LogSpiral(s, Console.Out);
                 }
                 if (files.Count == 2) new P1_Serializer().SerializeObject(files[1], proj);

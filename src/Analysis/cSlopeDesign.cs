@@ -1136,12 +1136,12 @@ namespace Analysis
                         _Layers.Add(tLayer);
             }
 
+            _Layers.Sort((p1, p2) => p1.BottomPt.CompareTo(p2.BottomPt));
+
             for (int j = 1; j < _Layers.Count; j++)
                 if (_Layers[j].BottomPt < _Layers[j - 1].TopPt)
                     _Layers[j - 1].TopPt = _Layers[j].BottomPt;
 
-
-            _Layers.Sort((p1, p2) => p1.BottomPt.CompareTo(p2.BottomPt));
 
             int count = 0;
             foreach (cDSNLayerData aLayer in _Layers)

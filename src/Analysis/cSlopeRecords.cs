@@ -64,6 +64,8 @@ namespace Analysis
     /// <summary>
     /// One vertical slice of a trial failure mass. The corners run bottom-left, top-left, top-right,
     /// bottom-right; Theta is the inclination of the slice base, positive where the base rises with x.
+    /// The width passed in is the even spacing of its stretch of ground; a slice cut short at a
+    /// break in the ground or at the entry point is narrower, so SliceWidth is taken from the corners.
     /// </summary>
     public class cSlices
     {
@@ -88,7 +90,7 @@ namespace Analysis
         {
             ID = id;
             Slice_pts = new PointF[] { p0, p1, p2, p3 };
-            SliceWidth = width;
+            SliceWidth = p3.X - p0.X;
             Midbase = midbase;
             Midtop = midtop;
             Theta = Math.Atan2(p3.Y - p0.Y, p3.X - p0.X);
