@@ -7,11 +7,11 @@ namespace Analysis
 {
     public static partial class Program
     {
-        // Search options of the stability run, which the project does not save: the radius step (ft) and
-        // the spacing of entry and exit points (a percentage of the wall height), how far behind and
+        // Search options of the stability run, which the project does not save: the radius step and
+        // the spacing of entry and exit points (percentages of the wall height), how far behind and
         // in front of the wall the search reaches (in wall heights) and the share of the base
         // inclination given to the reinforcement force (0: horizontal).
-        public const double SearchIncrement = 0.25;
+        public const double SearchIncrement = 2.5;
         public const double PointIncrement = 10;
         public const double SearchDepth = 1.0;
         public const double Rotation = 0.0;
@@ -30,7 +30,7 @@ namespace Analysis
             GlobalVar.SlopeDesign = sd;
             sd.SelectedInput = sd.SelectedOutput = sd.SelectedInputTo = sd.SelectedOutputTo = -1;
             sd.SelectedRadiusMin = sd.SelectedRadiusMax = -1;
-            sd.SearchIncrements = Util.ft_mt(SearchIncrement);
+            sd.SearchIncrements = SearchIncrement / 100 * section.TheWall.Geometry.Ht;
             sd._slope.DepthOfSearch = SearchDepth;
             sd._slope.PercentRotation = Rotation;
             sd.MakeRegions();
