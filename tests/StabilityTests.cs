@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -6,21 +5,16 @@ using Analysis;
 using MyUtilities;
 using Xunit;
 
+// The engine keeps its state in GlobalVar and Util.EngUnits: test classes must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WallDesign.Tests
 {
     public class StabilityTests
     {
-        private static string Root()
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "examples"))) dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            return dir;
-        }
-
         private static cSection Designed(string example, out cWallDesign design)
         {
-            string root = Root();
-            cSection section = Program.Load(Path.Combine(root, "examples", example), Path.Combine(root, "data")).Sections[0];
+            cSection section = Program.Load(Paths.Example(example), Paths.Data).Sections[0];
             design = Program.Design(section, TextWriter.Null);
             return section;
         }
