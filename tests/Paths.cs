@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// The engine keeps its state in GlobalVar and Util.EngUnits: test classes must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace WallDesign.Tests
 {

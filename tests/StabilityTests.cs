@@ -5,9 +5,6 @@ using Analysis;
 using MyUtilities;
 using Xunit;
 
-// The engine keeps its state in GlobalVar and Util.EngUnits: test classes must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace WallDesign.Tests
 {
     public class StabilityTests
