@@ -203,11 +203,13 @@ namespace Analysis
                         g.Origin.Y, g.Lngth, g.Name, g.Tension, g.Pullout, g.Conn);
             bool lrfd = method == TDesignMethod.AASHTO_LRFD || method == TDesignMethod.AASHTO_LRFD_2012
                 || method == TDesignMethod.CAN_CSA_S6 || method == TDesignMethod.AS_4678;
-            PrintFactors("", w.OFoS, w.IFoS, gravity, lrfd, output);
-            if (w.Seismic.SeismicOn) PrintFactors("seismic ", w.seisOFoS, w.seisIFoS, gravity, lrfd, output);
+            // the LRFD checks hold the base of the units to the wall limit over a thick stone pad
+            bool wallEcc = lrfd && w.LevelingPad != LevelingPdTypes.lpConcrete && w.Geometry.LPThickness >= GlobalVar.Preferences.LvlPadLimit;
+            PrintFactors("", w.OFoS, w.IFoS, gravity, lrfd, wallEcc, output);
+            if (w.Seismic.SeismicOn) PrintFactors("seismic ", w.seisOFoS, w.seisIFoS, gravity, lrfd, wallEcc, output);
         }
 
-        private static void PrintFactors(string label, cFactorsOfSafety o, cFactorsOfSafety i, bool gravity, bool lrfd, TextWriter output)
+        private static void PrintFactors(string label, cFactorsOfSafety o, cFactorsOfSafety i, bool gravity, bool lrfd, bool wallEcc, TextWriter output)
         {
             if (o == null) return;
             if (lrfd)
@@ -215,7 +217,7 @@ namespace Analysis
                 // capacity/demand ratios of the strength limit states
                 Factor(label + "sliding (CDR)", o.SlidingFndn, 1.0, true, output);
                 Factor(label + "bearing (CDR)", Math.Min(o.BearingLRFD_S1a, o.BearingLRFD_S1b), 1.0, true, output);
-                Factor(label + "eccentricity", Math.Max(o.Eccentricity_S1a, o.Eccentricity_s1b), i.Eccentricity, false, output);
+                Factor(label + "eccentricity", Math.Max(o.Eccentricity_S1a, o.Eccentricity_s1b), wallEcc ? i.EccentricityWall : i.Eccentricity, false, output);
                 return;
             }
             Factor(label + "sliding", o.Sliding, i.Sliding, true, output);
