@@ -157,7 +157,16 @@ namespace Analysis
             GlobalVar.GridVendor = wall.GrdVendor;
             GlobalVar.GridsAvailable = new List<cReinforcing>();
             foreach (cGridRec g in GlobalVar.AllGrids)
-                if (g.vVendor.CompanyName == wall.GrdVendor) GlobalVar.GridsAvailable.Add(new cReinforcing(g));
+                if (g.vVendor.CompanyName == wall.GrdVendor)
+                {
+                    // durability factor by method (NCMA, AASHTO); damage and interaction for sand
+                    cReinforcing r = new cReinforcing(g);
+                    r.RF_d = g.RFd[section.DesignMethod == TDesignMethod.NCMA_09_3rd_Ed ? 0 : 1];
+                    r.RF_id = g.RFid[1];
+                    r.Ci = g.Ci_idx[1];
+                    r.Cd = g.Cd_idx[1];
+                    GlobalVar.GridsAvailable.Add(r);
+                }
             GlobalVar.LevelingPad = wall.LevelingPadSoil.LevelingPad;
             GlobalVar.VertInterface = section.VertInterface;
             GlobalVar.ForceReinforcing = section.ForceReinforcing;
@@ -165,22 +174,22 @@ namespace Analysis
 
             TDesignMethod method = section.DesignMethod;
             TCalcMode mode = wall.WallBlocks.Count == 0 ? TCalcMode.cmNewCalc : TCalcMode.cmReCalc;
-            cWallDesign design = NewDesign(section);
+            cWallDesign design = NewDesign(section, mode == TCalcMode.cmNewCalc || wall.Reinforcing.Count > 0);
             design.Layout(mode);
             section.DesignMethod = method;
             Print(section, method, mode, output);
             return design;
         }
 
-        private static cWallDesign NewDesign(cSection section)
+        private static cWallDesign NewDesign(cSection section, bool reinforced)
         {
             switch (section.DesignMethod)
             {
-                // the gravity designs stand in for the reinforced ones until those build
-                case TDesignMethod.NCMA_09_3rd_Ed: return new cGravityDesign(section);
-                case TDesignMethod.AASHTO_2002: return new cGravityAASHTO96(section);
-                case TDesignMethod.AASHTO_LRFD: return new cGravityLRFDDesign(section);
-                case TDesignMethod.AASHTO_LRFD_2012: return new cGravityLRFD2012Design(section);
+                // a new design tries the gravity wall first; a saved layout without grids is a gravity wall
+                case TDesignMethod.NCMA_09_3rd_Ed: return reinforced ? new NCMA09(section) : new cGravityDesign(section);
+                case TDesignMethod.AASHTO_2002: return reinforced ? new AASHTO96(section) : new cGravityAASHTO96(section);
+                case TDesignMethod.AASHTO_LRFD: return reinforced ? new AASHTOLRFD(section) : new cGravityLRFDDesign(section);
+                case TDesignMethod.AASHTO_LRFD_2012: return reinforced ? new AASHTOLRFD2012(section) : new cGravityLRFD2012Design(section);
                 case TDesignMethod.CAN_CSA_S6: return new cGravityCSA2012Design(section);
                 case TDesignMethod.AS_4678: return new cGravityAS_4678(section);
                 default: throw new NotSupportedException("no design for method " + section.DesignMethod);
