@@ -77,6 +77,7 @@ namespace Analysis
             this.Depth_M = vrec.Depth_M;
             this.Length = vrec.Depth_M;
             this.Origin = vrec.BlockOrigin;
+            this.BlockOrigin = vrec.BlockOrigin;    // saved first under "Origin", which loads it back as Origin
             this.Concrete_Vol = vrec.Concrete_Vol;
             this.Concrete_CG = vrec.Concrete_CG;
             this.Concrete_Density = vrec.Concrete_Density;
