@@ -819,6 +819,7 @@ namespace Analysis
             }
             int zz0 = _Section.TheWall.WallBlocks.Count - 1;
             _Section.TheWall.OFoS.SlidingRein = 1000;
+            _Section.TheWall.OFoS.ConnPeak = 1000;
             _Section.TheWall.seisOFoS.SlidingRein = 1000;
             _Section.TheWall.seisOFoS.SlidingReinPae = 1000;
             _Section.TheWall.seisOFoS.SlidingReinPir = 1000;
@@ -858,7 +859,7 @@ namespace Analysis
                 {
                     richtemp = _structure.Reinforcing[i1].Conn / _structure.Reinforcing[i1].Tension;
                 }
-                if (richtemp < _Section.TheWall.OFoS.SlidingRein)
+                if (richtemp < _Section.TheWall.OFoS.ConnPeak)
                     _Section.TheWall.OFoS.ConnPeak = richtemp;
             }
         }
