@@ -235,6 +235,7 @@ namespace Analysis
             Factor(label + "bearing", o.Bearing, gravity ? i.Bearing_GR : i.Bearing, true, output);
             Factor(label + "eccentricity", o.Eccentricity, i.Eccentricity, false, output);
             if (!gravity) Factor(label + "internal sliding", o.SlidingRein, i.Sliding, true, output);
+            if (!gravity && label == "") Factor("connection", o.ConnPeak, i.ConnPeak, true, output);
         }
 
         private static void Factor(string name, double computed, double required, bool atLeast, TextWriter output)
