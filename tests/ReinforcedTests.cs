@@ -120,6 +120,7 @@ namespace WallDesign.Tests
             cWallStructure w = s.TheWall;
             AssertPasses(w, TDesignMethod.NCMA_09_3rd_Ed, printout);
             cFactorsOfSafety o = w.seisOFoS, i = w.seisIFoS;
+            Assert.True(o.Sliding < w.OFoS.Sliding && o.Overturning < w.OFoS.Overturning, printout);
             Assert.True(Math.Min(o.Sliding, o.SlidingFndn) >= i.Sliding && o.Overturning >= i.Overturning
                 && o.Bearing >= i.Bearing && o.Eccentricity <= i.Eccentricity, printout);
             Assert.Contains("seismic sliding", printout);
