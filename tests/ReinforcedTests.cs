@@ -4,9 +4,6 @@ using System.Linq;
 using Analysis;
 using Xunit;
 
-// the designs share GlobalVar, so test classes must not run at the same time
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace WallDesign.Tests
 {
     public class ReinforcedTests
