@@ -16,13 +16,14 @@ namespace WallDesign.Tests
             return section;
         }
 
-        // The reinforced design has not landed yet (examples/reinforced.wall still runs as a
-        // gravity wall), so the designed wall here is the NCMA gravity example.
-        [Fact]
-        public void CompoundAndGlobalCirclesOfADesignedWall()
+        [Theory]
+        [InlineData("gravity.wall")]
+        [InlineData("reinforced.wall")]
+        public void CompoundAndGlobalCirclesOfADesignedWall(string example)
         {
             cWallDesign design;
-            cSection section = Designed("gravity.wall", out design);
+            cSection section = Designed(example, out design);
+            Assert.Equal(example == "reinforced.wall", section.TheWall.Reinforcing.Count > 0);
             StringWriter output = new StringWriter();
             cSlopeDesign sd = Program.Stability(section, design, output);
 
