@@ -137,16 +137,24 @@ namespace Analysis
         /// </summary>
         private bool CheckExternal()
         {
-            CalcReactions(0, GlobalVar.Results.FreinLength);
-            CalcLengths();
-            CalcMoments();
-            SumForces();
-            SumMoments();
+            ExternalForces();
             bool overturning = CalcOverturning();
             bool sliding = CalcSliding();
             bool eccentricity = CalcEccentricity();
             bool bearing = CalcBearing();
             return overturning && sliding && eccentricity && bearing;
+        }
+
+        /// <summary>
+        /// Forces and moments on the reinforced mass at full height with length FreinLength.
+        /// </summary>
+        private void ExternalForces()
+        {
+            CalcReactions(0, GlobalVar.Results.FreinLength);
+            CalcLengths();
+            CalcMoments();
+            SumForces();
+            SumMoments();
         }
 
         /// <summary>
@@ -604,11 +612,7 @@ namespace Analysis
         {
             while (GlobalVar.Results.FreinLength <= 4 * _structure.Geometry.Ht)
             {
-                CalcReactions(0, GlobalVar.Results.FreinLength);
-                CalcLengths();
-                CalcMoments();
-                SumForces();
-                SumMoments();
+                ExternalForces();
                 bool overturning = CalcOverturning();
                 if (overturning & CalcEccentricity()) return true;
                 LengthenReinforcing(_structure.Geometry.Increment);
