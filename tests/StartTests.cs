@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using Analysis;
 using Serialize;
 using Xunit;
@@ -50,6 +52,26 @@ namespace WallDesign.Tests
             Assert.True(s.TheWall.WallBlocks.Count > 2);
             Assert.True(Passes(s.TheWall, method), printout);
             Assert.Contains("designed", printout);
+            Assert.DoesNotContain(" NG", printout);
+        }
+
+        private static double Printed(string printout, string factor)
+        {
+            Match m = Regex.Match(printout, Regex.Escape(factor) + @"\s+(-?[0-9.]+)");
+            Assert.True(m.Success, printout);
+            return double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
+        }
+
+        // AASHTO LRFD checks one seismic case; LRFD 2012 and CSA check the dynamic thrust and the wall's inertia apart
+        [Theory]
+        [InlineData(TDesignMethod.AASHTO_LRFD)]
+        public void SeismicGravityDesignPrintsTheSeismicRatiosItsMethodComputes(TDesignMethod method)
+        {
+            string printout;
+            Run("seismic.wall", method, out printout);
+            Assert.Contains("gravity wall, designed", printout);
+            Assert.True(Printed(printout, "seismic bearing (CDR)") >= 1.0, printout);
+            Assert.True(Printed(printout, "seismic eccentricity") > 0, printout);
             Assert.DoesNotContain(" NG", printout);
         }
 

@@ -1300,9 +1300,9 @@ a1+
                 }
             
                 _structure.seisOFoS.BearingLRFD_S1a
-                    = Math.Min(_structure.Qults_Pae_S1a / _structure.sBearingLRFD_S1a, _structure.Qults_Pir_S1a / _structure.sBearingLRFD_S1a);
+                    = _structure.QultsS1a / _structure.sBearingLRFD_S1a;
                 _structure.seisOFoS.BearingLRFD_S1b
-                    = Math.Min(_structure.Qults_Pir_S1a / _structure.sBearingLRFD_S1b, _structure.Qults_Pir_S1a / _structure.sBearingLRFD_S1b);
+                    = _structure.QultsS1b / _structure.sBearingLRFD_S1b;
                 _structure.seisOFoS.BearingLRFD_Service = _structure.QultService / _structure.sBearingLRFD_Service;
             }
             _structure.BearingLRFD_S1a = GlobalVar.Results.SumV1LRFD_S1a / (bwx - 2 * _structure.OFoS.EccLRFD_S1a);
