@@ -214,19 +214,21 @@ namespace Analysis
                 || method == TDesignMethod.CAN_CSA_S6 || method == TDesignMethod.AS_4678;
             // the LRFD checks hold the base of the units to the wall limit over a thick stone pad
             bool wallEcc = lrfd && w.LevelingPad != LevelingPdTypes.lpConcrete && w.Geometry.LPThickness >= GlobalVar.Preferences.LvlPadLimit;
-            PrintFactors("", w.OFoS, w.IFoS, gravity, lrfd, wallEcc, output);
-            if (w.Seismic.SeismicOn) PrintFactors("seismic ", w.seisOFoS, w.seisIFoS, gravity, lrfd, wallEcc, output);
+            PrintFactors("", w.OFoS, w.IFoS, gravity, lrfd, wallEcc, false, output);
+            // LRFD 2012, CSA and AS check the seismic case twice: with the dynamic thrust (Pae) and with the wall's inertia (Pir)
+            if (w.Seismic.SeismicOn) PrintFactors("seismic ", w.seisOFoS, w.seisIFoS, gravity, lrfd, wallEcc, lrfd && method != TDesignMethod.AASHTO_LRFD, output);
         }
 
-        private static void PrintFactors(string label, cFactorsOfSafety o, cFactorsOfSafety i, bool gravity, bool lrfd, bool wallEcc, TextWriter output)
+        private static void PrintFactors(string label, cFactorsOfSafety o, cFactorsOfSafety i, bool gravity, bool lrfd, bool wallEcc, bool twoCases, TextWriter output)
         {
             if (o == null) return;
             if (lrfd)
             {
                 // capacity/demand ratios of the strength limit states
-                Factor(label + "sliding (CDR)", o.SlidingFndn, 1.0, true, output);
-                Factor(label + "bearing (CDR)", Math.Min(o.BearingLRFD_S1a, o.BearingLRFD_S1b), 1.0, true, output);
-                Factor(label + "eccentricity", Math.Max(o.Eccentricity_S1a, o.Eccentricity_s1b), wallEcc ? i.EccentricityWall : i.Eccentricity, false, output);
+                Factor(label + "sliding (CDR)", twoCases ? Math.Min(o.SlidingPaeFndn, o.SlidingPirFndn) : o.SlidingFndn, 1.0, true, output);
+                Factor(label + "bearing (CDR)", twoCases ? Math.Min(o.BearingLRFD_Pae_S1a, o.BearingLRFD_Pir_S1a) : Math.Min(o.BearingLRFD_S1a, o.BearingLRFD_S1b), 1.0, true, output);
+                Factor(label + "eccentricity", twoCases ? Math.Max(o.Eccentricity_Pae_S1a, o.Eccentricity_Pir_S1a) : Math.Max(o.Eccentricity_S1a, o.Eccentricity_s1b),
+                    wallEcc ? i.EccentricityWall : i.Eccentricity, false, output);
                 return;
             }
             Factor(label + "sliding", o.Sliding, i.Sliding, true, output);

@@ -65,6 +65,8 @@ namespace WallDesign.Tests
         // AASHTO LRFD checks one seismic case; LRFD 2012 and CSA check the dynamic thrust and the wall's inertia apart
         [Theory]
         [InlineData(TDesignMethod.AASHTO_LRFD)]
+        [InlineData(TDesignMethod.AASHTO_LRFD_2012)]
+        [InlineData(TDesignMethod.CAN_CSA_S6)]
         public void SeismicGravityDesignPrintsTheSeismicRatiosItsMethodComputes(TDesignMethod method)
         {
             string printout;
