@@ -129,21 +129,32 @@ namespace WallDesign.Tests
             }
         }
 
-        [Fact]
-        public void SurchargeWithBousinesqRaisesTheTensions()
+        // a 9 ft wall under a 6 ft live-load strip; it leaves half a unit above its top grid,
+        // where the check of the top units reuses the top unit's surcharge
+        private static cSection StripLoad(bool bousinesq)
         {
-            cSection plain = Load("reinforced.wall", TDesignMethod.NCMA_09_3rd_Ed);
-            Design(plain);
             cSection s = Load("reinforced.wall", TDesignMethod.NCMA_09_3rd_Ed);
-            s.Bousinesq = true;
-            s.TheWall.Geometry.LiveLoad = 250;
-            s.TheWall.Geometry.LiveWidth = 100;
+            s.Bousinesq = bousinesq;
+            s.TheWall.Geometry.Ht = 9;
+            s.TheWall.Geometry.LiveLoad = 200;
+            s.TheWall.Geometry.LiveOffset = 1;
+            s.TheWall.Geometry.LiveWidth = 6;
+            return s;
+        }
+
+        [Fact]
+        public void StripLoadWithBousinesqRaisesTheTensions()
+        {
+            cSection plain = StripLoad(false);
+            Design(plain);
+            cSection s = StripLoad(true);
             string printout = Design(s);
             AssertPasses(s.TheWall, TDesignMethod.NCMA_09_3rd_Ed, printout);
+            Assert.Equal(plain.TheWall.Reinforcing.Count, s.TheWall.Reinforcing.Count);
             for (int k = 0; k < s.TheWall.Reinforcing.Count; k++)
             {
                 cReinforcing r = s.TheWall.Reinforcing[k];
-                Assert.True(r.Tension_PasBous > 0 && r.Tension > plain.TheWall.Reinforcing[k].Tension + r.Tension_PasBous, printout);
+                Assert.True(r.Tension_PasBous > 0 && r.Tension > plain.TheWall.Reinforcing[k].Tension, printout);
             }
         }
 

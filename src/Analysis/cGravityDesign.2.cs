@@ -190,8 +190,9 @@ namespace Analysis
                 }
                 else
                 {
-                    _structure.Bousq[Convert.ToInt32(_structure.Geometry.DesignHt / GetBlockHt()) - 1].Calculate(_structure, _structure.Geometry.DesignHt - GetBlockHt() / 2.0);
-                    _structure.Bousq[Convert.ToInt32(_structure.Geometry.DesignHt / GetBlockHt()) - 1].Horiz = _structure.Bousq[Convert.ToInt32(_structure.Geometry.DesignHt / GetBlockHt()) - 1].Ph * GetBlockHt();
+                    int iBous = Math.Max(Convert.ToInt32(_structure.Geometry.DesignHt / GetBlockHt()) - 1, 0);
+                    _structure.Bousq[iBous].Calculate(_structure, _structure.Geometry.DesignHt - GetBlockHt() / 2.0);
+                    _structure.Bousq[iBous].Horiz = _structure.Bousq[iBous].Ph * GetBlockHt();
                 }
             }
             else
