@@ -13,9 +13,7 @@ namespace WallDesign.Tests
         // given batter and backslope (degrees) and seismic kh (0: off), run through the start.
         private static c_LogSpiral Run(double batter, double slope, double kh, TextWriter output)
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "examples"))) dir = Path.GetDirectoryName(dir);
-            cSection section = Program.Load(Path.Combine(dir, "examples", "gravity.wall"), Path.Combine(dir, "data")).Sections[0];
+            cSection section = Program.Load(Paths.Example("gravity.wall"), Paths.Data).Sections[0];
             cWallStructure wall = section.TheWall;
             wall.Geometry.Ht = 10;
             wall.Geometry.Batter = Util.Radians(batter);
