@@ -227,8 +227,8 @@ namespace Analysis
     		//## Factor of St - Uses multiplier as 1.0
     		if (_structure.Seismic.SeismicOn & base._Section.DesignMethod == TDesignMethod.AASHTO_LRFD)
     		{
-				GlobalVar.Results.SumForcesReSLRFD_S1a = GlobalVar.Results.SumVsLRFD_S1a*Math.Tan(_structure.InternalSoil.Phi) + _structure.InternalSoil.Coh;
-   				GlobalVar.Results.SumForcesRe1SLRFD_S1a = GlobalVar.Results.SumVsLRFD_S1a*Math.Tan(_structure.FoundationSoil.Phi) + _structure.FoundationSoil.Coh;
+				GlobalVar.Results.SumForcesReSLRFD_S1a = GlobalVar.Results.SumVsLRFD_S1a*Math.Tan(_structure.InternalSoil.Phi) + GlobalVar.Results.FreinLength * _structure.InternalSoil.Coh;
+   				GlobalVar.Results.SumForcesRe1SLRFD_S1a = GlobalVar.Results.SumVsLRFD_S1a*Math.Tan(_structure.FoundationSoil.Phi) + GlobalVar.Results.FreinLength * _structure.FoundationSoil.Coh;
    				_structure.seisOFoS.Sliding = GlobalVar.Results.SumForcesReSLRFD_S1a / GlobalVar.Results.SumForcesDrSLRFD_S1a;
    				_structure.seisOFoS.SlidingFndn = GlobalVar.Results.SumForcesRe1SLRFD_S1a / GlobalVar.Results.SumForcesDrSLRFD_S1a;
     			if (Math.Round(_structure.seisOFoS.Sliding, 2) >= 1.0 && Math.Round(_structure.seisOFoS.SlidingFndn, 2) >= 1.0) 
@@ -449,12 +449,12 @@ namespace Analysis
 		}
 
 		if ((GlobalVar.Results.FreinLength - 2 * _structure.seisOFoS.EccLRFD_S1a) > 0.0)
-			_structure.sBearingLRFD_S1a = GlobalVar.Results.SumVsLRFD_S1a / (GlobalVar.Results.FreinLength - 2 * _structure.OFoS.EccLRFD_S1a);
+			_structure.sBearingLRFD_S1a = GlobalVar.Results.SumVsLRFD_S1a / (GlobalVar.Results.FreinLength - 2 * _structure.seisOFoS.EccLRFD_S1a);
 		else
 			_structure.sBearingLRFD_S1a = GlobalVar.Results.SumVsLRFD_S1a / GlobalVar.Results.FreinLength;
 
 		if ((GlobalVar.Results.FreinLength - 2 * _structure.seisOFoS.EccLRFD_S1b) > 0.0)
-			_structure.sBearingLRFD_S1b = GlobalVar.Results.SumVsLRFD_S1b / (GlobalVar.Results.FreinLength - 2 * _structure.OFoS.EccLRFD_S1b);
+			_structure.sBearingLRFD_S1b = GlobalVar.Results.SumVsLRFD_S1b / (GlobalVar.Results.FreinLength - 2 * _structure.seisOFoS.EccLRFD_S1b);
 		else
 			_structure.sBearingLRFD_S1b = GlobalVar.Results.SumVsLRFD_S1b / GlobalVar.Results.FreinLength;
 
@@ -462,14 +462,12 @@ namespace Analysis
 
 		if (_structure.OFoS.BearingLRFD_S1a < _structure.IFoS.Bearing)
 			return false;
-		else if (_structure.OFoS.BearingLRFD_S1a < _structure.IFoS.Bearing)
-			return false;
-		else if (_structure.OFoS.BearingLRFD_S1a < _structure.IFoS.Bearing)
+		else if (_structure.OFoS.BearingLRFD_S1b < _structure.IFoS.Bearing)
 			return false;
 		else if (_structure.Seismic.SeismicOn)
 			if (_structure.seisOFoS.BearingLRFD_S1a < _structure.seisIFoS.Bearing)
 				return false;
-			else if (_structure.seisOFoS.BearingLRFD_S1a < _structure.seisIFoS.Bearing)
+			else if (_structure.seisOFoS.BearingLRFD_S1b < _structure.seisIFoS.Bearing)
 				return false;
 			else if (_structure.seisOFoS.BearingLRFD_S1a < _structure.seisIFoS.Bearing)
 				return false;
@@ -614,7 +612,7 @@ namespace Analysis
 				if (_structure.GeoPts.DLOffset.X + _structure.Geometry.DeadWidth > s)
 					htDlW = b * (s - y) / s * _structure.InternalEP.FKa;
 				else
-					htDlW = b * (s - y) / s * _structure.InternalEP.FKa;
+					htDlW = b * (_structure.GeoPts.DLOffset.X + _structure.Geometry.DeadWidth - y) / s * _structure.InternalEP.FKa;
 			ht = htDlW;
 			offset = _structure.Geometry.MNDotOffset - _structure.GeoPts.GradeTop.X;
 			if (offset <= 0.0)
@@ -623,7 +621,7 @@ namespace Analysis
 				if (_structure.Geometry.MNDotOffset + _structure.Geometry.MNDotWidth > s)
 					load = q * (s - offset) / s * _structure.InternalEP.FKa;
 				else
-					load = q * (s - offset) / s * _structure.InternalEP.FKa;
+					load = q * (_structure.Geometry.MNDotOffset + _structure.Geometry.MNDotWidth - offset) / s * _structure.InternalEP.FKa;
 			//     'In the case of a slope
 		}
 		else
@@ -643,7 +641,7 @@ namespace Analysis
 			if (_structure.GeoPts.DLOffset.X + _structure.Geometry.DeadWidth > s)
 				htDlW = b * (s - y) / s * _structure.InternalEP.FKa;
 			else
-				htDlW = b * (_structure.GeoPts.LLOffset.X + _structure.Geometry.LiveWidth - y) / s * _structure.InternalEP.FKa;
+				htDlW = b * (_structure.GeoPts.DLOffset.X + _structure.Geometry.DeadWidth - y) / s * _structure.InternalEP.FKa;
 			ht = htDlW;
 			offset = _structure.Geometry.MNDotOffset - _structure.GeoPts.GradeTop.X;
 			if (offset <= 0.0)
@@ -652,7 +650,7 @@ namespace Analysis
 				if (_structure.Geometry.MNDotOffset + _structure.Geometry.MNDotWidth > s)
 					load = q * (s - offset) / s * _structure.InternalEP.FKa;
 				else
-					load = q * (s - offset) / s * _structure.InternalEP.FKa;
+					load = q * (_structure.Geometry.MNDotOffset + _structure.Geometry.MNDotWidth - offset) / s * _structure.InternalEP.FKa;
 			if (GlobalVar.Preferences.O7HDepth)
 				fs = 0.7d * _structure.Geometry.Ht + _structure.WallBlocks[_structure.WallBlocks.Count - 1].Length;
 			else
@@ -1005,7 +1003,7 @@ namespace Analysis
 					if (_structure.Seismic.SeismicOn)
 					{
 						if (_structure.Reinforcing[i].TSTension > 0.0)
-                            while (_structure.Reinforcing[i].SPullout / _structure.Reinforcing[i].TSTension < 1.0)
+                            while (_structure.Reinforcing[i].TSTension <= _structure.Reinforcing[i].Tult_M && _structure.Reinforcing[i].SPullout / _structure.Reinforcing[i].TSTension < 1.0)
                             {
                                 _structure.Reinforcing[i].Lngth = _structure.Reinforcing[i].Lngth + _structure.Geometry.Increment;
                                 _structure.Reinforcing[i].Le = GetPastFP(i);
@@ -1037,7 +1035,7 @@ namespace Analysis
 					}
 				}
 				if (_structure.OFoS.Pullout < 0.0)
-					_structure.seisOFoS.Pullout = 0.0;
+					_structure.OFoS.Pullout = 0.0;
 				if (_structure.seisOFoS.Pullout < 0.0)
 					_structure.seisOFoS.Pullout = 0.0;
 			}
