@@ -67,7 +67,7 @@ namespace Analysis {
                                                     (GlobalVar.Results.Vert[20] * _structure.Factors.Gd_EV[2]);
             GlobalVar.Results.SumVsLRFD_Pir_S1a = (GlobalVar.Results.Vert[0] * _structure.Factors.Gd_EV[3]) + (GlobalVar.Results.Vert[1] * _structure.Factors.Gd_DC[3]) + (GlobalVar.Results.Vert[2] * _structure.Factors.Gd_EV[3]) +
                                                     (GlobalVar.Results.Vert[3] * _structure.Factors.Gd_EV[3]) + (GlobalVar.Results.Vert[4] * _structure.Factors.Gd_EV[3]) + (GlobalVar.Results.Vert[5] * _structure.Factors.Gd_EV[3]) +
-                                                    (GlobalVar.Results.Vert[6] * _structure.Factors.Gd_EV[3]) + (GlobalVar.Results.Vert[8] * _structure.Factors.Gd_EV[3]) + (GlobalVar.Results.Vert[9] * _structure.Factors.Gd_EH[2]) +
+                                                    (GlobalVar.Results.Vert[6] * _structure.Factors.Gd_EV[3]) + (GlobalVar.Results.Vert[8] * _structure.Factors.Gd_ES[3]) + (GlobalVar.Results.Vert[9] * _structure.Factors.Gd_EH[2]) +
                                                     (GlobalVar.Results.Vert[10] * _structure.Factors.Gd_LL[2]) + (GlobalVar.Results.Vert[11] * _structure.Factors.Gd_ES[2]) + GlobalVar.Results.Vert[12] + GlobalVar.Results.Vert[13] +
                                                     GlobalVar.Results.Vert[14] + GlobalVar.Results.Vert[15] + (0.5 * GlobalVar.Results.Vert[16] * _structure.Factors.Gd_EH[2]) + GlobalVar.Results.Vert[17] + (GlobalVar.Results.Vert[19] * _structure.Factors.Gd_EV[2]) +
                                                     (GlobalVar.Results.Vert[20] * _structure.Factors.Gd_EV[2]);
@@ -184,12 +184,12 @@ namespace Analysis {
                 }
 
                 Effective_Length = GlobalVar.Results.FreinLength - 2 * _structure.seisOFoS.EccLRFD_Pir_S1a;
-                _structure.Qults_Pir_S1a = ((_structure.FoundationSoil.Coh * GlobalVar.Results.Nc * GlobalVar.Results.RW1) + (Embed * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq) + (.5 * _structure.FoundationSoil.Gamma * Effective_Length * GlobalVar.Results.Ng * GlobalVar.Results.RW2)) * _structure.Factors.RF_BR[1];
+                _structure.Qults_Pir_S1a = ((_structure.FoundationSoil.Coh * GlobalVar.Results.Nc) + (Embed * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq * GlobalVar.Results.RW1) + (.5 * _structure.FoundationSoil.Gamma * Effective_Length * GlobalVar.Results.Ng * GlobalVar.Results.RW2)) * _structure.Factors.RF_BR[1];
                 if (_structure.Geometry.AllowableBearingSeis > 0.0) {
                     _structure.Qults_Pir_S1a = _structure.Geometry.AllowableBearingSeis;
                 }
 
-                if (_structure.seisOFoS.EccLRFD_Pae_S1a > 0) _structure.sBearingLRFD_Pae_S1a = (GlobalVar.Results.SumVsLRFD_Pae_S1a / Effective_Length);
+                if (_structure.seisOFoS.EccLRFD_Pae_S1a > 0) _structure.sBearingLRFD_Pae_S1a = (GlobalVar.Results.SumVsLRFD_Pae_S1a / (GlobalVar.Results.FreinLength - 2 * _structure.seisOFoS.EccLRFD_Pae_S1a));
                 else _structure.sBearingLRFD_Pae_S1a = (GlobalVar.Results.SumVsLRFD_Pae_S1a / GlobalVar.Results.FreinLength);
                 _structure.seisOFoS.BearingLRFD_Pae_S1a = (_structure.Qults_Pae_S1a / _structure.sBearingLRFD_Pae_S1a);
 
