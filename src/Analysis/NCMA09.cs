@@ -233,8 +233,14 @@ namespace Analysis
                     vrein.Tension_Pasdl = 0;
                     vrein.Tension_Pasmndl = 0;
                     if (_thewall.Geometry.water == true)
-                        vrein.Tension = vrein.Tension_Paw1 + vrein.Tension_Paw2 + vrein.Tension_Paw3 + vrein.Tension_Pasll + vrein.Tension_Pasll2
-                            + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
+                    {
+                        if (vrein.Tension_Paw3 > 0)
+                            vrein.Tension = vrein.Tension_Paw3 + vrein.Tension_Pasll + vrein.Tension_Pasll2
+                                + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
+                        else
+                            vrein.Tension = vrein.Tension_Paw1 + vrein.Tension_Pasll + vrein.Tension_Pasll2
+                                + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
+                    }
                     else
                         vrein.Tension = vrein.Tension_Pa + vrein.Tension_Pasll + vrein.Tension_Pasll2
                             + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
@@ -266,8 +272,14 @@ namespace Analysis
                     vrein.Tension_Pasdl = _structure.InternalEP.FPaSD / _structure.InternalEP.FLocalHeight * Math.Cos(_structure.InternalEP.ResultAngle) - PastTensionOnly;
                     vrein.Tension_Pasmndl = 0;
                     if (_thewall.Geometry.water == true)
-                        vrein.Tension = vrein.Tension_Paw1 + vrein.Tension_Paw2 + vrein.Tension_Paw3 + vrein.Tension_Pasll + vrein.Tension_Pasll2
-                            + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
+                    {
+                        if (vrein.Tension_Paw3 > 0)
+                            vrein.Tension = vrein.Tension_Paw3 + vrein.Tension_Pasll + vrein.Tension_Pasll2
+                                + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
+                        else
+                            vrein.Tension = vrein.Tension_Paw1 + vrein.Tension_Pasll + vrein.Tension_Pasll2
+                                + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
+                    }
                     else
                         vrein.Tension = vrein.Tension_Pa + vrein.Tension_Pasll + vrein.Tension_Pasll2
                                 + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
@@ -376,7 +388,7 @@ namespace Analysis
                                 MessageBox.Show("Length exceeds 4 x height, aborting calculation");
                                 return false;
                             }
-                            CalcReactions((double)0, GlobalVar.Results.FreinLength);
+                            CalcReactions(_structure.Reinforcing[i].Origin.Y, _structure.Reinforcing[i].Lngth);
                             rtn = this.GetNormal(i);
                             shr = _structure.Geometry.PercentCoverage * rtn * Math.Tan(_structure.InternalSoil.Phi) * _structure.Reinforcing[i].Cd;
                             shr += (1 - _structure.Geometry.PercentCoverage) * rtn * Math.Tan(_structure.InternalSoil.Phi);
@@ -681,10 +693,10 @@ namespace Analysis
                         if (_structure.Reinforcing[i].SeisOFoS.SlidingRein < _Section.TheWall.seisOFoS.SlidingRein)
                             _Section.TheWall.seisOFoS.SlidingRein = _structure.Reinforcing[i].SeisOFoS.SlidingRein;
                 _Section.TheWall.TotalPullout += _Section.TheWall.Reinforcing[i].Pullout;
-                if (GlobalVar.Preferences.BlockShearInTotalPullout)
+                if (GlobalVar.Preferences.BlockShearInTotalPullout && i == 0)
                     _Section.TheWall.TotalPullout += _Section.TheWall.GetBaseShear(GlobalVar.Results.Vert[1]);
                 _Section.TheWall.TotalPulloutS += _Section.TheWall.Reinforcing[i].SPullout;
-                if (GlobalVar.Preferences.BlockShearInTotalPullout)
+                if (GlobalVar.Preferences.BlockShearInTotalPullout && i == 0)
                     _Section.TheWall.TotalPulloutS += _Section.TheWall.GetBaseShear(GlobalVar.Results.Vert[1]);
                 double val = _structure.Reinforcing[i].Conn * _structure.IFoS.ConnPeak / _structure.Reinforcing[i].Tension;
                 if (val < _Section.TheWall.OFoS.ConnPeak)
