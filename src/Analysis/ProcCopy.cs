@@ -108,7 +108,7 @@ namespace Analysis
         {            
             for (int i = 0; i < GlobalVar.AllConnections.Count; i++)
             {
-                if (GlobalVar.AllConnections[i].BlkRec.vVendor.CompanyName == GlobalVar.GridVendor && GlobalVar.AllConnections[i].BlkRec.LongName == vblk)
+                if (GlobalVar.AllConnections[i].BlkRec.vVendor.CompanyName == GlobalVar.BlockVendor.CompanyName && GlobalVar.AllConnections[i].BlkRec.LongName == vblk)
                     return i;
             }
             return -1;
@@ -483,7 +483,7 @@ namespace Analysis
             {
                 //Find the height of the areas
                 double uwheight = wallRows[wallRows.Count - 1].Origin.Y - section.Geometry.LPThickness;
-                double heightUW = frontOriginY = uwheight;
+                double heightUW = frontOriginY - uwheight;
                 double heightAW = section.Geometry.LPThickness - heightUW;
                 if (GlobalVar.LevelingPad == LevelingPdTypes.lpConcrete)
                 {
@@ -497,7 +497,7 @@ namespace Analysis
                 {
                     frontWater = GlobalVar.GammaWater * (GlobalVar.SpecificGravity + 0.4) / 1.4 - GlobalVar.GammaWater;
                     //Get the bouyant unit weight of each sections and sum the volumes with the respective weights                    
-                    double retval = (heightUW * (section.LevelingPadSoil.Gamma - GlobalVar.GammaWater) + heightAW * (section.LevelingPadSoil.Gamma)) / section.Geometry.LPThickness;
+                    double retval = (heightUW * frontWater + heightAW * (section.LevelingPadSoil.Gamma)) / section.Geometry.LPThickness;
                     return retval;
                 }
             }
@@ -576,7 +576,7 @@ namespace Analysis
                 else if (wallStructure.GeoPts.SlopeToe.X >= wallStructure.WallBlocks[wallStructure.WallBlocks.Count - 1].Length)
                     return wallStructure.Geometry.DesignHt;
                 else
-                    return (wallStructure.WallBlocks[wallStructure.WallBlocks.Count - 1].Length - wallStructure.GeoPts.SlopeToe.X) * wallStructure.Geometry.SlopeAngle;
+                    return (wallStructure.WallBlocks[wallStructure.WallBlocks.Count - 1].Length - wallStructure.GeoPts.SlopeToe.X) * Math.Tan(wallStructure.Geometry.SlopeAngle);
             }
             else
             {
@@ -631,7 +631,7 @@ namespace Analysis
                         {
                             if (Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length * Math.Cos(Structure.Geometry.Tilt) > widthOfWall)
                             {
-                                widthOfWall = Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length;
+                                widthOfWall = Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length * Math.Cos(Structure.Geometry.Tilt);
                                 firstRowHeight = i;
                             }
                         }
@@ -716,7 +716,7 @@ namespace Analysis
                         {
                             if (Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length * Math.Cos(Structure.Geometry.Tilt) > widthOfWall)
                             {
-                                widthOfWall = Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length;
+                                widthOfWall = Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length * Math.Cos(Structure.Geometry.Tilt);
                                 firstRowHeight = i;
                             }
                         }
@@ -753,8 +753,11 @@ namespace Analysis
                         wt = 0;
                 }
 
-                if (Math.Abs(wt / Math.Tan(Structure.ExternalEP.FFaceAngle)) < Structure.WallBlocks[k].Height_M)
+                if (Math.Abs(wt / Math.Tan(Structure.ExternalEP_lvlpad.FFaceAngle)) < Structure.WallBlocks[k].Height_M)
                     depthSoilBlock = Math.Abs(wt / Math.Tan(Structure.ExternalEP_lvlpad.FFaceAngle));
+
+                if (depthSoilBlock > Structure.WallBlocks[k].Height_M)
+                    depthSoilBlock = Structure.WallBlocks[k].Height_M;
 
                 double drainGrav = _preferences.DrainageStone;
                 PointF wallAreaCentroid = calcCentroid(wt, depthSoilBlock, Structure.Geometry.Tilt, Structure.ExternalEP_lvlpad.FFaceAngle, drainGrav);
@@ -832,7 +835,7 @@ namespace Analysis
             if (kBlock > -1) anchorTrunkCore = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[kBlock]);
             if (_section.TheWall.BlkVendor == "GravityStone Edge" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge (CAN)" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge (RAP)" || _section.TheWall.BlkVendor == "GravityStone Edge 0.33")
             {
-                thinFaceBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[nBlock]);
+                if (nBlock > -1) thinFaceBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[nBlock]);
             }
             else
             {
@@ -1025,7 +1028,7 @@ namespace Analysis
             {
                 b = vht * Math.Tan((vtilt + Math.Abs(vFaceAngle)));
                 double soilWtX = b / 3; double soilWtY = vht / 3;
-                return new PointF((float)(soilWtX / 3), (float)(soilWtY / 3));
+                return new PointF((float)(soilWtX), (float)(soilWtY));
             }
         }
 
