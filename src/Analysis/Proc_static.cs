@@ -51,7 +51,8 @@ namespace Analysis
                 singleCellTrunk = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[kBlock]);
             if (GlobalVar.BlockVendor.CompanyName == "GravityStone Edge" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge (CAN)" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge (RAP)" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge 0.33")
             {
-                miniCell = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[nBlock]);
+                if (nBlock > -1)
+                    miniCell = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[nBlock]);
             }
             else
             {
@@ -289,7 +290,7 @@ namespace Analysis
                             {
                                 if (Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length * Math.Cos(Structure.Geometry.Tilt) > widthOfWall)
                                 {
-                                    widthOfWall = Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length;
+                                    widthOfWall = Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length * Math.Cos(Structure.Geometry.Tilt);
                                     firstRowHeight = i;
                                 }
                             }
@@ -331,8 +332,8 @@ namespace Analysis
         {
             if (Structure.WallBlocks.Count == 1)
             {
-                Structure.SoilBlocks = new List<cSoilBlock>();
-                Structure.SoilBlocks.Add(new cSoilBlock(0, 0, 0, new PointF(0, 0), new PointF(0, 0)));
+                Structure.SoilBlocksLvlpad = new List<cSoilBlock>();
+                Structure.SoilBlocksLvlpad.Add(new cSoilBlock(0, 0, 0, new PointF(0, 0), new PointF(0, 0)));
             }
             else
             {
@@ -371,7 +372,7 @@ namespace Analysis
                             {
                                 if (Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length * Math.Cos(Structure.Geometry.Tilt) > widthOfWall)
                                 {
-                                    widthOfWall = Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length;
+                                    widthOfWall = Structure.WallBlocks[i].Blocks[0].BlockOrigin.X + Structure.WallBlocks[i].Length * Math.Cos(Structure.Geometry.Tilt);
                                     firstRowHeight = i;
                                 }
                             }
