@@ -453,9 +453,9 @@ namespace Analysis
 			if(vext)
 			if(_gravity)
 			{
-				double A = CalcLenSurchargeOffset(vext, _TheWall.GeoPts.LLOffset.X, _TheWall.GeoPts.SlopeOffLLW.X, breakPt0, breakPt1, rho);	
-				double B = CalcLenSurchargeSlope(vext, _TheWall.GeoPts.LLOffset.X, _TheWall.GeoPts.SlopeOffLLW.X, breakPt0, breakPt1, rho);	
-				double C = CalcLenSurchargeTop(vext, _TheWall.GeoPts.LLOffset.X, _TheWall.GeoPts.SlopeOffLLW.X, breakPt0, breakPt1, rho);	
+				double A = CalcLenSurchargeOffset(vext, _TheWall.GeoPts.LLOffset.X, _TheWall.GeoPts.SlopeOffLLW.X - _TheWall.GeoPts.LLOffset.X, breakPt0, breakPt1, rho);	
+				double B = CalcLenSurchargeSlope(vext, _TheWall.GeoPts.LLOffset.X, _TheWall.GeoPts.SlopeOffLLW.X - _TheWall.GeoPts.LLOffset.X, breakPt0, breakPt1, rho);	
+				double C = CalcLenSurchargeTop(vext, _TheWall.GeoPts.LLOffset.X, _TheWall.GeoPts.SlopeOffLLW.X - _TheWall.GeoPts.LLOffset.X, breakPt0, breakPt1, rho);	
 				
 				double D = A + B + C;
 				return D;
@@ -509,7 +509,7 @@ namespace Analysis
 			{
 				if(_TheWall.Geometry.SlopeAngle > 0 && _TheWall.GeoPts.FPLinesInt.X > breakPt1)
 					len = breakPt0 + (_TheWall.GeoPts.SlopeOff.X - _TheWall.GeoPts.SlopeToe.X) + _TheWall.GeoPts.FPLinesInt.X - breakPt1;
-				else if(_TheWall.GeoPts.FPLinesExt.X > breakPt0)
+				else if(_TheWall.GeoPts.FPLinesInt.X > breakPt0)
 					len = breakPt0 - _TheWall.GeoPts.GradeZeroPt.X + (_TheWall.GeoPts.FPLinesInt.X - breakPt0);
 				else
 					len = breakPt0 - _TheWall.GeoPts.GradeZeroPt.X;
@@ -543,7 +543,7 @@ namespace Analysis
 					if(_TheWall.GeoPts.LLOffset.X < _TheWall.GeoPts.ReinEndTop.X)
 						return (_TheWall.GeoPts.SlopeOffLLW.X - (_TheWall.GeoPts.CalcReinEndBottom.X + _height * _TheWall.Geometry.Batter)) * _TheWall.Geometry.LiveLoad;
 					else
-						return (_TheWall.GeoPts.FPLinesExt.X - _TheWall.GeoPts.LLOffset.X) * _TheWall.Geometry.LiveLoad;
+						return (_TheWall.GeoPts.SlopeOffLLW.X - _TheWall.GeoPts.LLOffset.X) * _TheWall.Geometry.LiveLoad;
 				}		
 			}
 			else // vertical plane
@@ -564,9 +564,9 @@ namespace Analysis
 			if(vext)
 			if(_gravity)
 			{
-				A = CalcLenSurchargeOffset(vext, _TheWall.GeoPts.DLOffset.X, _TheWall.GeoPts.SlopeOffDLW.X, breakPt0, breakPt1, rho)
-				+ CalcLenSurchargeSlope(vext, _TheWall.GeoPts.DLOffset.X, _TheWall.GeoPts.SlopeOffDLW.X, breakPt0, breakPt1, rho)
-				+ CalcLenSurchargeTop(vext, _TheWall.GeoPts.DLOffset.X, _TheWall.GeoPts.SlopeOffDLW.X, breakPt0, breakPt1, rho);	
+				A = CalcLenSurchargeOffset(vext, _TheWall.GeoPts.DLOffset.X, _TheWall.GeoPts.SlopeOffDLW.X - _TheWall.GeoPts.DLOffset.X, breakPt0, breakPt1, rho)
+				+ CalcLenSurchargeSlope(vext, _TheWall.GeoPts.DLOffset.X, _TheWall.GeoPts.SlopeOffDLW.X - _TheWall.GeoPts.DLOffset.X, breakPt0, breakPt1, rho)
+				+ CalcLenSurchargeTop(vext, _TheWall.GeoPts.DLOffset.X, _TheWall.GeoPts.SlopeOffDLW.X - _TheWall.GeoPts.DLOffset.X, breakPt0, breakPt1, rho);	
 				return A * _TheWall.Geometry.DeadLoad;
 			}
 			else
@@ -587,7 +587,7 @@ namespace Analysis
 					if(_TheWall.GeoPts.DLOffset.X < _TheWall.GeoPts.ReinEndTop.X)
 						return (_TheWall.GeoPts.SlopeOffDLW.X-(_TheWall.GeoPts.CalcReinEndBottom.X + _height * _TheWall.Geometry.Batter)) * _TheWall.Geometry.DeadLoad;
 					else 
-						return (_TheWall.GeoPts.FPLinesExt.X - _TheWall.GeoPts.DLOffset.X) * _TheWall.Geometry.DeadLoad;
+						return (_TheWall.GeoPts.SlopeOffDLW.X - _TheWall.GeoPts.DLOffset.X) * _TheWall.Geometry.DeadLoad;
 				}		
 			}
 			else // vertical plane
@@ -606,9 +606,9 @@ namespace Analysis
 			if(vext)
 			if(_gravity)
 			{
-				double A = CalcLenSurchargeOffset(vext, _TheWall.GeoPts.LL2Offset.X, _TheWall.GeoPts.SlopeOffLL2W.X, breakPt0, breakPt1, rho)
-				+ CalcLenSurchargeSlope(vext, _TheWall.GeoPts.LL2Offset.X, _TheWall.GeoPts.SlopeOffLL2W.X, breakPt0, breakPt1, rho)
-				+ CalcLenSurchargeTop(vext, _TheWall.GeoPts.LL2Offset.X, _TheWall.GeoPts.SlopeOffLL2W.X, breakPt0, breakPt1, rho);	
+				double A = CalcLenSurchargeOffset(vext, _TheWall.GeoPts.LL2Offset.X, _TheWall.GeoPts.SlopeOffLL2W.X - _TheWall.GeoPts.LL2Offset.X, breakPt0, breakPt1, rho)
+				+ CalcLenSurchargeSlope(vext, _TheWall.GeoPts.LL2Offset.X, _TheWall.GeoPts.SlopeOffLL2W.X - _TheWall.GeoPts.LL2Offset.X, breakPt0, breakPt1, rho)
+				+ CalcLenSurchargeTop(vext, _TheWall.GeoPts.LL2Offset.X, _TheWall.GeoPts.SlopeOffLL2W.X - _TheWall.GeoPts.LL2Offset.X, breakPt0, breakPt1, rho);	
 				
 				return A * _TheWall.Geometry.LiveLoad2;
 			}
@@ -629,9 +629,9 @@ namespace Analysis
 				else // _TheWall.GeoPts.SlopeOffLL2W.X < _TheWall.GeoPts.FPLinesExt.X
 				{
 					if(_TheWall.GeoPts.LL2Offset.X < _TheWall.GeoPts.ReinEndBottom.X)
-						return (_TheWall.GeoPts.FPLinesExt.X - (_TheWall.GeoPts.CalcReinEndBottom.X + _height * _TheWall.Geometry.Batter)) * _TheWall.Geometry.LiveLoad2;
+						return (_TheWall.GeoPts.SlopeOffLL2W.X - (_TheWall.GeoPts.CalcReinEndBottom.X + _height * _TheWall.Geometry.Batter)) * _TheWall.Geometry.LiveLoad2;
 					else	
-						return (_TheWall.GeoPts.FPLinesExt.X - _TheWall.GeoPts.LL2Offset.X) * _TheWall.Geometry.LiveLoad2;
+						return (_TheWall.GeoPts.SlopeOffLL2W.X - _TheWall.GeoPts.LL2Offset.X) * _TheWall.Geometry.LiveLoad2;
 				}		
 			}
 			else // vertical plane
@@ -750,7 +750,7 @@ namespace Analysis
 				FPaC = FCoh * Math.Sqrt(FKa) * _height;
 
 
-				if(FPa + FPaS + FPaS2 + FPaSMNDot + FPaSD + FBousq - FCoh*Math.Sqrt(FKa) < 0)
+				if(FPa + FPaS + FPaS2 + FPaSMNDot + FPaSD + FBousq - FPaC < 0)
 					FPaT = 0;
 				else
 					FPaT = FPa + FPaS + FPaS2 + FPaSMNDot + FPaSD + FBousq - FPaC;
@@ -791,7 +791,7 @@ namespace Analysis
 				string wedge = string.Format("{0,5:#0}", n) + string.Format("{0,10:#0.00#}", Util.Degrees(_rho)) + string.Format("{0,10:#0.00#}", W) 
 					+ string.Format("{0,10:#0.00#}", _height) + string.Format("{0,10:#0.00#}", FPa) + string.Format("{0,10:#0.00#}", FPaS)
 					+ string.Format("{0,10:#0.00#}", FPaSMNDot) + string.Format("{0,10:#0.00#}", FPaSD) + string.Format("{0,10:#0.00#}", FBousq)
-					+ string.Format("{0,10:#0.00#}", -FPaC) + string.Format("{0,10:#0.00#}", FPa + FPaS + FPaSD + FPaSMNDot + FPaSD - FPaC)
+					+ string.Format("{0,10:#0.00#}", -FPaC) + string.Format("{0,10:#0.00#}", FPa + FPaS + FPaS2 + FPaSMNDot + FPaSD + FBousq - FPaC)
 					+ string.Format("{0,10:#0.00#}", FKa) + Environment.NewLine; 
 				if(GlobalVar.sw != null && _Section.TrialWdge == true)
 				{
@@ -815,12 +815,12 @@ namespace Analysis
 					FKae = 2 * FPae / (FGamma * _height * _height);
 				
 					FPaC = FCoh * Math.Sqrt(FKa) * _height;
-					if(FPa + FPaS + FPaSMNDot + FPaSD - FPaC < 0) 
+					if(FPa + FPaS + FPaS2 + FPaSMNDot + FPaSD + FBousq - FPaC < 0) 
 						FPaT = 0;
 					else 
-						FPaT = FPa + FPaS + FPaSMNDot + FPaSD - FPaC;
+						FPaT = FPa + FPaS + FPaS2 + FPaSMNDot + FPaSD + FBousq - FPaC;
 				
-					if(FPaT <= 0) FPaC = FPa + FPaS + FPaSMNDot + FPaSD;	// FPaT will be 0 in this case
+					if(FPaT <= 0) FPaC = FPa + FPaS + FPaS2 + FPaSMNDot + FPaSD + FBousq;	// FPaT will be 0 in this case
 				
 				string wedge = string.Format("{0,5:#0}", n) + string.Format("{0,8:#0.00}", Util.Degrees(_rho)) + string.Format("{0,8:#0.000}", W) 
 					+ string.Format("{0,8:#0.00}", _height) + string.Format("{0,8:#0.000}", Util.Degrees(dltae)) + string.Format("{0,8:#0.000}", FPae)
