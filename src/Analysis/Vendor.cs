@@ -60,10 +60,14 @@ namespace Analysis
         /// <param name="source"></param>
         public void Copy(Vendor source)
         {
-            // Only the name and type letter are taken from source, so this instance keeps its own
-            // supplier and flags; a null source throws when its properties are read.
+            // Every property is taken from source; a null source throws when its properties are read.
             CompanyName = source.CompanyName;
             VendorType = source.VendorType;
+            SoftwareSupplier = source.SoftwareSupplier;
+            MultiDepth = source.MultiDepth;
+            DesignedByUnitMass = source.DesignedByUnitMass;
+            HollowBlock = source.HollowBlock;
+            IsSRW = source.IsSRW;
         }
 
         #region Saving and Loading
