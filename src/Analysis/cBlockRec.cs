@@ -244,6 +244,8 @@ namespace Analysis
             intercept_m = vblocks.intercept_m;
             StoneSlope = vblocks.StoneSlope;
             stoneintercept_m = vblocks.stoneintercept_m;
+            ConcreteSlope = vblocks.ConcreteSlope;
+            concreteintercept_m = vblocks.concreteintercept_m;
             granular_v = vblocks.granular_v;
             granular_m = vblocks.granular_m;
             granular_cg = vblocks.granular_cg;
@@ -338,7 +340,7 @@ namespace Analysis
                 intercept_m = source.intercept_m;
                 StoneSlope = source.StoneSlope;
                 stoneintercept_m = source.stoneintercept_m;
-                ConcreteSlope = source.StoneSlope;
+                ConcreteSlope = source.ConcreteSlope;
                 concreteintercept_m = source.concreteintercept_m;
                 BlockFlags = source.BlockFlags;
                 voidarea_m = source.voidarea_m;
@@ -386,7 +388,7 @@ namespace Analysis
                 intercept_m = GlobalVar.AllBlocksAvailable[b].intercept_m;
                 StoneSlope = GlobalVar.AllBlocksAvailable[b].StoneSlope;
                 stoneintercept_m = GlobalVar.AllBlocksAvailable[b].stoneintercept_m;
-                ConcreteSlope = GlobalVar.AllBlocksAvailable[b].StoneSlope;
+                ConcreteSlope = GlobalVar.AllBlocksAvailable[b].ConcreteSlope;
                 concreteintercept_m = GlobalVar.AllBlocksAvailable[b].concreteintercept_m;
                 BlockFlags = GlobalVar.AllBlocksAvailable[b].BlockFlags;
                 voidarea_m = GlobalVar.AllBlocksAvailable[b].voidarea_m;
@@ -436,7 +438,7 @@ namespace Analysis
             voriginal.intercept_m = source.intercept_m;
             voriginal.StoneSlope = source.StoneSlope;
             voriginal.stoneintercept_m = source.stoneintercept_m;
-            voriginal.ConcreteSlope = source.StoneSlope;
+            voriginal.ConcreteSlope = source.ConcreteSlope;
             voriginal.concreteintercept_m = source.concreteintercept_m;
             voriginal.BlockFlags = source.BlockFlags;
             voriginal.voidarea_m = source.voidarea_m;
