@@ -984,13 +984,13 @@ namespace Analysis
 				if (GlobalVar.Gravity)
 					dum_ = dum_ = System.Math.Atan(((_structure.GeoPts.SlopeOff.Y - _structure.GeoPts.BottomBack.Y) / (_structure.GeoPts.SlopeOff.X - _structure.GeoPts.BottomBack.X)));
 				else
-					dum_ = dum_ = System.Math.Atan(((_structure.GeoPts.SlopeOff.Y - _structure.GeoPts.ReinEndBottom.X) / (_structure.GeoPts.SlopeOff.X - _structure.GeoPts.ReinEndBottom.X)));
+					dum_ = dum_ = System.Math.Atan(((_structure.GeoPts.SlopeOff.Y - _structure.GeoPts.ReinEndBottom.Y) / (_structure.GeoPts.SlopeOff.X - _structure.GeoPts.ReinEndBottom.X)));
 			else
 				dum_ = FFaceAngle;
 
 			// Failure plane steeper than the line to the crest: the plane reaches the ground on
 			// the slope face, so the wedge is one triangle.
-			if (_structure.ExternalEP.FRho > dum_)
+			if (gamst > dum_)
 			{
 				lelam = 1.57079632679489662 - FFaceAngle - gamst;
 				lsthet = gamst - _structure.Geometry.SlopeAngle;
@@ -1331,7 +1331,7 @@ namespace Analysis
                 CalcHydrostaticPressure();
             // Total active thrust: ru scales only the soil-weight term, surcharges and Boussinesq
             // add, and cohesion subtracts; the result is clamped at zero below.
-            FPaT = ru * FPa + FPaS + FPaSD + FPaSMNDot + FBousq - FPaC;
+            FPaT = ru * FPa + FPaS + FPaS2 + FPaSD + FPaSMNDot + FBousq - FPaC;
             if (FPaT <= 0)
             {
                 FPaT = 0;
@@ -1420,7 +1420,7 @@ namespace Analysis
                     if (_structure.Geometry.water && _structure.GeoPts.W_ElevMSEBack.Y >= 0f)
                         CalcHydrostaticPressure();
 
-                    FPaT = ru * FPa + FPaS + FPaSD + FPaSMNDot + FBousq - FPaC + FPawd + FPawr;
+                    FPaT = ru * FPa + FPaS + FPaS2 + FPaSD + FPaSMNDot + FBousq - FPaC + FPawd + FPawr;
 
                     if (FPaT <= 0)
                     {
@@ -1866,6 +1866,7 @@ namespace Analysis
 
                     max = press[countr].total;
                     FPa = press[countr].pa;
+                    FKa = press[countr].ka;
 
                     #region /*Water Stuff */
                     // The water split applies when the mean of the front and back water elevations
@@ -2768,11 +2769,11 @@ namespace Analysis
                     }
                 case 4: // dead load
                     // A dead load beyond H/2, or a zero dead load, contributes nothing. One within
-                    // H/2 whose width is also under H/2 contributes DeadLoad·(DeadWidth −
-                    // DeadOffset), floored at zero.
+                    // H/2 contributes DeadLoad·(H/2 − DeadOffset) when its width reaches past H/2,
+                    // and DeadLoad·(DeadWidth − DeadOffset), floored at zero, when it does not.
                     if (_structure.Geometry.DeadOffset > _structure.GetMechanicalHt() / 2 || _structure.Geometry.DeadLoad == 0)
                         fval = 0;
-                    else if (_structure.Geometry.DeadOffset < _structure.GetMechanicalHt() / 2 && _structure.Geometry.DeadOffset > _structure.GetMechanicalHt() / 2)
+                    else if (_structure.Geometry.DeadOffset < _structure.GetMechanicalHt() / 2 && _structure.Geometry.DeadWidth > _structure.GetMechanicalHt() / 2)
                         fval = _structure.Geometry.DeadLoad * (_structure.GetMechanicalHt() / 2 - _structure.Geometry.DeadOffset);
                     else if (_structure.Geometry.DeadOffset < _structure.GetMechanicalHt() / 2 && _structure.Geometry.DeadWidth < _structure.GetMechanicalHt() / 2)
                     {
