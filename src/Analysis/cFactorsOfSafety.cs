@@ -99,6 +99,10 @@ namespace Analysis
             eccentricity_S1aF = vfos.eccentricity_S1aF; eccentricity_S1bF = vfos.eccentricity_S1bF; ecc1 = vfos.ecc1;
             ecclrfd_s1b = vfos.ecclrfd_s1b; SlidingFndn = vfos.SlidingFndn; pullout = vfos.pullout; bending = vfos.bending;
             shear = vfos.shear; connpeak = vfos.connpeak; uncert = vfos.uncert;
+            slidingrein = vfos.slidingrein; SlidingReinPae = vfos.SlidingReinPae; SlidingReinPir = vfos.SlidingReinPir;
+            BearingLRFD_S1a = vfos.BearingLRFD_S1a; BearingLRFD_Pae_S1a = vfos.BearingLRFD_Pae_S1a; BearingLRFD_Pir_S1a = vfos.BearingLRFD_Pir_S1a;
+            BearingLRFD_S1b = vfos.BearingLRFD_S1b; BearingLRFD_Pae_S1b = vfos.BearingLRFD_Pae_S1b; BearingLRFD_Pir_S1b = vfos.BearingLRFD_Pir_S1b; bearingLRFD_Service = vfos.bearingLRFD_Service;
+            SlidingPae = vfos.SlidingPae; SlidingPir = vfos.SlidingPir; SlidingPaeFndn = vfos.SlidingPaeFndn; SlidingPirFndn = vfos.SlidingPirFndn;
         }
         public void Copy(cFactorsOfSafety source)
         {
@@ -112,6 +116,8 @@ namespace Analysis
                 eccentricity_S1aF = source.eccentricity_S1aF; Eccentricity_Pae_S1aF = source.Eccentricity_Pae_S1aF; Eccentricity_Pir_S1aF = source.Eccentricity_Pir_S1aF; eccentricity_S1bF = source.eccentricity_S1bF;
                 ecc2 = source.ecc2; SlidingRein = source.SlidingRein; SlidingFndn = source.SlidingFndn; bending = source.bending;
                 shear = source.shear; connpeak = source.connpeak; uncert = source.uncert; pullout = source.pullout; spullout = source.spullout; overturningmin = source.overturningmin;
+                eccentricity_Service = source.eccentricity_Service; eccentricity_ServiceF = source.eccentricity_ServiceF; ecclrfd_service = source.ecclrfd_service; ecclrfd_serviceF = source.ecclrfd_serviceF;
+                eccMaxinternal = source.eccMaxinternal; jt = source.jt;
         }
         public void CopyOldData(cFactorsOfSafety source)
         {
