@@ -613,11 +613,14 @@ namespace Analysis
 			this.BaseElevation = Geom.BaseElevation;
 			this.CutAngle = Geom.CutAngle;
 			// A new gravel object is made instead of sharing Geom's, so later edits to one do not
-			// reach the other; Geom.graveldata must not be null here.
+			// reach the other; when Geom has none, the new one keeps its defaults.
 			this.graveldata = new cGravelData();
-			this.graveldata.GravelSet = Geom.graveldata.GravelSet;
-			this.graveldata.Angle = Geom.graveldata.Angle;
-			this.graveldata.Offset = Geom.graveldata.Offset;
+			if (Geom.graveldata != null)
+			{
+				this.graveldata.GravelSet = Geom.graveldata.GravelSet;
+				this.graveldata.Angle = Geom.graveldata.Angle;
+				this.graveldata.Offset = Geom.graveldata.Offset;
+			}
 			this.MinEmbedmentLength = Geom.MinEmbedmentLength;
 
 			this.AllowableBearing = Geom.AllowableBearing;
@@ -847,16 +850,13 @@ namespace Analysis
 				// Defaults to Math.Atan(2), about 1.107 radians.
 				CutAngle = items.GetValue("CutAngle", Math.Atan(2));
 
-				// Gravel values are read only when no gravel object exists yet, as in the
-				// cSaveItems constructor. Calling this on an object that already has one keeps its
-				// current Angle and Offset, and GravelSet is not among the keys read.
+				// A gravel object is created when none exists yet, as in the cSaveItems
+				// constructor, and Angle and Offset are then read; GravelSet is not among the keys read.
 				if (graveldata == null)
-				{
 					graveldata = new cGravelData();
-					graveldata.Angle = items.GetValue("GravelAngle", 0.0);
-					// The "GravelDepth" key fills Offset.
-					graveldata.Offset = items.GetValue("GravelDepth", 0.0);
-				}
+				graveldata.Angle = items.GetValue("GravelAngle", 0.0);
+				// The "GravelDepth" key fills Offset.
+				graveldata.Offset = items.GetValue("GravelDepth", 0.0);
 
 				AllowableBearing = items.GetValue("AllowableBearing", 0.0);
 				// Both flags default to true, unlike the zero defaults used for the numeric keys.
