@@ -174,7 +174,7 @@ namespace Analysis
                     _structure.seisOFoS.SlidingPaeFndn = GlobalVar.Results.SumForcesReS1_Pae_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pae_LRFD_S1a;
 
 
-                    GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = (GlobalVar.Results.SumVs1LRFD_Pir_S1a * Math.Tan(intShearFndn) + intShear * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
+                    GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = (GlobalVar.Results.SumVsLRFD_Pir_S1a * Math.Tan(intShearFndn) + intShear * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
                     GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a = (GlobalVar.Results.SumVs1LRFD_Pir_S1a * Math.Tan(_structure.FoundationSoil.Phi) + _structure.FoundationSoil.Coh * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
                     GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a += _structure.ExternalEP.CalcPpWall(_structure, ref PP, false) * _structure.Factors.RF_PS[1];
 
@@ -186,7 +186,7 @@ namespace Analysis
                     _structure.seisOFoS.SlidingPir = GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a;
                     _structure.seisOFoS.SlidingPirFndn = GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a;
 
-                    if (fHorz == false || _structure.seisOFoS.SlidingPae < 1.0 || _structure.seisOFoS.SlidingPaeFndn < 1.0) return false; else return true;
+                    if (fHorz == false || _structure.seisOFoS.SlidingPae < 1.0 || _structure.seisOFoS.SlidingPaeFndn < 1.0 || _structure.seisOFoS.SlidingPir < 1.0 || _structure.seisOFoS.SlidingPirFndn < 1.0) return false; else return true;
                 }
                 else
                 {
@@ -200,7 +200,7 @@ namespace Analysis
                     _structure.seisOFoS.SlidingPaeFndn = GlobalVar.Results.SumForcesReS1_Pae_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pae_LRFD_S1a;
 
 
-                    GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = (GlobalVar.Results.SumVs1LRFD_Pir_S1a * Math.Tan(intShearFndn) + intShear * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
+                    GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = (GlobalVar.Results.SumVsLRFD_Pir_S1a * Math.Tan(intShearFndn) + intShear * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
                     GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a = (GlobalVar.Results.SumVs1LRFD_Pir_S1a * Math.Tan(_structure.FoundationSoil.Phi) + _structure.FoundationSoil.Coh * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
                     GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a += _structure.ExternalEP.CalcPpWall(_structure, ref PP, false) * _structure.Factors.RF_PS[1];
 
@@ -212,7 +212,7 @@ namespace Analysis
                     _structure.seisOFoS.SlidingPir = GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a;
                     _structure.seisOFoS.SlidingPirFndn = GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a;
 
-                    if (fHorz == false || !(_structure.seisOFoS.SlidingPae > 1.0) || !(_structure.seisOFoS.SlidingPaeFndn > 1.0)) return false; else return true;
+                    if (fHorz == false || !(_structure.seisOFoS.SlidingPae > 1.0) || !(_structure.seisOFoS.SlidingPaeFndn > 1.0) || !(_structure.seisOFoS.SlidingPir > 1.0) || !(_structure.seisOFoS.SlidingPirFndn > 1.0)) return false; else return true;
                 }
             }
             else
@@ -345,11 +345,11 @@ namespace Analysis
                         Lp = _structure.WallBlocks[midx].Length + Df;
 
 
-                B_ = _structure.WallBlocks[midx].Length - 2 * _structure.seisOFoS.EccLRFD_Pae_S1a + Lp;
-                _structure.Qults_Pae_S1a = Convert.ToSingle((_structure.ExternalSoil.Coh * (GlobalVar.Results.Nc) + (Df + D_) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq + 0.5d * _structure.FoundationSoil.Gamma * B_ * GlobalVar.Results.Ng)) * _structure.Factors.RF_BR[1];
+                B_ = Lp - 2 * _structure.seisOFoS.EccLRFD_Pae_S1a;
+                _structure.Qults_Pae_S1a = Convert.ToSingle((_structure.FoundationSoil.Coh * (GlobalVar.Results.Nc) + (Df + D_) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq + 0.5d * _structure.FoundationSoil.Gamma * B_ * GlobalVar.Results.Ng)) * _structure.Factors.RF_BR[1];
 
-                B__ = _structure.WallBlocks[midx].Length - 2 * _structure.seisOFoS.EccLRFD_Pir_S1a + Lp;
-                _structure.Qults_Pir_S1a = Convert.ToSingle((_structure.ExternalSoil.Coh * (GlobalVar.Results.Nc) + (Df + D_) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq + 0.5d * _structure.FoundationSoil.Gamma * B__ * GlobalVar.Results.Ng)) * _structure.Factors.RF_BR[1];
+                B__ = Lp - 2 * _structure.seisOFoS.EccLRFD_Pir_S1a;
+                _structure.Qults_Pir_S1a = Convert.ToSingle((_structure.FoundationSoil.Coh * (GlobalVar.Results.Nc) + (Df + D_) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq + 0.5d * _structure.FoundationSoil.Gamma * B__ * GlobalVar.Results.Ng)) * _structure.Factors.RF_BR[1];
 
                 //** User inputted allowable bearing.
                 if (_structure.Geometry.AllowableBearingSeis > 0)
@@ -366,12 +366,12 @@ namespace Analysis
                 }
                 else
                 {
-                    _structure.sBearingLRFD_Pae_S1a = GlobalVar.Results.SumVs1LRFD_Pae_S1a / (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Pae_S1a + Lp);
+                    _structure.sBearingLRFD_Pae_S1a = GlobalVar.Results.SumVs1LRFD_Pae_S1a / (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Pae_S1a + Df);
 
-                    _structure.sBearingLRFD_Pir_S1a = GlobalVar.Results.SumVs1LRFD_Pir_S1a / (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Pir_S1a + Lp);
+                    _structure.sBearingLRFD_Pir_S1a = GlobalVar.Results.SumVs1LRFD_Pir_S1a / (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Pir_S1a + Df);
                 }
                 _structure.seisOFoS.BearingLRFD_Pae_S1a = _structure.Qults_Pae_S1a / _structure.sBearingLRFD_Pae_S1a;
-                _structure.seisOFoS.BearingLRFD_Pir_S1a = _structure.Qults_Pae_S1a / _structure.sBearingLRFD_Pir_S1a;
+                _structure.seisOFoS.BearingLRFD_Pir_S1a = _structure.Qults_Pir_S1a / _structure.sBearingLRFD_Pir_S1a;
 
             }
             if (_structure.seisOFoS.BearingLRFD_Pae_S1a < 1.0 || _structure.seisOFoS.BearingLRFD_Pir_S1a < 1.0 || fBearing == false) return false; else return true;
