@@ -176,7 +176,7 @@ namespace Analysis
                     _structure.seisOFoS.SlidingPae = (GlobalVar.Results.SumForcesReS_Pae_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pae_LRFD_S1a);
                     _structure.seisOFoS.SlidingPaeFndn = (GlobalVar.Results.SumForcesReS1_Pae_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pae_LRFD_S1a);
 
-                    GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = (GlobalVar.Results.SumVs1LRFD_Pir_S1a * Math.Tan(wall_dhELP) + intercept_m * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
+                    GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = (GlobalVar.Results.SumVsLRFD_Pir_S1a * Math.Tan(wall_dhELP) + intercept_m * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
                     GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a = (GlobalVar.Results.SumVs1LRFD_Pir_S1a * Math.Tan(_structure.FoundationSoil.Phi)
                                 + _structure.FoundationSoil.Coh * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
                     GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a + _structure.ExternalEP.CalcPpWall(_structure, ref stoneRes, false) 
@@ -188,7 +188,8 @@ namespace Analysis
                     _structure.seisOFoS.SlidingPir = System.Convert.ToDouble(GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a);
                     _structure.seisOFoS.SlidingPirFndn = (GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a);
 
-                    if (slide_test == false || _structure.seisOFoS.SlidingPae < 1.00 || _structure.seisOFoS.SlidingPaeFndn < 1.0)
+                    if (slide_test == false || _structure.seisOFoS.SlidingPae < 1.00 || _structure.seisOFoS.SlidingPaeFndn < 1.0
+                        || _structure.seisOFoS.SlidingPir < 1.00 || _structure.seisOFoS.SlidingPirFndn < 1.0)
                         return false;
                     else
                         return true;
@@ -205,7 +206,7 @@ namespace Analysis
                     _structure.seisOFoS.SlidingPae = (GlobalVar.Results.SumForcesReS_Pae_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pae_LRFD_S1a);
                     _structure.seisOFoS.SlidingPaeFndn = (GlobalVar.Results.SumForcesReS1_Pae_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pae_LRFD_S1a);
 
-                    GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = (GlobalVar.Results.SumVs1LRFD_Pir_S1a * Math.Tan(wall_dhELP) + intercept_m * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
+                    GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = (GlobalVar.Results.SumVsLRFD_Pir_S1a * Math.Tan(wall_dhELP) + intercept_m * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
                     GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a = (GlobalVar.Results.SumVs1LRFD_Pir_S1a * Math.Tan(_structure.FoundationSoil.Phi)
                                 + _structure.FoundationSoil.Coh * _structure.GeoPts.BottomBack.X) * _structure.Factors.RF_GSL[1];
                     GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a = GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a + _structure.ExternalEP.CalcPpWall(_structure, ref stoneRes, false)
@@ -217,7 +218,8 @@ namespace Analysis
                     _structure.seisOFoS.SlidingPir = System.Convert.ToDouble(GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a);
                     _structure.seisOFoS.SlidingPirFndn = (GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a);
 
-                    if (slide_test == false || !(_structure.seisOFoS.SlidingPae > 1.00) || !(_structure.seisOFoS.SlidingPaeFndn > 1.0))
+                    if (slide_test == false || !(_structure.seisOFoS.SlidingPae > 1.00) || !(_structure.seisOFoS.SlidingPaeFndn > 1.0)
+                        || !(_structure.seisOFoS.SlidingPir > 1.00) || !(_structure.seisOFoS.SlidingPirFndn > 1.0))
                         return false;
                     else
                         return true;
@@ -342,16 +344,16 @@ namespace Analysis
                         lp = _structure.WallBlocks[i].Length + _structure.Geometry.LPThickness;
                 }
 
-                wallWidth = _structure.WallBlocks[i].Length - 2 * (_structure.seisOFoS.EccLRFD_Pae_S1a) + (lp);
+                wallWidth = (lp) - 2 * (_structure.seisOFoS.EccLRFD_Pae_S1a);
 
-                _structure.Qults_Pae_S1a = Convert.ToSingle(this._structure.ExternalSoil.Coh * GlobalVar.Results.Nc
+                _structure.Qults_Pae_S1a = Convert.ToSingle(this._structure.FoundationSoil.Coh * GlobalVar.Results.Nc
                     + (_structure.Geometry.LPThickness + x) * this._structure.FoundationSoil.Gamma * GlobalVar.Results.Nq
                     + 0.5 * this._structure.FoundationSoil.Gamma * (wallWidth) * GlobalVar.Results.Ng) * this._structure.Factors.RF_BR[1];
                 // VALIDATED VIA SPREADSHEET
 
-                wallWidth = _structure.WallBlocks[i].Length - 2 * (_structure.seisOFoS.EccLRFD_Pir_S1a) + (lp);
+                wallWidth = (lp) - 2 * (_structure.seisOFoS.EccLRFD_Pir_S1a);
 
-                _structure.Qults_Pir_S1a = Convert.ToSingle(this._structure.ExternalSoil.Coh * GlobalVar.Results.Nc + (_structure.Geometry.LPThickness + x) * this._structure.FoundationSoil.Gamma
+                _structure.Qults_Pir_S1a = Convert.ToSingle(this._structure.FoundationSoil.Coh * GlobalVar.Results.Nc + (_structure.Geometry.LPThickness + x) * this._structure.FoundationSoil.Gamma
                     * GlobalVar.Results.Nq + 0.5 * this._structure.FoundationSoil.Gamma * (wallWidth) * GlobalVar.Results.Ng) * this._structure.Factors.RF_BR[1];
 
                 if (_structure.Geometry.AllowableBearingSeis > 0)
@@ -371,8 +373,8 @@ namespace Analysis
                 }
                 else
                 {
-                    this._structure.sBearingLRFD_Pae_S1a = GlobalVar.Results.SumVs1LRFD_Pae_S1a / (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Pae_S1a + (lp));
-                    this._structure.sBearingLRFD_Pir_S1a = GlobalVar.Results.SumVs1LRFD_Pir_S1a / (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Pir_S1a + (lp));
+                    this._structure.sBearingLRFD_Pae_S1a = GlobalVar.Results.SumVs1LRFD_Pae_S1a / (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Pae_S1a + _structure.Geometry.LPThickness);
+                    this._structure.sBearingLRFD_Pir_S1a = GlobalVar.Results.SumVs1LRFD_Pir_S1a / (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Pir_S1a + _structure.Geometry.LPThickness);
                 }
                 // VALIDATED VIA SPREADSHEET
 
@@ -380,7 +382,7 @@ namespace Analysis
                 this._structure.seisOFoS.BearingLRFD_Pir_S1a = _structure.Qults_Pir_S1a / this._structure.sBearingLRFD_Pir_S1a;
             }
 
-            if (_structure.seisOFoS.BearingLRFD_Pae_S1a < 1.00 || _structure.seisOFoS.BearingLRFD_Pir_S1a < 1.00 || bearing_test == true)
+            if ((_structure.Seismic.SeismicOn == true && (_structure.seisOFoS.BearingLRFD_Pae_S1a < 1.00 || _structure.seisOFoS.BearingLRFD_Pir_S1a < 1.00)) || bearing_test == false)
                 return false;
             else
                 return true;
