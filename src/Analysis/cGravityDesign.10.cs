@@ -457,7 +457,7 @@ namespace Analysis
                 if (j < _Section.TheWalls.Count)
                 {
                     _Section.TheWalls[j].Copy(_Section.TheWalls[j - 1]);
-                    _Section.TheWalls[j].Geometry.Copy(_Section.TheWalls[j].Geometry);
+                    _Section.TheWalls[j].Geometry.Copy(_Section.TheWalls[j - 1].Geometry);
                     _structure = _Section.TheWalls[j];
                 }
 
@@ -714,7 +714,7 @@ namespace Analysis
                     slidingminimum = _Section.TheWalls[k].OFoS.Sliding;
                 _Section.TheWall.OFoS.Sliding = slidingminimum;
 
-                if (_Section.TheWall.Seismic.SeismicOn & _Section.DesignMethod == TDesignMethod.AASHTO_LRFD_2012 || _Section.DesignMethod == TDesignMethod.CAN_CSA_S6)
+                if (_Section.TheWall.Seismic.SeismicOn & (_Section.DesignMethod == TDesignMethod.AASHTO_LRFD_2012 || _Section.DesignMethod == TDesignMethod.CAN_CSA_S6))
                 {
                     if (_Section.TheWalls[k].seisOFoS.SlidingPae < sliding_eseism_minimum)
                         sliding_eseism_minimum = _Section.TheWalls[k].seisOFoS.SlidingPae;
