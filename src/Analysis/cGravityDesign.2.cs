@@ -203,7 +203,7 @@ namespace Analysis
                 {
                     if (_structure.Seismic.SeismicOn)
                         _structure.GeoPts.FPLinesExt = _structure.ExternalEP.FindSlopeIntercept(_structure, _structure.ExternalEP.FRho_S);
-                    if (_structure.ExternalEP.FRho > 0)
+                    else if (_structure.ExternalEP.FRho > 0)
                         _structure.GeoPts.FPLinesExt = _structure.ExternalEP.FindSlopeIntercept(_structure, _structure.ExternalEP.FRho);
                 }
                 else
