@@ -41,7 +41,7 @@ namespace Analysis
 
             if (vht < 0.0)
             {
-                if (_structure.LevelingPad == LevelingPdTypes.lpConcrete && _structure.Geometry.LPThickness >=  GlobalVar.Preferences.LvlPadLimit)
+                if (_structure.WallBlocks.Count > 0 && _structure.LevelingPad == LevelingPdTypes.lpConcrete && _structure.Geometry.LPThickness >=  GlobalVar.Preferences.LvlPadLimit)
                 {
                     _structure.GeoPts.BottomFrontLvlPd.X = (float)(_structure.WallBlocks[iBlyIndex].Blocks[0].BlockOrigin.X - _structure.Geometry.LPWidthFront);
                     _structure.GeoPts.BottomFrontLvlPd.Y = (float)(_structure.WallBlocks[iBlyIndex].Blocks[0].BlockOrigin.Y - _structure.Geometry.LPThickness);
@@ -74,6 +74,7 @@ namespace Analysis
                     _structure.GeoPts.BottomFrontLvlPd.X = (float)(_structure.WallBlocks[iBlyIndex].Blocks[0].BlockOrigin.X - _structure.Geometry.LPWidthFront);
                     _structure.GeoPts.BottomFrontLvlPd.Y = (float)(_structure.WallBlocks[iBlyIndex].Blocks[0].BlockOrigin.Y - _structure.Geometry.LPThickness);
                     _structure.GeoPts.BottomBackLvlPd.X = (float)(_structure.GeoPts.BottomFront.X + _structure.Geometry.LPWidthRear + System.Math.Cos(_structure.Geometry.Tilt) * _structure.WallBlocks[iBlyIndex].Length);
+                    _structure.GeoPts.BottomBackLvlPd.Y = (float)(_structure.GeoPts.BottomFrontLvlPd.Y - System.Math.Sin(_structure.Geometry.Tilt) * (_structure.WallBlocks[iBlyIndex].Length + _structure.Geometry.LPWidthFront + _structure.Geometry.LPWidthRear));
                 }
 
                 if (_structure.WallBlocks.Count > 1 && _structure.WallBlocks[0].Blocks[0].Blktype.Substring(0, 1) == "C")
@@ -87,7 +88,7 @@ namespace Analysis
             {
                 _structure.GeoPts.BottomBack.X = (float)(_structure.GeoPts.BottomFront.X + 0.0);
                 _structure.GeoPts.BottomBack.Y = (float)_structure.GeoPts.BottomFront.Y;
-                _structure.GeoPts.GradeTop.X = (float)(_structure.WallBlocks[0].Blocks[0].BlockOrigin.X + System.Math.Tan(_structure.Geometry.Alpha - System.Math.PI / 2.0) * _structure.Geometry.Ht * System.Math.Cos(_structure.Geometry.Tilt));
+                _structure.GeoPts.GradeTop.X = (float)(_structure.GeoPts.BottomFront.X + System.Math.Tan(_structure.Geometry.Alpha - System.Math.PI / 2.0) * _structure.Geometry.Ht * System.Math.Cos(_structure.Geometry.Tilt));
             }
 
             if (_structure.Geometry.Tilt > 0)
