@@ -139,8 +139,10 @@ namespace Analysis
                 {
                     if (_structure.WallBlocks[i].Blocks[0].Concrete_Vol == 0)
                     {
-                        GlobalVar.BlockVendor.DesignedByUnitMass = false;
-                        basalExtra = basalExtra + (_structure.WallBlocks[i].Height_M * _structure.WallBlocks[i].Length * Proc.GetBlockBouyantWeight(_structure, _structure.WallBlocks[i]));
+                        // a row without unit-mass data weighs by its own density, as for the other vendors
+                        double bw = Proc.GetBlockBouyantWeight(_structure, _structure.WallBlocks[i]);
+                        if (_structure.WallBlocks[i].Blocks[0].Concrete_Density != 0) bw += _structure.WallBlocks[i].Density_M - _structure.WallBlocks[i].Blocks[0].Concrete_Density;
+                        concreteInt = concreteInt + (_structure.WallBlocks[i].Height_M * _structure.WallBlocks[i].Length * bw);
                     }
                     else
                     {
@@ -217,7 +219,7 @@ namespace Analysis
                         height = -1;
                         depth = -1;
                         angle = _structure.ExternalEP.FFaceAngle;
-                        if (Math.Round(_structure.SoilBlocks[i].Depth - _structure.SoilBlocks[i].Height * Math.Sin(Math.Abs(angle) + _structure.Geometry.Tilt), 4) <= 0)
+                        if (Math.Round(_structure.SoilBlocks[i].Depth - _structure.SoilBlocks[i].Height * Math.Tan(Math.Abs(angle) + _structure.Geometry.Tilt), 4) <= 0)
                         {
                             height = 0;
                             depth = _structure.SoilBlocks[i].Depth;
@@ -333,36 +335,21 @@ namespace Analysis
                 GlobalVar.Results.Weight[11] = 0;
 
                 if (_structure.Geometry.LiveLoad > 0 && _structure.GeoPts.LLOffset.X < _structure.GeoPts.CalcReinEndBottom.X)
-                    if (_structure.GeoPts.BottomBack.X < _structure.GeoPts.SlopeOffLLW.X)
+                    if (_structure.GeoPts.CalcReinEndBottom.X < _structure.GeoPts.SlopeOffLLW.X)
                         GlobalVar.Results.Weight[7] = (_structure.GeoPts.CalcReinEndBottom.X - _structure.GeoPts.LLOffset.X) * _structure.Geometry.LiveLoad;
                     else
                         GlobalVar.Results.Weight[7] = (_structure.GeoPts.SlopeOffLLW.X - _structure.GeoPts.LLOffset.X) * _structure.Geometry.LiveLoad;
-                else
-                    if (_structure.GeoPts.CalcReinEndBottom.X < _structure.GeoPts.SlopeOffLLW.X)
-                    GlobalVar.Results.Weight[7] = (_structure.GeoPts.CalcReinEndBottom.X - _structure.GeoPts.LLOffset.X) * _structure.Geometry.LiveLoad;
-                else
-                    GlobalVar.Results.Weight[7] = (_structure.GeoPts.SlopeOffLLW.X - _structure.GeoPts.LLOffset.X) * _structure.Geometry.LiveLoad;
                 if (_structure.Geometry.LiveLoad2 > 0 && _structure.GeoPts.LL2Offset.X < _structure.GeoPts.CalcReinEndBottom.X)
-                    if (_structure.GeoPts.BottomBack.X < _structure.GeoPts.SlopeOffLL2W.X)
+                    if (_structure.GeoPts.CalcReinEndBottom.X < _structure.GeoPts.SlopeOffLL2W.X)
                         GlobalVar.Results.Weight[11] = (_structure.GeoPts.CalcReinEndBottom.X - _structure.GeoPts.LL2Offset.X) * _structure.Geometry.LiveLoad2;
                     else
                         GlobalVar.Results.Weight[11] = (_structure.GeoPts.SlopeOffLL2W.X - _structure.GeoPts.LL2Offset.X) * _structure.Geometry.LiveLoad2;
-                else
-                    if (_structure.GeoPts.CalcReinEndBottom.X < _structure.GeoPts.SlopeOffLL2W.X)
-                    GlobalVar.Results.Weight[11] = (_structure.GeoPts.CalcReinEndBottom.X - _structure.GeoPts.LL2Offset.X) * _structure.Geometry.LiveLoad2;
-                else
-                    GlobalVar.Results.Weight[11] = (_structure.GeoPts.SlopeOffLL2W.X - _structure.GeoPts.LL2Offset.X) * _structure.Geometry.LiveLoad2;
                 GlobalVar.Results.Weight[8] = 0;
                 if (_structure.Geometry.DeadLoad > 0 && _structure.GeoPts.DLOffset.X < _structure.GeoPts.CalcReinEndBottom.X)
                     if (_structure.GeoPts.CalcReinEndBottom.X < _structure.GeoPts.SlopeOffDLW.X)
                         GlobalVar.Results.Weight[8] = (_structure.GeoPts.CalcReinEndBottom.X - _structure.GeoPts.DLOffset.X) * _structure.Geometry.DeadLoad;
                     else
                         GlobalVar.Results.Weight[8] = (_structure.GeoPts.SlopeOffDLW.X - _structure.GeoPts.DLOffset.X) * _structure.Geometry.DeadLoad;
-                else
-                    if (_structure.GeoPts.CalcReinEndBottom.X < _structure.GeoPts.SlopeOffDLW.X)
-                    GlobalVar.Results.Weight[8] = (_structure.GeoPts.CalcReinEndBottom.X - _structure.GeoPts.DLOffset.X) * _structure.Geometry.DeadLoad;
-                else
-                    GlobalVar.Results.Weight[8] = (_structure.GeoPts.SlopeOffDLW.X - _structure.GeoPts.DLOffset.X) * _structure.Geometry.DeadLoad;
                 if (GlobalVar.Preferences.MNDotSurcharge)
                 {
                     if (_structure.Geometry.MNDotLoad > 0 && _structure.GeoPts.MNDotOffset.X < _structure.GeoPts.CalcReinEndBottom.X)
@@ -370,11 +357,6 @@ namespace Analysis
                             GlobalVar.Results.Weight[9] += (_structure.GeoPts.CalcReinEndBottom.X - _structure.GeoPts.MNDotOffset.X) * _structure.Geometry.MNDotLoad;
                         else
                             GlobalVar.Results.Weight[9] += (_structure.GeoPts.SlopeOffMNDotW.X - _structure.GeoPts.MNDotOffset.X) * _structure.Geometry.MNDotLoad;
-                    else
-                        if (_structure.GeoPts.CalcReinEndBottom.X < _structure.GeoPts.MNDotOffset2.X)
-                        GlobalVar.Results.Weight[9] += (_structure.GeoPts.CalcReinEndBottom.X - _structure.GeoPts.MNDotOffset.X) * _structure.Geometry.MNDotLoad;
-                    else
-                        GlobalVar.Results.Weight[9] += (_structure.GeoPts.SlopeOffMNDotW.X - _structure.GeoPts.MNDotOffset.X) * _structure.Geometry.MNDotLoad;
                 }
                 GlobalVar.Results.Weight[10] = _structure.Geometry.ParapetWallHeight * _structure.Geometry.ParapetWallWidth * _structure.Geometry.ParapetWallDensity;
 
@@ -407,6 +389,7 @@ namespace Analysis
                 else
                 {
                     massConcrete = _structure.WallBlocks[i].Height_M * _structure.WallBlocks[i].Length * Proc.GetBlockBouyantWeight(_structure, _structure.WallBlocks[i]);
+                    massGranular = _structure.WallBlocks[i].Granular_V * _structure.WallBlocks[i].Granular_M;
                 }
 
                 massBlocks = massBlocks + (_structure.WallBlocks[i].Blocks[0].BlockOrigin.X - _structure.WallBlocks[blockStart].Blocks[0].BlockOrigin.X + CG_Move) * massConcrete + _structure.WallBlocks[i].Granular_V * _structure.WallBlocks[i].Granular_M * offsetWeight;
