@@ -163,13 +163,13 @@ namespace Analysis
 
                             if (GlobalVar.LevelingPad == LevelingPdTypes.lpConcrete && _structure.Geometry.LPThickness >= MyUtilities.Util.ft_mt(1))
                             {
-                                num10 = num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
-                                num11 = 0.5 * num9 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
+                                num10 = num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
+                                num11 = 0.5 * num9 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
                             }
                             else
                             {
-                                num10 = num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
-                                num11 = 0.5 * num9 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
+                                num10 = num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
+                                num11 = 0.5 * num9 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
                             }
                             num12 = num10 + num11;
 
@@ -180,7 +180,7 @@ namespace Analysis
                         else
                         {
                             num8 = num7 * Math.Tan(num4 + Math.Abs(num5));
-                            num10 = 0.5 * num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
+                            num10 = 0.5 * num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
                             num12 = num10;
 
                             num13 += (num * num12);
@@ -515,20 +515,23 @@ namespace Analysis
                         if (GlobalVar.Results.Vert[9] < 0.0)
                         {
                             GlobalVar.Results.Vert[9] = 0.0;
-                            num15 -= num2;
+                            num15 -= (num3 + num4 + num5);
                         }
+                        else num15 = 0;
                         GlobalVar.Results.Vert[11] = (num11 - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[11] < 0.0)
                         {
                             GlobalVar.Results.Vert[11] = 0.0;
                             num15 -= num11;
                         }
+                        else num15 = 0;
                         GlobalVar.Results.Vert[10] = (x - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[10] < 0.0)
                         {
                             GlobalVar.Results.Vert[10] = 0.0;
                             num15 -= x;
                         }
+                        else num15 = 0;
                         GlobalVar.Results.Vert[0x19] = (y - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[0x19] < 0.0)
                         {
@@ -557,18 +560,21 @@ namespace Analysis
                             GlobalVar.Results.Vert[9] = 0.0;
                             num15 -= num2;
                         }
+                        else num15 = 0;
                         GlobalVar.Results.Vert[11] = (num11 - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[11] < 0.0)
                         {
                             GlobalVar.Results.Vert[11] = 0.0;
                             num15 -= num11;
                         }
+                        else num15 = 0;
                         GlobalVar.Results.Vert[10] = (x - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[10] < 0.0)
                         {
                             GlobalVar.Results.Vert[10] = 0.0;
                             num15 -= x;
                         }
+                        else num15 = 0;
                         GlobalVar.Results.Vert[0x19] = (y - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[0x19] < 0.0)
                         {
