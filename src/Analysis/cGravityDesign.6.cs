@@ -36,7 +36,7 @@ namespace Analysis
 
             if (FaTemp < 0)
             {
-                FPaT = FPaw1 + FPaw2 + FPaw3 + FPaS + FPaSMNDot + FPaSD - FPaC + FBousq;
+                FPaT = FPaw1 + FPaw2 + FPaw3 + FPaS + FPaS2 + FPaSMNDot + FPaSD - FPaC + FBousq;
             }
             else
             {
@@ -81,8 +81,8 @@ namespace Analysis
             {
                 if (FPaC > 0)
                 {
-                    FBousq = FPaw1 + FPaw2 + FPaw3 + FPaS + FPaSMNDot + FPaSD - FPaC + FBousq;
-                    if (FBousq - FPaC > 0)
+                    T = FPaw1 + FPaw2 + FPaw3 + FPaS + FPaS2 + FPaSD + FPaSMNDot;
+                    if (T - FPaC > 0)
                     {
                         CohesionTemp = FPaC;
                         GlobalVar.Results.Horiz[9] = (FPaw1 + FPaw2 + FPaw3 - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
@@ -91,24 +91,28 @@ namespace Analysis
                             GlobalVar.Results.Horiz[9] = 0;
                             CohesionTemp = CohesionTemp - (FPaw1 + FPaw2 + FPaw3);
                         }
+                        else CohesionTemp = 0;
                         GlobalVar.Results.Horiz[11] = (FPaSD - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Horiz[11] < 0)
                         {
                             GlobalVar.Results.Horiz[11] = 0;
                             CohesionTemp = CohesionTemp - FPaSD;
                         }
+                        else CohesionTemp = 0;
                         GlobalVar.Results.Horiz[10] = (FPaS - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Horiz[10] < 0)
                         {
                             GlobalVar.Results.Horiz[10] = 0;
                             CohesionTemp = CohesionTemp - FPaS;
                         }
+                        else CohesionTemp = 0;
                         GlobalVar.Results.Horiz[25] = (FPaS2 - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Horiz[25] < 0)
                         {
                             GlobalVar.Results.Horiz[25] = 0;
                             CohesionTemp = CohesionTemp - FPaS2;
                         }
+                        else CohesionTemp = 0;
                         GlobalVar.Results.Horiz[19] = (FPaSMNDot - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Horiz[19] < 0)
                         {
@@ -140,24 +144,28 @@ namespace Analysis
                             GlobalVar.Results.Horiz[9] = 0;
                             CohesionTemp = CohesionTemp - FaTemp;
                         }
+                        else CohesionTemp = 0;
                         GlobalVar.Results.Horiz[11] = (FPaSD - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Horiz[11] < 0)
                         {
                             GlobalVar.Results.Horiz[11] = 0;
                             CohesionTemp = CohesionTemp - FPaSD;
                         }
+                        else CohesionTemp = 0;
                         GlobalVar.Results.Horiz[10] = (FPaS - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Horiz[10] < 0)
                         {
                             GlobalVar.Results.Horiz[10] = 0;
                             CohesionTemp = CohesionTemp - FPaS;
                         }
+                        else CohesionTemp = 0;
                         GlobalVar.Results.Horiz[25] = (FPaS2 - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Horiz[25] < 0)
                         {
                             GlobalVar.Results.Horiz[25] = 0;
                             CohesionTemp = CohesionTemp - FPaS2;
                         }
+                        else CohesionTemp = 0;
                         GlobalVar.Results.Horiz[19] = (FPaSMNDot - CohesionTemp) * Math.Cos(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Horiz[19] < 0)
                         {
