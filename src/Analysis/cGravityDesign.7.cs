@@ -250,15 +250,15 @@ namespace Analysis
 
                         //surcharge lenghts //limited
                         //ph 13
-                        GlobalVar.Results.LenX[13] = _structure.GeoPts.GradeTop.Y / 2;
+                        GlobalVar.Results.LenX[13] = GlobalVar.Results.LenX[10];
                         GlobalVar.Results.LenY[13] = 0.6f * (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y);
 
                         //ph 14
-                        GlobalVar.Results.LenX[14] = _structure.GeoPts.GradeTop.Y / 2;
+                        GlobalVar.Results.LenX[14] = GlobalVar.Results.LenX[10];
                         GlobalVar.Results.LenY[14] = 0.6f * (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y);
 
                         //ph 15
-                        GlobalVar.Results.LenX[15] = _structure.GeoPts.GradeTop.Y / 2;
+                        GlobalVar.Results.LenX[15] = GlobalVar.Results.LenX[10];
                         GlobalVar.Results.LenY[15] = 0.6f * (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y);
 
                         //ph16
@@ -288,7 +288,8 @@ namespace Analysis
             {
                 if ((_structure.Geometry.water == true) && (_structure.GeoPts.W_ElevFront.Y >= 0) && (_structure.GeoPts.BottomBack.Y < _Section.TheWall.Geometry.ElevFront))
                     GlobalVar.Results.LenY[9] = CalcEquivalentHt() + _structure.GeoPts.BottomBackLvlPd.Y;
-                else GlobalVar.Results.LenX[9] = _structure.GeoPts.BottomBack.X + (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y) / 3 * Math.Tan(_structure.ExternalEP.FFaceAngle) - _structure.GeoPts.BottomFront.X;
+                else GlobalVar.Results.LenY[9] = (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y) / 3;
+                GlobalVar.Results.LenX[9] = _structure.GeoPts.BottomBack.X + (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y) / 3 * Math.Tan(_structure.ExternalEP.FFaceAngle) - _structure.GeoPts.BottomFront.X;
                 GlobalVar.Results.LenX[10] = _structure.GeoPts.BottomBack.X + (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y) / 2 * Math.Tan(_structure.ExternalEP.FFaceAngle) - _structure.GeoPts.BottomFront.X;
                 GlobalVar.Results.LenX[11] = _structure.GeoPts.BottomBack.X + (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y) / 2 * Math.Tan(_structure.ExternalEP.FFaceAngle) - _structure.GeoPts.BottomFront.X;
                 GlobalVar.Results.LenX[25] = _structure.GeoPts.BottomBack.X + (_structure.GeoPts.GradeTop.Y - _structure.GeoPts.BottomBack.Y) / 2 * Math.Tan(_structure.ExternalEP.FFaceAngle) - _structure.GeoPts.BottomFront.X;
