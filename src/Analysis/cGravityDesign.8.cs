@@ -345,7 +345,7 @@ namespace Analysis
           GlobalVar.Results.MomY[19] +
           GlobalVar.Results.MomY[20] +
           GlobalVar.Results.MomY[21] +
-            GlobalVar.Results.MomX[24] +    // here x for passive force at diaphragm
+            GlobalVar.Results.MomY[24] +    // passive force at diaphragm
           GlobalVar.Results.MomY[25];
       }
       else
@@ -365,7 +365,7 @@ namespace Analysis
           GlobalVar.Results.MomY[19] +
           GlobalVar.Results.MomY[20] +
           GlobalVar.Results.MomY[21] +
-            GlobalVar.Results.MomX[24] +    // here x for passive force at diaphragm
+            GlobalVar.Results.MomY[24] +    // passive force at diaphragm
           GlobalVar.Results.MomY[25];
       }
 
