@@ -45,7 +45,7 @@ namespace Analysis
             {
                 double SumForcesReu = GlobalVar.Results.SumV * Math.Tan(slope) + intercept_m;
                 SumForcesReu += GlobalVar.Results.SumV * Math.Sin(_structure.Geometry.Tilt) * Math.Cos(_structure.Geometry.Tilt);
-                if (GlobalVar.Preferences.ckbPassiveDepth) GlobalVar.Results.SumForcesRe += _structure.ExternalEP.CalcPpWall(_structure, ref tp, false);
+                if (GlobalVar.Preferences.ckbPassiveDepth) SumForcesReu += _structure.ExternalEP.CalcPpWall(_structure, ref tp, false);
                 suma = SumForcesReu / GlobalVar.Results.SumForcesDr;
                 GlobalVar.Results.ResistingForce = SumForcesReu;
                 GlobalVar.Results.DrivingForce = GlobalVar.Results.SumForcesDr;
@@ -157,7 +157,7 @@ namespace Analysis
                     // Calculate a Factor of Safety for sliding at the base of the Block Wall
                     //Bottom tilt
                     double SumForcesRe1 = GlobalVar.Results.SumV * Math.Cos(_structure.Geometry.Tilt) * Math.Tan(slope) + intercept_m;
-                    SumForcesRe1 += GlobalVar.Results.SumForcesRe * Math.Sin(_structure.Geometry.Tilt);
+                    SumForcesRe1 += SumForcesRe1 * Math.Sin(_structure.Geometry.Tilt);
                     SumForcesRe1 += GlobalVar.Results.SumForcesDr * Math.Sin(_structure.Geometry.Tilt);
                     //Rear tilt
                     double SumForcesRe2 = GlobalVar.Results.SumV * Math.Tan(Phi_w) + 0;
@@ -193,7 +193,7 @@ namespace Analysis
                         GlobalVar.Results.SumForcesReS += _structure.ExternalEP.CalcPpWall(_structure, ref tp, false);
                     }
                     // Calculate a Factor of Safey for sliding along the foundation soil beneath the wall
-                    GlobalVar.Results.SumForcesReS1 = (GlobalVar.Results.SumVs + GlobalVar.Results.Vert[18]) * Math.Tan(_structure.FoundationSoil.Phi) + _structure.FoundationSoil.Coh + _structure.ExternalEP.CalcPp(_structure);
+                    GlobalVar.Results.SumForcesReS1 = (GlobalVar.Results.SumVs + GlobalVar.Results.Vert[18]) * Math.Tan(_structure.FoundationSoil.Phi) + _structure.FoundationSoil.Coh * _structure.GeoPts.BottomBack.X + _structure.ExternalEP.CalcPp(_structure);
                     sliding = GlobalVar.Results.SumForcesReS / (GlobalVar.Results.SumForcesDrS * Math.Cos(_structure.Geometry.Tilt));
                     if (!GlobalVar.Calc_Levelpd) _structure.seisOFoS.Sliding = GlobalVar.Results.SumForcesReS / (GlobalVar.Results.SumForcesDrS * Math.Cos(_structure.Geometry.Tilt));
                     _structure.seisOFoS.SlidingFndn = GlobalVar.Results.SumForcesReS1 / GlobalVar.Results.SumForcesDrS;
@@ -242,7 +242,7 @@ namespace Analysis
             _structure.OFoS.Eccentricity = _structure.OFoS.Ecc1 / _structure.WallBlocks[id].Length;
             if (_structure.WallBlocks.Count > 1)
             {
-                if (_structure.OFoS.Eccentricity > 0) return true;
+                if (_structure.OFoS.Eccentricity <= 0) return true;
                 if (_structure.OFoS.Eccentricity > _structure.IFoS.Eccentricity) return false;
                 else return true;
             }
