@@ -241,7 +241,7 @@ namespace Analysis
                         // stages.
                         _Section.TheWalls.Add(new cWallStructure(_Section, _structure, _structure.Geometry));
                         _Section.TheWalls[I].Copy(_Section.TheWalls[I - 1]);
-                        _Section.TheWalls[I].Geometry.Copy(_Section.TheWalls[I].Geometry);
+                        _Section.TheWalls[I].Geometry.Copy(_Section.TheWalls[I - 1].Geometry);
 
                         _structure = _Section.TheWalls[I];
                         //copies the preceding wall block rows, and adds new rows updating the lower base each time
@@ -476,7 +476,7 @@ namespace Analysis
                                     }
                                 }
 
-                        if (GlobalVar.BlockVendor.CompanyName.Length > 9 && GlobalVar.BlockVendor.CompanyName.Substring(0, 5) == "UltraBlock")
+                        if (GlobalVar.BlockVendor.CompanyName.Length > 9 && GlobalVar.BlockVendor.CompanyName.Substring(0, 10).ToUpper() == "ULTRABLOCK")
                             if (_Section.TheWalls[I].Geometry.DesignHt > Util.ft_mt(7.4))
                                 if ((vrow.Blocks[0].Name == "1X" || vrow.Blocks[0].Name == "1X") && vrow.Blocks.Count == 1 && I == 3)
                                 {
