@@ -185,13 +185,13 @@ namespace Analysis
 		            GlobalVar.Results_LvlPd.SumForcesReS1_Pae_LRFD_S1a = (GlobalVar.Results_LvlPd.SumVs1LRFD_Pae_S1a * System.Math.Tan(_structure.FoundationSoil.Phi) + (_structure.FoundationSoil.Coh * (_structure.GeoPts.BottomBackLvlPd.X - _structure.GeoPts.BottomFrontLvlPd.X))) * _structure.Factors.RF_GSL[1];
 		            GlobalVar.Results_LvlPd.SumForcesReS1_Pae_LRFD_S1a += (_structure.ExternalEP.CalcPp(_structure) * _structure.Factors.RF_PS[1]);                    
                           
-					GlobalVar.Results_LvlPd.SumForcesReS_Pae_LRFD_S1a = GlobalVar.Results.SumForcesReS_Pae_LRFD_S1a;
-					GlobalVar.Results_LvlPd.SumForcesReS1_Pae_LRFD_S1a = GlobalVar.Results.SumForcesReS1_Pae_LRFD_S1a;
+					GlobalVar.Results_LvlPd.SumForcesReS_Pae_LRFD_S1a = GlobalVar.Results_LvlPd.SumForcesReS_Pae_LRFD_S1a;
+					GlobalVar.Results_LvlPd.SumForcesReS1_Pae_LRFD_S1a = GlobalVar.Results_LvlPd.SumForcesReS1_Pae_LRFD_S1a;
 						   
 					_structure.seisOFoS.SlidingPaeFndn = System.Math.Min(GlobalVar.Results_LvlPd.SumForcesReS_Pae_LRFD_S1a, GlobalVar.Results_LvlPd.SumForcesReS1_Pae_LRFD_S1a) / GlobalVar.Results_LvlPd.SumForcesDrS_Pae_LRFD_S1a;
 			
 		            GlobalVar.Results_LvlPd.SumForcesReS_Pir_LRFD_S1a = ((GlobalVar.Results_LvlPd.SumVsLRFD_Pir_S1a * System.Math.Tan(_ftangle)) + (_finter * _structure.GeoPts.BottomBack.X)) * _structure.Factors.RF_GSL[1];
-		            GlobalVar.Results_LvlPd.SumForcesReS1_Pir_LRFD_S1a = (GlobalVar.Results_LvlPd.SumVs1LRFD_Pir_S1a * System.Math.Tan(_structure.FoundationSoil.Phi) + (_structure.FoundationSoil.Coh * _structure.GeoPts.BottomBack.X)) * _structure.Factors.RF_GSL[1];
+		            GlobalVar.Results_LvlPd.SumForcesReS1_Pir_LRFD_S1a = (GlobalVar.Results_LvlPd.SumVs1LRFD_Pir_S1a * System.Math.Tan(_structure.FoundationSoil.Phi) + (_structure.FoundationSoil.Coh * (_structure.GeoPts.BottomBackLvlPd.X - _structure.GeoPts.BottomFrontLvlPd.X))) * _structure.Factors.RF_GSL[1];
 		            GlobalVar.Results_LvlPd.SumForcesReS1_Pir_LRFD_S1a += (_structure.ExternalEP.CalcPpWall(_structure, ref _cwp, false) * _structure.Factors.RF_PS[1]);
 		            GlobalVar.Results_LvlPd.SumForcesReS1_Pir_LRFD_S1a = GlobalVar.Results_LvlPd.SumForcesReS1_Pir_LRFD_S1a;
 		            GlobalVar.Results_LvlPd.SumForcesReS1_Pir_LRFD_S1a += (_structure.ExternalEP.CalcPp(_structure) * _structure.Factors.RF_PS[1]);  
@@ -201,7 +201,7 @@ namespace Analysis
 
 					_structure.seisOFoS.SlidingFndn =System.Math.Min((Math.Round(_structure.seisOFoS.SlidingPaeFndn, 2)), (Math.Round(_structure.seisOFoS.SlidingPirFndn, 2)));
 
-		            if (System.Math.Round(_structure.seisOFoS.SlidingPae, 2) < 1.0 || System.Math.Round(_structure.seisOFoS.SlidingPaeFndn,2) < 1.0)
+		            if (System.Math.Round(_structure.seisOFoS.SlidingPae, 2) < 1.0 || System.Math.Round(_structure.seisOFoS.SlidingFndn,2) < 1.0)
 		                return false;
 		            else
 		                return true;
@@ -426,11 +426,11 @@ namespace Analysis
 					}
 				}
 
-				_structure.Qults_Pae_S1a = ((_structure.ExternalSoil.Coh * GlobalVar.Results.Nc) + ((_leveledthickness + _dummy) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq * _nq) + 0.50 * _structure.FoundationSoil.Gamma * _nprime * GlobalVar.Results.Ng * _ng) * _structure.Factors.RF_BR[1];
+				_structure.Qults_Pae_S1a = ((_structure.FoundationSoil.Coh * GlobalVar.Results.Nc) + ((_leveledthickness + _dummy) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq * _nq) + 0.50 * _structure.FoundationSoil.Gamma * _nprime * GlobalVar.Results.Ng * _ng) * _structure.Factors.RF_BR[1];
 
 				_nprime = _footingWidth - 2.0 * _structure.seisOFoS.EccLRFD_Pir_S1aF;
 
-				_structure.Qults_Pir_S1a = ((_structure.ExternalSoil.Coh * GlobalVar.Results.Nc) + ((_leveledthickness + _dummy) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq * _nq) + 0.50 * _structure.FoundationSoil.Gamma * _nprime * GlobalVar.Results.Ng * _ng) * _structure.Factors.RF_BR[1];
+				_structure.Qults_Pir_S1a = ((_structure.FoundationSoil.Coh * GlobalVar.Results.Nc) + ((_leveledthickness + _dummy) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq * _nq) + 0.50 * _structure.FoundationSoil.Gamma * _nprime * GlobalVar.Results.Ng * _ng) * _structure.Factors.RF_BR[1];
 
 				if (_structure.Geometry.AllowableBearingSeis > 0.0)
 				{
