@@ -70,7 +70,8 @@ namespace Analysis
           Name = vdata.Name;
           Tult_M = vdata.Tult_M;
           RFcr = vdata.RFcr;
-          RFd = vdata.RFd;
+          RFd[0] = vdata.RFd[0];
+          RFd[1] = vdata.RFd[1];
 
           RFid[0] = vdata.RFid[0];
           RFid[1] = vdata.RFid[1];
@@ -85,6 +86,11 @@ namespace Analysis
           Cd_idx[1] = vdata.Cd_idx[1];
           Cd_idx[2] = vdata.Cd_idx[2];
           Cd_idx[3] = vdata.Cd_idx[3];
+
+          ltds = vdata.ltds;
+          tallow = vdata.tallow;
+          stallow = vdata.stallow;
+          ConnCreep = vdata.ConnCreep;
 
           Alpha = vdata.Alpha;
           vVendor = vdata.vVendor;
