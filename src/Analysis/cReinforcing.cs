@@ -261,6 +261,10 @@ namespace Analysis
           Name = vref.Name;
           Tult_M = vref.Tult_M;
           RFcr = vref.RFcr;
+          RFd = vref.RFd;
+          RFid = vref.RFid;
+          Ci_idx = vref.Ci_idx;
+          Cd_idx = vref.Cd_idx;
 
           RF_d = vref.RF_d;
           RF_id = vref.RF_id;
@@ -271,13 +275,15 @@ namespace Analysis
           Alpha = vref.Alpha;
           LTDS = vref.LTDS;
           TAllow = vref.TAllow;
+          Connrec = vref.Connrec;
+          Shearrec = vref.Shearrec;
           Origin = vref.Origin;
           Lngth = vref.Lngth;
           Reintype = vref.Reintype;
           OFoS = new cFactorsOfSafety();
           SeisOFoS = new cFactorsOfSafety();
           vVendor = vnewvendor;
-          if (vref.vVendor == null)
+          if (vnewvendor == null)
               MessageBox.Show("Grid vendor blank");
           PercentCoverage = vref.PercentCoverage;
       }
