@@ -447,6 +447,7 @@ namespace Analysis
             vblock2.BlockOrigin = new PointF(X_end, (float)vpty.Y);
             this.Blocks.Add(vblock2);
             this.Length += vblock1.Depth_M + vblock2.Depth_M;
+            Density_M = 0;
             for (int i = 0; i < Blocks.Count; i++)
             {
                 Density_M += Blocks[i].Density_M * Blocks[i].Depth_M;
