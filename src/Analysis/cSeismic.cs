@@ -129,7 +129,7 @@ namespace Analysis
             // without a null check, so it must not be null.
             Acceleration = source.Acceleration;
             fKv = source.fKv; SeismicOn = source.SeismicOn;
-            SeismicAm = source.SeismicAm; fKh = source.fKh_global; fKh_global = source.fKh;
+            SeismicAm = source.SeismicAm; fKh = source.fKh; fKh_global = source.fKh_global;
             fKh_d = source.fKh_d; fKhint = source.fKhint; Displacement = source.Displacement;
         }
     }
