@@ -183,9 +183,9 @@ namespace Analysis
             int selectedentry = 0;
             int selectedexit = 0;
 
-            if (GlobalVar.SlopeDesign.SelectedInput >= 0)
+            if (GlobalVar.SlopeDesign.SelectedInput > 0)
                 selectedentry = GlobalVar.SlopeDesign.SelectedInput - 1;
-            if (GlobalVar.SlopeDesign.SelectedOutput >= 0)
+            if (GlobalVar.SlopeDesign.SelectedOutput > 0)
                 selectedexit = GlobalVar.SlopeDesign.SelectedOutput - 1;
 
 
@@ -218,7 +218,7 @@ namespace Analysis
 
                 do // for each exit point
                 {
-                    if (GlobalVar.SlopeDesign.SelectedInput >= 0)
+                    if (GlobalVar.SlopeDesign.SelectedInput > 0)
                     {
                         if (selectedentry < GlobalVar.SlopeDesign.SelectedInput - 1)
                         {
@@ -231,7 +231,7 @@ namespace Analysis
                             continue;
                         }
                     }
-                    if (GlobalVar.SlopeDesign.SelectedOutput >= 0)
+                    if (GlobalVar.SlopeDesign.SelectedOutput > 0)
                     {
                         if (selectedexit < GlobalVar.SlopeDesign.SelectedOutput - 1)
                         {
@@ -373,6 +373,8 @@ namespace Analysis
 
             for (int x = 0; x < vslicesdata.Count; x++)
             {
+                if (vslicesdata[x].LayerInfo.Count == 0)
+                    continue;
                 Soillength = vslicesdata[x].SliceWidth;
                 slicetop = vslicesdata[x].Midtop.Y - vslicesdata[x].Midbase.Y;
                 double tmpsum4 = vslicesdata[x].Weight;
@@ -469,7 +471,7 @@ namespace Analysis
 
                                     if (_slope.Reinforcing[j].Origin.Y + 0.2 >= GlobalVar.varc.Point3.Y)
 
-                                        if (sum4 * _slope.Reinforcing[j].Connrec.PeakIntercept1_M * sum5 * Math.Tan(_slope.Reinforcing[j].Connrec.PeakSlope1)
+                                        if (sum4 * _slope.Reinforcing[j].Connrec.PeakIntercept1_M + sum5 * Math.Tan(_slope.Reinforcing[j].Connrec.PeakSlope1)
                                           < sum4 * _slope.Reinforcing[j].Shearrec.Intercept_M + sum5 * Math.Tan(Util.Radians(_slope.Reinforcing[j].Shearrec.Slope)))
                                         {
                                             vslicesdata[x].Soil.Phi = _slope.Reinforcing[j].Connrec.PeakSlope1;
@@ -477,7 +479,7 @@ namespace Analysis
                                         }
                                         else
                                         {
-                                            vslicesdata[x].Soil.Phi = _slope.Reinforcing[j].Shearrec.Slope;
+                                            vslicesdata[x].Soil.Phi = Util.Radians(_slope.Reinforcing[j].Shearrec.Slope);
                                             vslicesdata[x].Soil.Coh = _slope.Reinforcing[j].Shearrec.Intercept_M;
                                         }
                             }
@@ -941,9 +943,9 @@ namespace Analysis
 
 
             if (_slope.GeoPts.SlopeToe.X > _slope.GeoPts.GradeTop.X)
-                axd.FacePt.Add(new cFacePts(axd.FacePt.Count, axd.FacePt.Count - 1, axd.FacePt.Count, (PointF)_slope.GeoPts.SlopeToe));
+                axd.FacePt.Add(new cFacePts(axd.FacePt.Count, axd.FacePt.Count - 1, axd.FacePt.Count + 1, (PointF)_slope.GeoPts.SlopeToe));
             if (_slope.GeoPts.SlopeOff.X > _slope.GeoPts.SlopeToe.X)
-                axd.FacePt.Add(new cFacePts(axd.FacePt.Count, axd.FacePt.Count - 1, axd.FacePt.Count, (PointF)_slope.GeoPts.SlopeOff));
+                axd.FacePt.Add(new cFacePts(axd.FacePt.Count, axd.FacePt.Count - 1, axd.FacePt.Count + 1, (PointF)_slope.GeoPts.SlopeOff));
             axd.FacePt.Add(new cFacePts(axd.FacePt.Count, axd.FacePt.Count - 1, 0, (PointF)_slope.GeoPts.MaxXBottom));
             return axd;
         }
@@ -1193,6 +1195,7 @@ namespace Analysis
             double tempo = -10000;
             double tempb = -10000;
             double wt = 0.0;
+            double totalwt = 0.0;
             double curtotalarea = 0.0;
             double[] array = new double[2];
 
@@ -1204,7 +1207,10 @@ namespace Analysis
                 wt = 0.0;
                 tlayer = DevelopListofLayers(csli.Midbase.X);
                 if (tlayer.Count == 0)
+                {
                     MessageBox.Show("No Layers added to List");
+                    continue;
+                }
                 for (int j = 0; j < tlayer.Count; j++)
                 {
                     tempo = tlayer[j].TopPt;
@@ -1268,7 +1274,7 @@ namespace Analysis
                         _Bots.Add(tempb);
                         csli.LayerInfo.Add(new cLayerInfo(tempb, tempo, tlayer[tlayer.Count - 1].Soils));
                         csli.Weight = csli.Weight + (tempo - tempb) * csli.SliceWidth * tlayer[tlayer.Count - 1].Soils.Gamma;
-                        wt = wt + csli.Weight;
+                        wt = csli.Weight;
                         curtotalarea = curtotalarea + (tempo - tempb) * csli.SliceWidth;
                     }
                     else
@@ -1277,17 +1283,18 @@ namespace Analysis
                         _Bots.Add(tempb);
                         csli.LayerInfo.Add(new cLayerInfo(tempb, tempo, tlayer[tlayer.Count - 1].Soils));
                         csli.Weight = csli.Weight + (tempo - tempb) * csli.SliceWidth * tlayer[tlayer.Count - 1].Soils.Gamma;
-                        wt = wt + csli.Weight;
+                        wt = csli.Weight;
                         curtotalarea = curtotalarea + (tempo - tempb) * csli.SliceWidth;
                     }
 
                 array[0] = array[0] + (csli.Midtop.Y - csli.Midbase.Y) * csli.SliceWidth;
                 array[1] = array[1] + (csli.Midtop.Y - csli.Midbase.Y) * csli.SliceWidth * GlobalVar.LayerData[1].Soils.Gamma;
+                totalwt = totalwt + wt;
 
                 if (csli.LayerInfo.Count == 0)
                     MessageBox.Show("No Layers counted");
             }
-            GlobalVar.varc.TotalWeight = wt;
+            GlobalVar.varc.TotalWeight = totalwt;
             GlobalVar.varc.TotalArea = curtotalarea;
             GlobalVar.varc.GrossArea[0] = array[0];
             GlobalVar.varc.GrossArea[1] = array[1];
@@ -1395,7 +1402,8 @@ namespace Analysis
                     break;
 
                 GlobalVar.slicedata.Clear();
-                incRadius(GlobalVar.SlopeDesign.SearchIncrements);
+                if (!incRadius(GlobalVar.SlopeDesign.SearchIncrements))
+                    break;
 
                 varccounter++;
             }
@@ -1439,7 +1447,7 @@ namespace Analysis
 
                 flag = incRadius(GlobalVar.SlopeDesign.SearchIncrements);
             }
-            while (GlobalVar.varc.Radius > 0);
+            while (flag && GlobalVar.varc.Radius > 0);
 
             return true;
         }
@@ -1784,7 +1792,7 @@ namespace Analysis
                     case 12:
                         RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, (PointF)_slope.GeoPts.SlopeToe));
                         aindex++;
-                        RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, (PointF)_slope.GeoPts.SlopeOff));
+                        RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, new PointF((float)_slope.GeoPts.MaxXTop.X, (float)(Math.Tan(_slope.Geometry.SlopeAngle) * (_slope.GeoPts.MaxXTop.X - _slope.GeoPts.SlopeToe.X) + _slope.GeoPts.SlopeToe.Y))));
                         aindex++;
                         RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, (PointF)_slope.GeoPts.MaxXTop));
                         aindex++;
@@ -1874,8 +1882,6 @@ namespace Analysis
                     case 22:
                         if (RetainedFill.FacePt[RetainedFill.FacePt.Count - 1].Point.X < _slope.GeoPts.SlopeToe.X)
                             RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, (PointF)_slope.GeoPts.SlopeToe));
-                        aindex++;
-                        RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, (PointF)_slope.GeoPts.SlopeOff));
                         aindex++;
                         RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, (PointF)_slope.GeoPts.MaxXTop));
                         aindex++;
