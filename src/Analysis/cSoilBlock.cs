@@ -157,11 +157,13 @@ namespace Analysis
         /// <param name="source">Soil block</param>
         public void Copy(cSoilBlock source)
         {
-            // Area and Weight are not copied, so the target keeps its own values for those two.
+            // All eight values are copied, including Area and Weight, so the target matches the source.
             Height = source.Height;
             Width = source.Width;
             Depth = source.Depth;
+            Area = source.Area;
             Density = source.Density;
+            Weight = source.Weight;
             Centroid = source.Centroid;
             Origin = source.Origin;
         }
