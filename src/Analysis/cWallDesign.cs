@@ -67,9 +67,9 @@ namespace Analysis
             {
                 newlayer.FacePt.Add(new cFacePts(5, 4, 6, _structure.GeoPts.GradeTop));
             }
-            if (_structure.GeoPts.SlopeToe.X > _structure.GeoPts.GradeTop.X) newlayer.FacePt.Add(new cFacePts(newlayer.FacePt.Count, newlayer.FacePt.Count - 1, newlayer.FacePt.Count, _structure.GeoPts.SlopeToe));
+            if (_structure.GeoPts.SlopeToe.X > _structure.GeoPts.GradeTop.X) newlayer.FacePt.Add(new cFacePts(newlayer.FacePt.Count, newlayer.FacePt.Count - 1, newlayer.FacePt.Count + 1, _structure.GeoPts.SlopeToe));
 
-            if (_structure.GeoPts.SlopeOff.X > _structure.GeoPts.SlopeToe.X) newlayer.FacePt.Add(new cFacePts(newlayer.FacePt.Count, newlayer.FacePt.Count - 1, newlayer.FacePt.Count, _structure.GeoPts.SlopeOff));
+            if (_structure.GeoPts.SlopeOff.X > _structure.GeoPts.SlopeToe.X) newlayer.FacePt.Add(new cFacePts(newlayer.FacePt.Count, newlayer.FacePt.Count - 1, newlayer.FacePt.Count + 1, _structure.GeoPts.SlopeOff));
 
             newlayer.FacePt.Add(new cFacePts(newlayer.FacePt.Count, newlayer.FacePt.Count-1, 0, _structure.GeoPts.MaxXBottom));
 
