@@ -305,20 +305,21 @@ namespace Analysis
             Factors.Copy(source.Factors);
             Seismic.Copy(source.Seismic);
 
-            // Rows are assigned by index, so this wall must already hold at least as many rows as
-            // the source, otherwise ArgumentOutOfRangeException is thrown; the row objects
-            // themselves are shared, not duplicated.
+            // The source's rows replace this wall's first rows, and rows beyond them are kept (Layout
+            // copies the preceding stage onto a stage that already holds its new row); the row
+            // objects themselves are shared, not duplicated.
             for (int i = 0; i < source.WallBlocks.Count; i++)
-            	WallBlocks[i] = source.WallBlocks[i];
-            // Soil blocks and reinforcement are appended as new objects without clearing first, so
-            // calling Copy on a wall that already has entries adds to them; with 3 existing and 2
-            // source blocks the result holds 5.
+            	if (i < WallBlocks.Count) WallBlocks[i] = source.WallBlocks[i];
+            	else WallBlocks.Add(source.WallBlocks[i]);
+            // Soil blocks and reinforcement replace this wall's entries with new objects.
+            SoilBlocks.Clear();
             for (int i = 0; i < source.SoilBlocks.Count; i++)
             {
                 cSoilBlock soilblk;
                 soilblk = new cSoilBlock(source.SoilBlocks[i]);
                 SoilBlocks.Add(soilblk);
             }
+            Reinforcing.Clear();
             for (int i = 0; i < source.Reinforcing.Count; i++)
             {
                 cReinforcing reinf;
