@@ -144,6 +144,19 @@ namespace Analysis
 			W_ElevDrain = source.W_ElevDrain ;
 			W_ElevMSEBack = source.W_ElevMSEBack;
 			W_Extent = source.W_Extent;
+			BottomFront = source.BottomFront;
+			GradeZeroPt = source.GradeZeroPt;
+			FailurePlaneEnter = source.FailurePlaneEnter;
+			FailurePlaneExit = source.FailurePlaneExit;
+			CrackEnter = source.CrackEnter;
+			CrackExit = source.CrackExit;
+			ToeMinimum = source.ToeMinimum;
+			mwater = source.mwater;
+			melevfront = source.melevfront;
+			melevback = source.melevback;
+			melevmseback = source.melevmseback;
+			mdepthdrain = source.mdepthdrain;
+			mdepthmseback = source.mdepthmseback;
 		}
 	}
 
