@@ -231,13 +231,13 @@ namespace MyUtilities
         public static double ft2xin2(double x)
         {
             if (EngUnits == true) return (x * 144);
-            else return (x * Util.mttocm);
+            else return (x * Util.mttocm * Util.mttocm);
         }
 
         public static double ft3xin3(double x)
         {
             if (EngUnits == true) return (x * 1728);
-            else return (x * Util.mttomm);
+            else return (x * Util.mttomm * Util.mttomm * Util.mttomm);
         }
 
         public static double kNm(double x)
@@ -317,11 +317,11 @@ namespace MyUtilities
         }
         public static double cm_mt(double x)
         {
-            return (x * Util.mttocm);
+            return (x / Util.mttocm);
         }
         public static double mm_mt(double x)
         {
-            return (x * Util.mttomm);
+            return (x / Util.mttomm);
         }
         ///***************
         ///pixel to foot
@@ -357,7 +357,7 @@ namespace MyUtilities
         public static double pxlxxin(double x)
         {
             if (EngUnits == true) return x / 72;
-            else return x / Util.intomm / 72;
+            else return x * Util.intomm / 72;
         }
 
         public float radians(float valx)
@@ -432,7 +432,7 @@ namespace MyUtilities
 
         public static double Square(double vx)
         {
-            return (Single)(vx * vx);
+            return (vx * vx);
         }
 
         public static string GetFileName(string szPath)
