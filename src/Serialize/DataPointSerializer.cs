@@ -277,10 +277,16 @@ namespace Serialize
             try
             {
                 TextWriter file = new StreamWriter(filename);
-                file.WriteLine("BRARIVO_Wall Version A");
-                Save(file, 1);
-                file.Flush();
-                file.Close();
+                try
+                {
+                    file.WriteLine("BRARIVO_Wall Version A");
+                    Save(file, 1);
+                    file.Flush();
+                }
+                finally
+                {
+                    file.Close();
+                }
                 file = null;
             }
             catch (Exception exc)
@@ -292,6 +298,7 @@ namespace Serialize
         void AddString(byte[] bytes, string s, ref byte index)
         {
             if (s == null) s = "";
+            if (s.Length > bytes.Length - index - 1) throw new ArgumentException("text too long for a binary save line (" + s.Length + " characters)");
             byte silen = (byte)s.Length;
             bytes[index++] = silen;
             if (silen > 0)
@@ -486,8 +493,14 @@ namespace Serialize
             {
                 FileStream fileS = new FileStream(filename, FileMode.Create, FileAccess.Write);
                 BinaryWriter file = new BinaryWriter(fileS);
-                Save(file, 1);
-                file.Close();
+                try
+                {
+                    Save(file, 1);
+                }
+                finally
+                {
+                    file.Close();
+                }
                 fileS = null;
             }
             catch (Exception exc)
@@ -503,7 +516,7 @@ namespace Serialize
             while (!sr.EndOfStream)
             {
                 string str = sr.ReadLine();
-                while (str.Length > 10)
+                while (str.Length >= 10)
                 {
                     string sLevel = str.Substring(0, 4);
                     int level = 0;
@@ -533,7 +546,7 @@ namespace Serialize
                             if (Type == "DT") AddValue(Name, DateTime.Parse(line));
                             if (Type == "SA")
                             {
-                                string[] words = line.Trim().Split(split);
+                                string[] words = line.Trim().Split(split, StringSplitOptions.RemoveEmptyEntries);
                                 int len = words.Length;
                                 float[] fa = new float[len];
                                 for (int i = 0; i < len; i++) fa[i] = float.Parse(words[i].Trim());
@@ -541,7 +554,7 @@ namespace Serialize
                             }
                             if (Type == "DA")
                             {
-                                string[] words = line.Trim().Split(split);
+                                string[] words = line.Trim().Split(split, StringSplitOptions.RemoveEmptyEntries);
                                 int len = words.Length;
                                 double[] da = new double[len];
                                 for (int i = 0; i < len; i++) da[i] = double.Parse(words[i].Trim());
@@ -718,8 +731,14 @@ namespace Serialize
             {
                 fileS = new FileStream(filename, FileMode.Open, FileAccess.Read);
                 BinaryReader file = new BinaryReader(fileS);
-                if (Load(file, 1)) ok = true; else System.Windows.Forms.MessageBox.Show("Error reading " + filename, "File Error", System.Windows.Forms.MessageBoxButtons.OK);
-                file.Close();
+                try
+                {
+                    if (Load(file, 1)) ok = true; else System.Windows.Forms.MessageBox.Show("Error reading " + filename, "File Error", System.Windows.Forms.MessageBoxButtons.OK);
+                }
+                finally
+                {
+                    file.Close();
+                }
                 fileS = null;
             }
             catch (Exception exc)
