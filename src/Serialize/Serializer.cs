@@ -9,16 +9,19 @@ namespace Serialize {
 
         public  void SerializeObject(string filename, ObjectToSerialize objectToSerialize) {
             Stream stream = File.Open(filename, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
-            BinaryFormatter bFormatter = new BinaryFormatter();
-            bFormatter.Serialize(stream, objectToSerialize);
-            stream.Close();
+            try {
+                BinaryFormatter bFormatter = new BinaryFormatter();
+                bFormatter.Serialize(stream, objectToSerialize);
+            } finally {
+                stream.Close();
+            }
         }
 
         public  ObjectToSerialize DeSerializeObject(string filename, ref string txtCode) {
             ObjectToSerialize objectToSerialize = null;
             Stream stream = null;
             try {
-                stream = File.Open(filename, FileMode.Open);
+                stream = File.Open(filename, FileMode.Open, FileAccess.Read);
                 BinaryFormatter bFormatter = new BinaryFormatter();
                 objectToSerialize = (ObjectToSerialize)bFormatter.Deserialize(stream);
             } catch (Exception ex) {
