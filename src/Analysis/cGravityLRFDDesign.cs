@@ -1237,7 +1237,7 @@ a1+
                 }
                 else
                 {
-                    _structure.QultsS1a = (_structure.ExternalSoil.Coh * GlobalVar.Results.Nc +
+                    _structure.QultsS1a = (_structure.FoundationSoil.Coh * GlobalVar.Results.Nc +
                             (lpthick + embedment) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq +
                             0.5 * _structure.FoundationSoil.Gamma * bw * GlobalVar.Results.Ng) * _structure.Factors.RF_BR[1];
                 }
@@ -1251,7 +1251,7 @@ a1+
                 }
                 else
                 {
-                    _structure.QultsS1b = (_structure.ExternalSoil.Coh * GlobalVar.Results.Nc +
+                    _structure.QultsS1b = (_structure.FoundationSoil.Coh * GlobalVar.Results.Nc +
                                   (lpthick + embedment) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq +
                                   0.5 * _structure.FoundationSoil.Gamma * bw * GlobalVar.Results.Ng) * _structure.Factors.RF_BR[1];
                 }
@@ -1266,7 +1266,7 @@ a1+
                 }
                 else
                 {
-                    _structure.QultsService = (_structure.ExternalSoil.Coh * GlobalVar.Results.Nc +
+                    _structure.QultsService = (_structure.FoundationSoil.Coh * GlobalVar.Results.Nc +
                     (lpthick + embedment) * _structure.FoundationSoil.Gamma * GlobalVar.Results.Nq +
                     0.5 * _structure.FoundationSoil.Gamma * bw * GlobalVar.Results.Ng) *_structure.Factors.RF_BR[2];
                 
