@@ -331,14 +331,14 @@ namespace Analysis
                 if (_Section.TheWall.GeoPts.DLOffset.X < ltresult)
                     if (_Section.TheWall.GeoPts.DLOffset.X + _Section.TheWall.Geometry.DeadWidth > ltresult)
                         dltemp = (ltresult - q) * DLLoad / ltresult;
-                    else dltemp = (ltresult - q) * DLLoad / ltresult;
+                    else dltemp = DLLoad * (_Section.TheWall.GeoPts.DLOffset.X + _Section.TheWall.Geometry.DeadWidth - q) / ltresult;
                 dl2temp = dltemp;
                 q = _Section.TheWall.Geometry.MNDotOffset - _Section.TheWall.GeoPts.GradeTop.X;
                 if (q <= 0) q = 0;
                 if (_Section.TheWall.Geometry.MNDotOffset < ltresult)
                     if (_Section.TheWall.Geometry.MNDotOffset + _Section.TheWall.Geometry.MNDotWidth > ltresult)
                         Temp = (ltresult - q) * Llfullrp / ltresult;
-                    else Temp = (ltresult - q) * Llfullrp / ltresult;
+                    else Temp = Llfullrp * (_Section.TheWall.Geometry.MNDotOffset + _Section.TheWall.Geometry.MNDotWidth - q) / ltresult;
                 tempslope = 0.7 * _Section.TheWall.Geometry.Ht + _Section.TheWall.WallBlocks[_Section.TheWall.WallBlocks.Count - 1].Length;
                 if (_Section.TheWall.GeoPts.SlopeToe.X >= tempslope) Slopeback = 0;
                 else if (_Section.TheWall.Geometry.SlopeLength + _Section.TheWall.GeoPts.SlopeToe.X >= tempslope)
@@ -843,10 +843,10 @@ namespace Analysis
                 }
 
                 _Section.TheWall.TotalPullout += _Section.TheWall.Reinforcing[i1].Pullout;
-                if (GlobalVar.Preferences.BlockShearInTotalPullout)
+                if (GlobalVar.Preferences.BlockShearInTotalPullout && i1 == 0)
                     _Section.TheWall.TotalPullout += _Section.TheWall.GetBaseShear(GlobalVar.Results.Vert[1]);
                 _Section.TheWall.TotalPulloutS += _Section.TheWall.Reinforcing[i1].SPullout;
-                if (GlobalVar.Preferences.BlockShearInTotalPullout)
+                if (GlobalVar.Preferences.BlockShearInTotalPullout && i1 == 0)
                     _Section.TheWall.TotalPulloutS += _Section.TheWall.GetBaseShear(GlobalVar.Results.Vert[1]);
                 double richtemp;
 
