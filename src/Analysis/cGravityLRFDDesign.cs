@@ -1291,11 +1291,11 @@ a1+
                 {
 
                     _structure.sBearingLRFD_S1a = (GlobalVar.Results.SumVs1LRFD_S1a /
-                        (_structure.GeoPts.BottomBack.X - 2 * _structure.OFoS.EccLRFD_S1a + lpthick));
+                        (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_S1a + lpthick));
                     _structure.sBearingLRFD_S1b = (GlobalVar.Results.SumVs1LRFD_S1b /
-                        (_structure.GeoPts.BottomBack.X - 2 * _structure.OFoS.EccLRFD_S1b + lpthick));
+                        (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_S1b + lpthick));
                     _structure.sBearingLRFD_Service = (GlobalVar.Results.SumVs1LRFD_Service /
-                        (_structure.GeoPts.BottomBack.X - 2 * _structure.OFoS.EccLRFD_Service + lpthick));
+                        (_structure.GeoPts.BottomBack.X - 2 * _structure.seisOFoS.EccLRFD_Service + lpthick));
 
                 }
             
