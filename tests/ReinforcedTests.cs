@@ -108,6 +108,30 @@ namespace WallDesign.Tests
     
 
         [Fact]
+        public void StripLoadsBeyondTheGridsAddNoWeightToTheReinforcedMass()
+        {
+            cSection s = Load("reinforced.wall", TDesignMethod.NCMA_09_3rd_Ed);
+            cGeometry g = s.TheWall.Geometry;
+            g.DeadLoad = 500; g.DeadOffset = 20; g.DeadWidth = 10;
+            g.LiveLoad = 500; g.LiveOffset = 20; g.LiveWidth = 10;
+            string printout = Design(s);
+            Assert.True(GlobalVar.Results.Weight[7] == 0 && GlobalVar.Results.Weight[8] == 0, printout);
+        }
+
+        [Fact]
+        public void SeismicLrfdDesignEndsWhenTheTensionPassesTheGridStrength()
+        {
+            cSection s = Load("reinforced-si.wall", TDesignMethod.AASHTO_LRFD);
+            s.TheWall.Geometry.Ht = 9;
+            s.TheWall.Geometry.MaxGridSpacing = 2;
+            s.TheWall.Seismic.SeismicOn = true;
+            s.TheWall.Seismic.Acceleration = 0.6;
+            string printout = null;
+            Assert.True(System.Threading.Tasks.Task.Run(() => printout = Design(s)).Wait(TimeSpan.FromMinutes(2)), "the design did not end");
+            Assert.Contains("reinforced wall, designed", printout);
+        }
+
+        [Fact]
         public void SeismicDesignFillsAndMeetsTheSeismicFactors()
         {
             cSection s = Load("reinforced.wall", TDesignMethod.NCMA_09_3rd_Ed);

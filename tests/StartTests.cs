@@ -95,6 +95,13 @@ namespace WallDesign.Tests
             Assert.Equal(sliding, again.TheWall.OFoS.Sliding, 3);
             Assert.Equal(overturning, again.TheWall.OFoS.Gr_Overturning, 3);
 
+            // passive resistance in front of the same rows adds its moment to the resisting side
+            cSection passive = Program.Load(saved, Paths.Data).Sections[0];
+            GlobalVar.Preferences.PassiveResistance = true;
+            GlobalVar.Preferences.ckbPassiveDepth = true;
+            Program.Design(passive, new StringWriter());
+            Assert.True(passive.TheWall.OFoS.Gr_Overturning > overturning);
+
             // the same rows behind a heavy surcharge: the check reports the failing factors
             cSection loaded = Program.Load(saved, Paths.Data).Sections[0];
             loaded.TheWall.Geometry.LiveLoad = 1000;
