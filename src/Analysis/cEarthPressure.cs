@@ -42,36 +42,36 @@ namespace Analysis
         /// Private backing fields for the properties below; each property reads or writes exactly
         /// one of them without checks, apart from FPaT.
         /// </summary>
-        private cSection au ;
-        private bool av ;
-        private double aw ;
-        private bool ax ;
-        private string ay ;
-        private double az ;
-        private double ba ;
-        private double bb ;
-        private double bc ;
-        private double bd ;
-        private double be ;
-        private double bf ;
-        private double bg ;
-        private double bh ;
-        private double bi ;
-        private double bj ;
-        private double bk ;
-        private double bl ;
-        private double bm ;
+        private cSection thesection ;
+        private bool bousinesq ;
+        private double fbousq ;
+        private bool fzoneinternal ;
+        private string fcase ;
+        private double flocalheight ;
+        private double fphi ;
+        private double fphi_ps ;
+        private double fcoh ;
+        private double fgamma ;
+        private double fgammasub ;
+        private double ffaceangle ;
+        private double fslopeangle ;
+        private double fdelta ;
+        private double frho ;
+        private double frho_s ;
+        private double fndnfrho ;
+        private double fka ;
+        private double fka_seis ;
         private double bn ;
         private double bo ;
         private double bp ;
         private double bq ;
         private double bs ;
         private double bt ;
-        private double bu ;
-        private double bv ;
-        private double bw ;
-        private double bx ;
-        private double bz ;
+        private double fpaw1 ;
+        private double fpaw2 ;
+        private double fpaw3 ;
+        private double fpawd ;
+        private double fpawr ;
         private double ca ;
         private double cb ;
         private double cc ;
@@ -79,19 +79,19 @@ namespace Analysis
         private double ce ;
         private double cf ;
         private double cg ;
-        private double ch ;
-        private double ci ;
+        private double fkae ;
+        private double fd_kae ;
         private double cj ;
-        private double ck ;
+        private double fkp ;
         private double cl ;
-        private double cm ;
-        private double cn;
-        private double co ;
-        private double cp ;
-        private double cq ;
+        private double fpp1 ;
+        private double fpp2;
+        private double fpd1 ;
+        private double fpd2 ;
+        private double fppdepth ;
         private double cr ;
         private double cs ;
-        private bool ct ;
+        private bool faashtoface ;
 
         /// <summary>
         /// Wall geometry, soils, seismic data and the sibling pressure instances; nearly every
@@ -120,8 +120,8 @@ namespace Analysis
         /// </summary>
         protected cSection _Section
 		{
-            get { return au; }
-            set { au = value; }
+            get { return thesection; }
+            set { thesection = value; }
 		}
 
 		/// <summary>
@@ -130,10 +130,10 @@ namespace Analysis
 		/// </summary>
 		public bool Bousinesq
 		{
-            get { return av; }
+            get { return bousinesq; }
 			set
 			{
-				av = value;
+				bousinesq = value;
 			}
 		}
 
@@ -143,8 +143,8 @@ namespace Analysis
 		/// </summary>
 		public double FBousq
 		{
-            get { return aw; }
-            set { aw = value; }
+            get { return fbousq; }
+            set { fbousq = value; }
 		}
 
 		/// <summary>
@@ -154,8 +154,8 @@ namespace Analysis
 		/// </summary>
 		public bool FZoneInternal
 		{
-            get { return ax; }
-            set { ax = value; }
+            get { return fzoneinternal; }
+            set { fzoneinternal = value; }
 		}
 
 
@@ -165,8 +165,8 @@ namespace Analysis
 		/// </summary>
 		public string FCase
 		{
-            get { return ay; }
-            set { ay = value; }
+            get { return fcase; }
+            set { fcase = value; }
 		}
 
 		/// <summary>
@@ -175,8 +175,8 @@ namespace Analysis
 		/// </summary>
 		public double FLocalHeight
 		{
-            get { return az; }
-            set { az = value; }
+            get { return flocalheight; }
+            set { flocalheight = value; }
 		}
 
 
@@ -186,44 +186,44 @@ namespace Analysis
 		/// </summary>
 		public double FPhi
 		{            
-            get { return ba; }
-            set { ba = value; }
+            get { return fphi; }
+            set { fphi = value; }
 		}
 
 	    public double FPhi_ps
 	    {
-            get { return bb; }
-            set { bb = value; }
+            get { return fphi_ps; }
+            set { fphi_ps = value; }
 	    }
 
 		public double FCoh
 		{
-            get { return bc; }
-            set { bc = value; }
+            get { return fcoh; }
+            set { fcoh = value; }
 		}
 
 		public double FGamma
 		{
-            get { return bd; }
-            set { bd = value; }
+            get { return fgamma; }
+            set { fgamma = value; }
 		}
 
 		public double FGammaSub
 		{
-            get { return be; }
-            set { be = value; }
+            get { return fgammasub; }
+            set { fgammasub = value; }
 		}
 
 		public double FFaceAngle
 		{
-            get { return bf; }
-            set { bf = value; }
+            get { return ffaceangle; }
+            set { ffaceangle = value; }
 		}
 
 		public double FSlopeAngle
 		{
-            get { return bg; }
-            set { bg = value; }
+            get { return fslopeangle; }
+            set { fslopeangle = value; }
 		}
 
 		/// <summary>
@@ -232,8 +232,8 @@ namespace Analysis
 		/// </summary>
 		public double FDelta
 		{
-            get { return bh; }
-            set { bh = value; }
+            get { return fdelta; }
+            set { fdelta = value; }
 		}
 
 		/// <summary>
@@ -242,8 +242,8 @@ namespace Analysis
 		/// </summary>
 		public double FRho
 		{
-            get { return bi; }
-            set { bi = value; }
+            get { return frho; }
+            set { frho = value; }
 		}
 
 		/// <summary>
@@ -252,14 +252,14 @@ namespace Analysis
 		/// </summary>
 		public double FRho_S
 		{
-            get { return bj; }
-            set { bj = value; }
+            get { return frho_s; }
+            set { frho_s = value; }
 		}
 
 		public double FndnFRho
 		{
-            get { return bk; }
-            set { bk = value; }
+            get { return fndnfrho; }
+            set { fndnfrho = value; }
 		}
 
 		/// <summary>
@@ -268,8 +268,8 @@ namespace Analysis
 		/// </summary>
 		public double FKa
 		{
-            get { return bl; }
-            set { bl = value; }
+            get { return fka; }
+            set { fka = value; }
 		}
 
 		/// <summary>
@@ -278,8 +278,8 @@ namespace Analysis
 		/// </summary>
 		public double FKa_seis
 		{
-            get { return bm; }
-            set { bm = value; }
+            get { return fka_seis; }
+            set { fka_seis = value; }
 		}
 
 
@@ -326,20 +326,20 @@ namespace Analysis
 			/// </summary>
 			public double FPaw1
 			{
-            get { return bu; }
-            set { bu = value; }
+            get { return fpaw1; }
+            set { fpaw1 = value; }
 			}
 
 			public double FPaw2
 			{
-                get { return bv; }
-                set { bv = value; }
+                get { return fpaw2; }
+                set { fpaw2 = value; }
 			}
 
 			public double FPaw3
 			{
-                get { return bw; }
-                set { bw = value; }
+                get { return fpaw3; }
+                set { fpaw3 = value; }
 			}
 
 		/// <summary>
@@ -348,8 +348,8 @@ namespace Analysis
 		/// </summary>
 		public double FPawd
 		{
-            get { return bx; }
-            set { bx = value; }
+            get { return fpawd; }
+            set { fpawd = value; }
 		}
 
 		/// <summary>
@@ -358,8 +358,8 @@ namespace Analysis
 		/// </summary>
 		public double FPawr
 		{
-			get { return bz; }
-			set { bz = value; }
+			get { return fpawr; }
+			set { fpawr = value; }
 		}
 
 		/// <summary>
@@ -438,8 +438,8 @@ namespace Analysis
 
         public double FKae
         {
-            get { return ch; }
-            set { ch = value; }
+            get { return fkae; }
+            set { fkae = value; }
         }
 
         /// <summary>
@@ -448,8 +448,8 @@ namespace Analysis
         /// </summary>
         public double FD_Kae
         {
-            get { return ci; }
-            set { ci = value; }
+            get { return fd_kae; }
+            set { fd_kae = value; }
         }
 
         /// <summary>
@@ -467,8 +467,8 @@ namespace Analysis
         /// </summary>
         public double FKp
         {
-            get { return ck; }
-            set { ck = value; }
+            get { return fkp; }
+            set { fkp = value; }
         }
 
         public double FPp // passive earth thrust
@@ -483,14 +483,14 @@ namespace Analysis
         /// </summary>
         public double FPp1
         {
-            get { return cm; }
-            set { cm = value; }
+            get { return fpp1; }
+            set { fpp1 = value; }
         }
 
         public double FPp2
         {
-            get { return cn; }
-            set { cn = value; }
+            get { return fpp2; }
+            set { fpp2 = value; }
         }
 
         /// <summary>
@@ -499,20 +499,20 @@ namespace Analysis
         /// </summary>
         public double FPd1
         {
-            get { return co; }
-            set { co = value; }
+            get { return fpd1; }
+            set { fpd1 = value; }
         }
 
         public double FPd2
         {
-            get { return cp; }
-            set { cp = value; }
+            get { return fpd2; }
+            set { fpd2 = value; }
         }
 
         public double FPpDepth
         {
-            get { return cq; }
-            set { cq = value; }
+            get { return fppdepth; }
+            set { fppdepth = value; }
         }
 
         public double FPpw // passive wall resistance
@@ -527,8 +527,8 @@ namespace Analysis
 		/// </summary>
 		public bool FAASHTOFace
 		{            
-            get { return ct; }
-            set { ct = value; }
+            get { return faashtoface; }
+            set { faashtoface = value; }
 		}
         
 

@@ -45,7 +45,7 @@ namespace Analysis
         public double Gr_Overturning_Internal { 
 			get { return gr_overturning_internal; } set { if (value>100) gr_overturning_internal = 100; else gr_overturning_internal = value; } 
 		} 
-        public double UltraBlock_Overturning { get { return jt; } set { jt = value; } }
+        public double UltraBlock_Overturning { get { return ultrablock_overturning; } set { ultrablock_overturning = value; } }
         public double Overturning { 
 			get { return overturning; } set { if (value>100) overturning = 100; else overturning = value; }}
         public double OverturningMin { get { return overturningmin; } set { overturningmin = value; } }
@@ -80,7 +80,7 @@ namespace Analysis
         public double Pullout { get { return pullout; } set { pullout = value; } }
         public double SPullout { get { return spullout; } set { spullout = value; } }
         public double SlidingPae, SlidingPir, SlidingPaeFndn, SlidingPirFndn;
-        private double jt;
+        private double ultrablock_overturning;
         // constructors
 
         public cFactorsOfSafety()
@@ -117,7 +117,7 @@ namespace Analysis
                 ecc2 = source.ecc2; SlidingRein = source.SlidingRein; SlidingFndn = source.SlidingFndn; bending = source.bending;
                 shear = source.shear; connpeak = source.connpeak; uncert = source.uncert; pullout = source.pullout; spullout = source.spullout; overturningmin = source.overturningmin;
                 eccentricity_Service = source.eccentricity_Service; eccentricity_ServiceF = source.eccentricity_ServiceF; ecclrfd_service = source.ecclrfd_service; ecclrfd_serviceF = source.ecclrfd_serviceF;
-                eccMaxinternal = source.eccMaxinternal; jt = source.jt;
+                eccMaxinternal = source.eccMaxinternal; ultrablock_overturning = source.ultrablock_overturning;
         }
         public void CopyOldData(cFactorsOfSafety source)
         {

@@ -67,130 +67,130 @@ namespace Analysis
 		/// Most fields from here down back one public property each, with no checks in between;
 		/// percentcoverage is scaled by its getter, and graveldata is itself public.
 		/// </summary>
-		private double ju;
-		private double jv;
-		private double jw;
-		private double jx;
-		private bool jy;
-		private double jz;
-		private double kb;
-		private double kc;
-		private double kd;
-		private double ke;
-		private double kf;
-		private double kg;
-		private double ki;
-		private double kj;
-		private double kl;
-		private double km;
-		private double kn;
-		private double ko;
-		private double kp;
-		private double kq;
-		private double kr;
-		private double ks;
-		private double kt;
-		private double ku;
-		private double kv;
-		private double kw;
-		private double kx;
-		private double ky;
-		private double kz;
+		private double ht;
+		private double htp;
+		private double designht;
+		private double designhtext;
+		private bool haswater;
+		private double elevfront;
+		private double elevback;
+		private double elevdrain;
+		private double elevmseback;
+		private double depthdrain;
+		private double slopetoeoffset;
+		private double slopeangle;
+		private double slopelength;
+		private double liveload;
+		private double liveoffset;
+		private double livewidth;
+		private double deadload;
+		private double deadoffset;
+		private double deadwidth;
+		private double liveload2;
+		private double ll2offset;
+		private double ll2width;
+		private double lpthickness;
+		private double lpwidthtotal;
+		private double lpwidthfront;
+		private double lpwidthrear;
+		private double delta;
+		private double minlh;
+		private double minlen;
 		private double _increment;
-		private bool la;
-		private double lb;
-		private double lc;
-		private double ld;
-		private double le;
-		private double lf;
+		private bool slopingback;
+		private double slopingangle;
+		private double toeslopeoffset;
+		private double toeslopeangle;
+		private double toeslopelength;
+		private double toeslopebench;
 		/// <summary>
 		/// Held as a percent, as read from the "PercentCoverage" key with a default of 100. The
 		/// property divides by 100, so 100 reads back as 1.0 and 75 as 0.75.
 		/// </summary>
 		private double percentcoverage;
-		private double lg;
-		private double lh;
-		private double li;
-		private double lj;
-		private double lk;
-		private double ll;
-		private double lm;
-		private double ln;
-		private bool lo;
-		private double lp;
-		private double lq;
-		private double lr;
-		private double ls;
-		private double lt;
-		private double lu;
-		private double lv;
-		private double lw;
-		private double lx;
-		private double ly;
+		private double mndotload;
+		private double mndotoffset;
+		private double mndotwidth;
+		private double mndotoffset2;
+		private double mndotwidth2;
+		private double baseelevation;
+		private double baseblockoffset;
+		private double maxgridspacing;
+		private bool showcutangle;
+		private double cutangle;
+		private double minembedmentlength;
+		private double surcharge;
+		private double enterpoint;
+		private double exitpoint;
+		private double parapetwallheight;
+		private double parapetwallwidth;
+		private double parapetwalldensity;
+		private double allowablebearing;
+		private double allowablebearingseis;
 		/// <summary>
 		/// Public and may be null: the copy constructor returns before creating it when given null,
 		/// and Copy, LoadObjectData and SaveObjectData each check it.
 		/// </summary>
 		public cGravelData graveldata;
-		private bool lz;
-		private double ma;
-		private bool mb;
-		private double mc;
-		private double md;
-		private double me;
-		private double mf;
+		private bool slopeembedmentoffset_distance;
+		private double slopeembedmentoffset;
+		private bool slopeembedment;
+		private double slope_level;
+		private double slope_3h_1;
+		private double slope_2h_1;
+		private double capoffset;
 
 
 
 		/// <summary>
 		/// The required height of the MSE wall
 		/// </summary>
-		public double Ht { get { return ju; } set { ju = value; } }
+		public double Ht { get { return ht; } set { ht = value; } }
 
 		/// <summary>
 		/// The height of the MSE wall in the plate
 		/// </summary>
-		public double Htp { get { return jv; } set { jv = value; } }
+		public double Htp { get { return htp; } set { htp = value; } }
 
 		/// <summary>
 		/// The height of a wall with a drainage layer
 		/// </summary>
-		public double DesignHt { get { return jw; } set { jw = value; } }
+		public double DesignHt { get { return designht; } set { designht = value; } }
 
 		/// <summary>
 		/// The height of the slope
 		/// </summary>
-		public double DesignHtExt { get { return jx; } set { jx = value; } }
+		public double DesignHtExt { get { return designhtext; } set { designhtext = value; } }
 
 		/// <summary>
 		/// Is there water
 		/// </summary>
-		public bool water { get { return jy; } set { jy = value; } }
+		public bool water { get { return haswater; } set { haswater = value; } }
 
 		/// <summary>
 		/// The lowest elevation of a station
 		/// </summary>
-		public double ElevFront { get { return jz; } set { jz = value; } }
+		public double ElevFront { get { return elevfront; } set { elevfront = value; } }
 
 		/// <summary>
 		/// The highest elevation of a station
 		/// </summary>
-		public double ElevBack { get { return kb; } set { kb = value; } }
+		public double ElevBack { get { return elevback; } set { elevback = value; } }
 
 		/// <summary>
 		/// The minimum elveation of the drainage blanket
 		/// </summary>
-		public double ElevDrain { get { return kc; } set { kc = value; } }
+		public double ElevDrain { get { return elevdrain; } set { elevdrain = value; } }
 
 		/// <summary>
 		/// The elevation at the back of the MSE wall
 		/// </summary>
-		public double ElevMSEBack { get { return kd; } set { kd = value; } }
+		public double ElevMSEBack { get { return elevmseback; } set { elevmseback = value; } }
 
 		/// <summary>
 		/// The depth of the drainage blanket
 		/// </summary>
-		public double DepthDrain { get { return ke; } set { ke = value; } }
+		public double DepthDrain { get { return depthdrain; } set { depthdrain = value; } }
 
 		/// <summary>
 		/// The amount the wall toe is belowthe slope
@@ -257,106 +257,106 @@ namespace Analysis
 		/// <summary>
 		/// The distance from the back of the wall to the slope toe
 		/// </summary>
-		public double SlopeToeOffset { get { return kf; } set { kf = value; } }
+		public double SlopeToeOffset { get { return slopetoeoffset; } set { slopetoeoffset = value; } }
 
 		/// <summary>
 		/// The slope of the sloped face
 		/// (in radians)
 		/// </summary>
-		public double SlopeAngle { get { return kg; } set { kg = value; } }
+		public double SlopeAngle { get { return slopeangle; } set { slopeangle = value; } }
 
 		/// <summary>
 		/// The length of the sloped face
 		/// </summary>
-		public double SlopeLength { get { return ki; } set { ki = value; } }
+		public double SlopeLength { get { return slopelength; } set { slopelength = value; } }
 
 		/// <summary>
 		/// The number of tsf of a live load applied to the 
 		/// right of the wall
 		/// </summary>
-		public double LiveLoad { get { return kj; } set { kj = value; } }
+		public double LiveLoad { get { return liveload; } set { liveload = value; } }
 
 		/// <summary>
 		/// The distance from the back of a wall to the live load
 		/// </summary>
-		public double LiveOffset { get { return kl; } set { kl = value; } }
+		public double LiveOffset { get { return liveoffset; } set { liveoffset = value; } }
 
 		/// <summary>
 		/// The width of the live load
 		/// </summary>
-		public double LiveWidth { get { return km; } set { km = value; } }
+		public double LiveWidth { get { return livewidth; } set { livewidth = value; } }
 
 		/// <summary>
 		/// The number of tsf of a dead load applied to the 
 		/// right of the wall
 		/// </summary>
-		public double DeadLoad { get { return kn; } set { kn = value; } }
+		public double DeadLoad { get { return deadload; } set { deadload = value; } }
 
 		/// <summary>
 		/// The distance from the back of a wall to the load
 		/// </summary>
-		public double DeadOffset { get { return ko; } set { ko = value; } }
+		public double DeadOffset { get { return deadoffset; } set { deadoffset = value; } }
 
 		/// <summary>
 		/// The width of the dead load
 		/// </summary>
-		public double DeadWidth { get { return kp; } set { kp = value; } }
+		public double DeadWidth { get { return deadwidth; } set { deadwidth = value; } }
 
 		/// <summary>
 		/// The number of tsf of a live load applied to the 
 		/// right of the wall
 		/// </summary>
-		public double LiveLoad2 { get { return kq; } set { kq = value; } }
+		public double LiveLoad2 { get { return liveload2; } set { liveload2 = value; } }
 
 		/// <summary>
 		/// The distance from the back of a wall to the live load
 		/// </summary>
-		public double LL2Offset { get { return kr; } set { kr = value; } }
+		public double LL2Offset { get { return ll2offset; } set { ll2offset = value; } }
 
 		/// <summary>
 		/// The width of the live load
 		/// </summary>
-		public double LL2Width { get { return ks; } set { ks = value; } }
+		public double LL2Width { get { return ll2width; } set { ll2width = value; } }
 
 		/// <summary>
 		/// The thickenss of a leveling pad
 		/// </summary>
-		public double LPThickness { get { return kt; } set { kt = value; } }
+		public double LPThickness { get { return lpthickness; } set { lpthickness = value; } }
 
 		/// <summary>
 		/// The width of a leveling pad supporting the MSE
 		/// wall
 		/// </summary>
-		public double LPWidth { get { return ku; } set { ku = value; } }
+		public double LPWidth { get { return lpwidthtotal; } set { lpwidthtotal = value; } }
 
 		/// <summary>
 		/// The width of the leveling pad beneath the soil in 
 		///  front of the block
 		/// </summary>
-		public double LPWidthFront { get { return kv; } set { kv = value; } }
+		public double LPWidthFront { get { return lpwidthfront; } set { lpwidthfront = value; } }
 
 		/// <summary>
 		/// The width of the leveling pad beneath the front of 
 		/// the block
 		/// </summary>
-		public double LPWidthRear { get { return kw; } set { kw = value; } }
+		public double LPWidthRear { get { return lpwidthrear; } set { lpwidthrear = value; } }
 
 		/// <summary>
 		/// The end batter - angle of friction between the 
 		///  reinforced and retained soil
 		/// </summary>
-		public double Delta { get { return kx; } set { kx = value; } }
+		public double Delta { get { return delta; } set { delta = value; } }
 
 		/// <summary>
 		/// Height over which the sloping battery 
 		/// may be used
 		/// </summary>
-		public double MinLH { get { return ky; } set { ky = value; } }
+		public double MinLH { get { return minlh; } set { minlh = value; } }
 
 		/// <summary>
 		/// The shortest length of reinforcement desired
 		/// </summary>
-		public double MinLen { get { return kz; } set { kz = value; } }
+		public double MinLen { get { return minlen; } set { minlen = value; } }
 
 		/// <summary>
 		/// The smallest increment in which a plate can be created
@@ -366,34 +366,34 @@ namespace Analysis
 		/// <summary>
 		/// Is there a sloping back
 		/// </summary>
-		public bool SlopingBack { get { return la; } set { la = value; } }
+		public bool SlopingBack { get { return slopingback; } set { slopingback = value; } }
 
 		/// <summary>
 		/// The angle of a slope at the sloping back
 		/// (the 90 degree angle is at the bottom)
 		/// </summary>
-		public double SlopingAngle { get { return lb; } set { lb = value; } }
+		public double SlopingAngle { get { return slopingangle; } set { slopingangle = value; } }
 
 		/// <summary>
 		/// The offset from the back of The backblock 
 		/// to the bottom of a slope
 		/// </summary>
-		public double ToeSlopeOffset { get { return lc; } set { lc = value; } }
+		public double ToeSlopeOffset { get { return toeslopeoffset; } set { toeslopeoffset = value; } }
 
 		/// <summary>
 		/// The angle of a slope next to, and  below, a wall
 		/// </summary>
-		public double ToeSlopeAngle { get { return ld; } set { ld = value; } }
+		public double ToeSlopeAngle { get { return toeslopeangle; } set { toeslopeangle = value; } }
 
 		/// <summary>
 		/// The length of a slope next to, and below, a wall
 		/// </summary>
-		public double ToeSlopeLength { get { return le; } set { le = value; } }
+		public double ToeSlopeLength { get { return toeslopelength; } set { toeslopelength = value; } }
 
 		/// <summary>
 		/// The length of the bench between the toe of the upper slope and the upper portion of the lower slope
 		/// </summary>
-		public double ToeSlopeBench { get { return lf; } set { lf = value; } }
+		public double ToeSlopeBench { get { return toeslopebench; } set { toeslopebench = value; } }
 
 		/// <summary>
 		/// The part of the reinforcement the plates cover, as a fraction
@@ -403,57 +403,57 @@ namespace Analysis
 		/// <summary>
 		/// The wall load on the eastern side
 		/// </summary>
-		public double MNDotLoad { get { return lg; } set { lg = value; } }
+		public double MNDotLoad { get { return mndotload; } set { mndotload = value; } }
 
 		/// <summary>
 		/// The offset of the wall load on the eastern side
 		/// </summary>
-		public double MNDotOffset { get { return lh; } set { lh = value; } }
+		public double MNDotOffset { get { return mndotoffset; } set { mndotoffset = value; } }
 
 		/// <summary>
 		/// The width of the wall load on the eastern side
 		/// </summary>
-		public double MNDotWidth { get { return li; } set { li = value; } }
+		public double MNDotWidth { get { return mndotwidth; } set { mndotwidth = value; } }
 
 		/// <summary>
 		/// The offset of a second wall load on the eastern side
 		/// </summary>
-		public double MNDotOffset2 { get { return lj; } set { lj = value; } }
+		public double MNDotOffset2 { get { return mndotoffset2; } set { mndotoffset2 = value; } }
 
 		/// <summary>
 		/// The width of the second wall load on the eastern side
 		/// </summary>
-		public double MNDotWidth2 { get { return lk; } set { lk = value; } }
+		public double MNDotWidth2 { get { return mndotwidth2; } set { mndotwidth2 = value; } }
 
 		/// <summary>
 		/// The elevation of the bottom of teh station
 		/// </summary>
-		public double BaseElevation { get { return ll; } set { ll = value; } }
+		public double BaseElevation { get { return baseelevation; } set { baseelevation = value; } }
 
 		/// <summary>
 		/// The minimum offset of the back of the station
 		/// </summary>
-		public double BaseBlockOffset { get { return lm; } set { lm = value; } }
+		public double BaseBlockOffset { get { return baseblockoffset; } set { baseblockoffset = value; } }
 
 		/// <summary>
 		/// The maximum distance between vertical support blocks
 		/// </summary>
-		public double MaxGridSpacing { get { return ln; } set { ln = value; } }
+		public double MaxGridSpacing { get { return maxgridspacing; } set { maxgridspacing = value; } }
 
 		/// <summary>
 		/// To show the bevelled back of the wall
 		/// </summary>
-		public bool ShowCutAngle { get { return lo; } set { lo = value; } }
+		public bool ShowCutAngle { get { return showcutangle; } set { showcutangle = value; } }
 
 		/// <summary>
 		/// The angle at which the bevelled portion of the wall is made
 		/// </summary>
-		public double CutAngle { get { return lp; } set { lp = value; } }
+		public double CutAngle { get { return cutangle; } set { cutangle = value; } }
 
 		/// <summary>
 		/// The minimum distance of the wall below teh slope
 		/// </summary>
-		public double MinEmbedmentLength { get { return lq; } set { lq = value; } }
+		public double MinEmbedmentLength { get { return minembedmentlength; } set { minembedmentlength = value; } }
 
 		/// <summary>
 		/// The depth of the zero moment of the wall
@@ -478,78 +478,78 @@ namespace Analysis
 		/// <summary>
 		/// The shear ratio at teh bottom of the block
 		/// </summary>
-		public double fq { get { return lr; } set { lr = value; } }
+		public double fq { get { return surcharge; } set { surcharge = value; } }
 
 		/// <summary>
 		/// The location where the reinforcement enters the block
 		/// </summary>
-		public double EnterPoint { get { return ls; } set { ls = value; } }
+		public double EnterPoint { get { return enterpoint; } set { enterpoint = value; } }
 
 		/// <summary>
 		/// The location where the reinforcement leaves the block
 		/// </summary>
-		public double ExitPoint { get { return lt; } set { lt = value; } }
+		public double ExitPoint { get { return exitpoint; } set { exitpoint = value; } }
 
 		/// <summary>
 		/// The height of a parapetwall on top of the reinforcement
 		/// </summary>
-		public double ParapetWallHeight { get { return lu; } set { lu = value; } }
+		public double ParapetWallHeight { get { return parapetwallheight; } set { parapetwallheight = value; } }
 
 		/// <summary>
 		/// The width of a parapetwall on top of the reinforcement
 		/// </summary>
-		public double ParapetWallWidth { get { return lv; } set { lv = value; } }
+		public double ParapetWallWidth { get { return parapetwallwidth; } set { parapetwallwidth = value; } }
 
 		/// <summary>
 		/// The density of the wall in t/ft3
 		/// </summary>
-		public double ParapetWallDensity { get { return lw; } set { lw = value; } }
+		public double ParapetWallDensity { get { return parapetwalldensity; } set { parapetwalldensity = value; } }
 
 		/// <summary>
 		/// The the retained soil desired bearing capacity
 		/// </summary>
-		public double AllowableBearing { get { return lx; } set { lx = value; } }
+		public double AllowableBearing { get { return allowablebearing; } set { allowablebearing = value; } }
 
 		/// <summary>
 		/// The the retained soil desired bearing capacity during seismic event
 		/// </summary>
-		public double AllowableBearingSeis { get { return ly; } set { ly = value; } }
+		public double AllowableBearingSeis { get { return allowablebearingseis; } set { allowablebearingseis = value; } }
 
 		/// <summary>
 		/// Offset of embedment length is automatically calculated based on seismic design height
 		/// </summary>
-		public bool slopeEmbedmentOffset_distance { get { return lz; } set { lz = value; } }
+		public bool slopeEmbedmentOffset_distance { get { return slopeembedmentoffset_distance; } set { slopeembedmentoffset_distance = value; } }
 
 		/// <summary>
 		/// Horizontal distance from the bottom of the wall to the toe of the slope (local slope)
 		/// </summary>
-		public double slopeEmbedmentOffset { get { return ma; } set { ma = value; } }
+		public double slopeEmbedmentOffset { get { return slopeembedmentoffset; } set { slopeembedmentoffset = value; } }
 
 		/// <summary>
 		/// Should slope embedment length be incorporated
 		/// </summary>
-		public bool SlopeEmbedment { get { return mb; } set { mb = value; } }
+		public bool SlopeEmbedment { get { return slopeembedment; } set { slopeembedment = value; } }
 
 		/// <summary>
 		/// Level slope for global stability calculations
 		/// </summary>
-		public double Slope_Level { get { return mc; } set { mc = value; } }
+		public double Slope_Level { get { return slope_level; } set { slope_level = value; } }
 
 		/// <summary>
 		/// 3H:1V slope for global stability calculations
 		/// </summary>
-		public double Slope_3H_1 { get { return md; } set { md = value; } }
+		public double Slope_3H_1 { get { return slope_3h_1; } set { slope_3h_1 = value; } }
 
 		/// <summary>
 		/// 2H:1V slope for global stability calculations
 		/// </summary>
-		public double Slope_2H_1 { get { return me; } set { me = value; } }
+		public double Slope_2H_1 { get { return slope_2h_1; } set { slope_2h_1 = value; } }
 
 
 		/// <summary>
 		/// The horizontal distance from the end of the wall sliding plane
 		/// </summary>
-		public double CapOffset { get { return mf; } set { mf = value; } }
+		public double CapOffset { get { return capoffset; } set { capoffset = value; } }
 
 		/// <summary>
 		/// graveldata is the only member created here. Every other value starts at zero or false

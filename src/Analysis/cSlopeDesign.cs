@@ -23,19 +23,19 @@ namespace Analysis
         public double SelectedRadiusMax;
         public double SearchIncrements;
         public double PointIncrements;
-        private cSection ak;
+        private cSection thesection;
         private double incrmnt = 0.2;
 
         public cSection _Section
         {
             get
             {
-                return ak;
+                return thesection;
             }
 
             set
             {
-                ak = value;
+                thesection = value;
             }
         }
 

@@ -20,165 +20,165 @@ namespace LogSpiral
     // lgspiral
     public class c_LogSpiral
     {
-        private cSection na = null;
+        private cSection _section = null;
         public cSection _Section
         {
-            get { return this.na; }
-            set { this.na = value; }
+            get { return this._section; }
+            set { this._section = value; }
         }
-        private double nb;
+        private double r0;
         public double fr0
         {
-            get { return this.nb; }
-            set { this.nb = value; }
+            get { return this.r0; }
+            set { this.r0 = value; }
         }
 
         /// <summary>
         /// Radius at the fBeta1 end, read together with fr0 by both coefficient formulas; nothing
         /// here assigns it, so it must already match the current angles when a formula runs.
         /// </summary>
-        private double nc;
+        private double r1;
         public double fr1
         {
-            get { return this.nc; }
-            set { this.nc = value; }
+            get { return this.r1; }
+            set { this.r1 = value; }
         }
 
-        private double nd;
+        private double fbeta;
         public double fBeta
         {
-            get { return this.nd; }
-            set { this.nd = value; }
+            get { return this.fbeta; }
+            set { this.fbeta = value; }
         }
 
         /// <summary>
         /// Spiral angle, in radians, at the start of the trial surface; SearchForPeak resets it to
         /// zero and then steps it one degree at a time.
         /// </summary>
-        private double ne = 0.0f;
+        private double fbeta0 = 0.0f;
         public double fBeta0
         {
-            get { return this.ne; }
-            set { this.ne = value; }
+            get { return this.fbeta0; }
+            set { this.fbeta0 = value; }
         }
 
-        private double nf;
+        private double fbeta1;
         public double fBeta1
         {
-            get { return this.nf; }
-            set { this.nf = value; }
+            get { return this.fbeta1; }
+            set { this.fbeta1 = value; }
         }
 
         /// <summary>
         /// Spiral growth rate: the constructor sets it to the tangent of the soil friction angle,
         /// so the radius falls by a factor exp(-fPsi) per radian of turn.
         /// </summary>
-        private double ng;
+        private double fpsi;
         public double fPsi
         {
-            get { return this.ng; }
-            set { this.ng = value; }
+            get { return this.fpsi; }
+            set { this.fpsi = value; }
         }
 
-        private double nh;
+        private double fpsim;
         public double fPsim
         {
-            get { return this.nh; }
-            set { this.nh = value; }
+            get { return this.fpsim; }
+            set { this.fpsim = value; }
         }
 
         /// <summary>
         /// Scale radius of the spiral: the radius at angle b is fA * exp(-fPsi * b), as used by
         /// GetX, GetY, SetFA and CalcLogSpiral.
         /// </summary>
-        private double ni;
+        private double fa;
         public double fA
         {
-            get { return this.ni; }
-            set { this.ni = value; }
+            get { return this.fa; }
+            set { this.fa = value; }
         }
 
-        private double nj;
+        private double fh;
         public double fH
         {
-            get { return this.nj; }
-            set { this.nj = value; }
+            get { return this.fh; }
+            set { this.fh = value; }
         }
 
-        private double nk;
+        private double fd;
         public double fD
         {
-            get { return this.nk; }
-            set { this.nk = value; }
+            get { return this.fd; }
+            set { this.fd = value; }
         }
 
-        private double nl;
+        private double fka;
         public double fKa
         {
-            get { return this.nl; }
-            set { this.nl = value; }
+            get { return this.fka; }
+            set { this.fka = value; }
         }
 
-        private double nm;
+        private double fka_h;
         /// <summary>
         /// Result of the last Calculate or Calculate_1 call, clamped so it is never negative;
         /// SearchForPeak compares these values and CalcPae_h multiplies by it.
         /// </summary>
         public double fKa_h
         {
-            get { return this.nm; }
-            set { this.nm = value; }
+            get { return this.fka_h; }
+            set { this.fka_h = value; }
         }
 
-        private double nn;
+        private double delta;
         public double fDelta
         {
-            get { return this.nn; }
-            set { this.nn = value; }
+            get { return this.delta; }
+            set { this.delta = value; }
         }
 
-        private double no;
+        private double rho;
         public double frho
         {
-            get { return this.no; }
-            set { this.no = value; }
+            get { return this.rho; }
+            set { this.rho = value; }
         }
 
         /// <summary>
         /// Rotation added to every angle in CalcLogSpiral, so it sets the direction the drawn curve
         /// starts from around the pole.
         /// </summary>
-        private double np;
+        private double fangle;
         public double fAngle
         {
-            get { return this.np; }
-            set { this.np = value; }
+            get { return this.fangle; }
+            set { this.fangle = value; }
         }
 
-        private System.Drawing.PointF nq = new System.Drawing.PointF();
+        private System.Drawing.PointF polepoint = new System.Drawing.PointF();
         public System.Drawing.PointF Pole
         {
-            get { return this.nq; }
-            set { this.nq = value; }
+            get { return this.polepoint; }
+            set { this.polepoint = value; }
         }
 
         /// <summary>
         /// Points of the drawn spiral, the input of CreateLines; it must be assigned before
         /// CreateLines runs.
         /// </summary>
-        private List<System.Drawing.PointF> nr;
+        private List<System.Drawing.PointF> curvepoints;
         public List<System.Drawing.PointF> lgcurve
         {
-            get { return this.nr; }
-            set { this.nr = value; }
+            get { return this.curvepoints; }
+            set { this.curvepoints = value; }
         }
 
-        private List<cLine> ns;
+        private List<cLine> bottomlines;
         public List<cLine> lgbottomlines
-        { get { return this.ns; } set { this.ns = value; } }
-        private List<cLine> nt;
+        { get { return this.bottomlines; } set { this.bottomlines = value; } }
+        private List<cLine> toplines;
         public List<cLine> lgtoplines
-        { get { return this.nt; } set { this.nt = value; } }
+        { get { return this.toplines; } set { this.toplines = value; } }
         /// <summary>
         /// Wall whose spiral, geometry, soil and seismic data every calculation reads; it stays
         /// null with the parameterless constructor, and the formulas then fail when they run.

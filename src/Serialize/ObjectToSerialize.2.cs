@@ -11,32 +11,32 @@ namespace Serialize {
         public List<cGridRec>      _grid       = new List<cGridRec>();
         public List<cShearRec>      _shearrec     = new List<cShearRec>();
         
-        private cPreferences sk;
+        private cPreferences preferences;
         public cPreferences Preferences
         {
-            get { return sk; }
-            set { sk = value; }
+            get { return preferences; }
+            set { preferences = value; }
         }
 
-        private cProjectInfo sl;
+        private cProjectInfo project;
         public cProjectInfo Project
         {
-            get { return sl; }
-            set { sl = value; }
+            get { return project; }
+            set { project = value; }
         }
 
-        private List<cWallBlocks> sm;
+        private List<cWallBlocks> block;
         public List<cWallBlocks> Block
         {
-            get { return sm; }
-            set { sm = value; }
+            get { return block; }
+            set { block = value; }
         }
 
-        private List<cConnectionRec> sn;
+        private List<cConnectionRec> connrec;
         public List<cConnectionRec> ConnRec
         {
-            get { return sn; }
-            set { sn = value; }
+            get { return connrec; }
+            set { connrec = value; }
         }
 
         public ProjectObjectToSerialize () : base() {
