@@ -817,11 +817,11 @@ namespace Analysis
 
             cBlockRec trunkBlock, anchorJctBlock, cellBlockCore, nodeBlock;
             cBlockRec edgeBlock = null;
-            if (lBlock > -1) trunkBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[lBlock]);
-            if (mBlock > -1) anchorJctBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[mBlock]);
-            if (jBlock > -1) cellBlockCore = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[jBlock]);
-            if (kBlock > -1) edgeBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[kBlock]);
-            if (nBlock > 0) nodeBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[nBlock]);
+            if (lBlock > -1) trunkBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[lBlock]);
+            if (mBlock > -1) anchorJctBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[mBlock]);
+            if (jBlock > -1) cellBlockCore = new cBlockRec(GlobalVar.AllBlocksAvailable[jBlock]);
+            if (kBlock > -1) edgeBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[kBlock]);
+            if (nBlock > 0) nodeBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[nBlock]);
 
             //for systems which use traditional units
             cBlockRec trunkCore = null;
@@ -830,22 +830,22 @@ namespace Analysis
             cBlockRec thinFaceBlock = null;
             cBlockRec thinFaceCore = null;
             cBlockRec coreBlock = null;
-            if (lBlock > -1) trunkCore = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[lBlock]);
-            if (mBlock > -1) anchorJctCore = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[mBlock]);
-            if (kBlock > -1) anchorTrunkCore = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[kBlock]);
+            if (lBlock > -1) trunkCore = new cBlockRec(GlobalVar.AllBlocksAvailable[lBlock]);
+            if (mBlock > -1) anchorJctCore = new cBlockRec(GlobalVar.AllBlocksAvailable[mBlock]);
+            if (kBlock > -1) anchorTrunkCore = new cBlockRec(GlobalVar.AllBlocksAvailable[kBlock]);
             if (_section.TheWall.BlkVendor == "GravityStone Edge" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge (CAN)" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge (RAP)" || _section.TheWall.BlkVendor == "GravityStone Edge 0.33")
             {
-                if (nBlock > -1) thinFaceBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[nBlock]);
+                if (nBlock > -1) thinFaceBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[nBlock]);
             }
             else
             {
                 if (FindBlock(GlobalVar.BlockVendor.CompanyName, "Thin Face", GlobalVar.AllBlocksAvailable) >= 0)
                 {
-                    thinFaceBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[FindBlock(GlobalVar.BlockVendor.CompanyName, "Thin Face", GlobalVar.AllBlocksAvailable)]);
-                    thinFaceCore = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[FindBlock(GlobalVar.BlockVendor.CompanyName, "Thin Face", GlobalVar.AllBlocksAvailable)]);
+                    thinFaceBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[FindBlock(GlobalVar.BlockVendor.CompanyName, "Thin Face", GlobalVar.AllBlocksAvailable)]);
+                    thinFaceCore = new cBlockRec(GlobalVar.AllBlocksAvailable[FindBlock(GlobalVar.BlockVendor.CompanyName, "Thin Face", GlobalVar.AllBlocksAvailable)]);
                 }
                 if (FindBlock(GlobalVar.BlockVendor.CompanyName, "Core", GlobalVar.AllBlocksAvailable) >= 0)
-                    coreBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[FindBlock(GlobalVar.BlockVendor.CompanyName, "Core", GlobalVar.AllBlocksAvailable)]);
+                    coreBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[FindBlock(GlobalVar.BlockVendor.CompanyName, "Core", GlobalVar.AllBlocksAvailable)]);
 
                 if (thinFaceCore == null & coreBlock == null)
                 {

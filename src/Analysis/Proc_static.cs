@@ -24,15 +24,15 @@ namespace Analysis
             cBlockRec trunkBlock, anchorJctBlock, cellBlockCore, nodeBlock;
             cBlockRec edgeBlock = null;
             if (lBlock > -1)
-                trunkBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[lBlock]);
+                trunkBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[lBlock]);
             if (mBlock > -1)
-                anchorJctBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[mBlock]);
+                anchorJctBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[mBlock]);
             if (jBlock > -1)
-                cellBlockCore = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[jBlock]);
+                cellBlockCore = new cBlockRec(GlobalVar.AllBlocksAvailable[jBlock]);
             if (kBlock > -1)
-                edgeBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[kBlock]);
+                edgeBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[kBlock]);
             if (nBlock > 0)
-                nodeBlock = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[nBlock]);
+                nodeBlock = new cBlockRec(GlobalVar.AllBlocksAvailable[nBlock]);
 
             //for systems which use traditional units
             cBlockRec cellBlockTrunk = null;
@@ -44,15 +44,15 @@ namespace Analysis
             cBlockRec singleCell = null;
             cBlockRec miniCell = null;
             if (lBlock > -1)
-                cellBlockTrunk = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[lBlock]);
+                cellBlockTrunk = new cBlockRec(GlobalVar.AllBlocksAvailable[lBlock]);
             if (mBlock > -1)
-                cellBlockAnchorBack = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[mBlock]);
+                cellBlockAnchorBack = new cBlockRec(GlobalVar.AllBlocksAvailable[mBlock]);
             if (kBlock > -1)
-                singleCellTrunk = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[kBlock]);
+                singleCellTrunk = new cBlockRec(GlobalVar.AllBlocksAvailable[kBlock]);
             if (GlobalVar.BlockVendor.CompanyName == "GravityStone Edge" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge (CAN)" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge (RAP)" || GlobalVar.BlockVendor.CompanyName == "GravityStone Edge 0.33")
             {
                 if (nBlock > -1)
-                    miniCell = new cBlockRec((cBlockRec)GlobalVar.AllBlocksAvailable[nBlock]);
+                    miniCell = new cBlockRec(GlobalVar.AllBlocksAvailable[nBlock]);
             }
             else
             {

@@ -185,7 +185,7 @@ namespace Analysis
                     GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a = GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a + _structure.ExternalEP.CalcPp(_structure)
                                                                * _structure.Factors.RF_PS[1];
                     _structure.ResultData.SumForcesReS1_Pir_LRFD_S1a = GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a;
-                    _structure.seisOFoS.SlidingPir = System.Convert.ToDouble(GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a);
+                    _structure.seisOFoS.SlidingPir = GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a;
                     _structure.seisOFoS.SlidingPirFndn = (GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a);
 
                     if (slide_test == false || _structure.seisOFoS.SlidingPae < 1.00 || _structure.seisOFoS.SlidingPaeFndn < 1.0
@@ -215,7 +215,7 @@ namespace Analysis
                     GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a = GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a + _structure.ExternalEP.CalcPp(_structure)
                                                                * _structure.Factors.RF_PS[1];
                     _structure.ResultData.SumForcesReS1_Pir_LRFD_S1a = GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a;
-                    _structure.seisOFoS.SlidingPir = System.Convert.ToDouble(GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a);
+                    _structure.seisOFoS.SlidingPir = GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a;
                     _structure.seisOFoS.SlidingPirFndn = (GlobalVar.Results.SumForcesReS1_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a);
 
                     if (slide_test == false || !(_structure.seisOFoS.SlidingPae > 1.00) || !(_structure.seisOFoS.SlidingPaeFndn > 1.0)

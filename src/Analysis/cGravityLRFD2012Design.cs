@@ -153,7 +153,7 @@ namespace Analysis
 		            _structure.seisOFoS.SlidingPir = GlobalVar.Results.SumForcesReS_Pir_LRFD_S1a / GlobalVar.Results.SumForcesDrS_Pir_LRFD_S1a;
 		        }
 
-				if (final == false || Convert.ToDouble(_structure.seisOFoS.SlidingPae) < 1.0 || Convert.ToDouble(_structure.seisOFoS.SlidingPir) < 1.0)
+				if (final == false || _structure.seisOFoS.SlidingPae < 1.0 || _structure.seisOFoS.SlidingPir < 1.0)
 		            return false;
 		        else
 		            return true;
@@ -453,7 +453,7 @@ namespace Analysis
 				_structure.seisOFoS.BearingLRFD_Pir_S1a = _structure.Qults_Pir_S1a / _structure.sBearingLRFD_Pir_S1a;
 			}
 
-			if (Convert.ToDouble(_structure.seisOFoS.BearingLRFD_Pae_S1a) < 1.0 || Convert.ToDouble(_structure.seisOFoS.BearingLRFD_Pir_S1a) < 1.0 || _final == false)
+			if (_structure.seisOFoS.BearingLRFD_Pae_S1a < 1.0 || _structure.seisOFoS.BearingLRFD_Pir_S1a < 1.0 || _final == false)
 				return false;
 			else
 				return true;
