@@ -414,29 +414,29 @@ namespace Analysis
         public virtual void CalcVerticals()
         {
             int num;
-            double num2 = -1.0;
-            double num3 = 0.0;
-            double num4 = 0.0;
-            double num5 = 0.0;
+            double FaTemp = -1.0;
+            double FPaw1 = 0.0;
+            double FPaw2 = 0.0;
+            double FPaw3 = 0.0;
 
             if (_structure.Geometry.water && _structure.GeoPts.W_ElevFront.Y >= 0)
             {
-                num2 = -1.0;
-                num3 = _structure.ExternalEP.FPaw1;
-                num4 = _structure.ExternalEP.FPaw2;
-                num5 = _structure.ExternalEP.FPaw3;
+                FaTemp = -1.0;
+                FPaw1 = _structure.ExternalEP.FPaw1;
+                FPaw2 = _structure.ExternalEP.FPaw2;
+                FPaw3 = _structure.ExternalEP.FPaw3;
             }
             else
             {
-                num2 = _structure.ExternalEP.FPa;
+                FaTemp = _structure.ExternalEP.FPa;
             }
 
-            double x = _structure.ExternalEP.FPaS;
-            double y = _structure.ExternalEP.FPaS2;
-            double num10 = _structure.ExternalEP.FPaSMNDot;
-            double num11 = _structure.ExternalEP.FPaSD;
-            double num12 = _structure.ExternalEP.FPaC;
-            bool flag = false;
+            double FPaS = _structure.ExternalEP.FPaS;
+            double FPaS2 = _structure.ExternalEP.FPaS2;
+            double FPaSMNDot = _structure.ExternalEP.FPaSMNDot;
+            double FPaSD = _structure.ExternalEP.FPaSD;
+            double FPaC = _structure.ExternalEP.FPaC;
+            bool vforceZero = false;
 
             for (int i = 0; i < GlobalVar.Results.Vert.Length; i++)
             {
@@ -460,19 +460,19 @@ namespace Analysis
             if (!GlobalVar.Gravity)
             {
                 GlobalVar.Results.Vert[7] = GlobalVar.Results.Weight[7];
-                GlobalVar.Results.Vert[0x1a] = GlobalVar.Results.Weight[11];
+                GlobalVar.Results.Vert[26] = GlobalVar.Results.Weight[11];
                 GlobalVar.Results.Vert[8] = GlobalVar.Results.Weight[8];
             }
             else if (_Section.VertInterface)
             {
                 GlobalVar.Results.Vert[7] = GlobalVar.Results.Weight[7];
-                GlobalVar.Results.Vert[0x1a] = GlobalVar.Results.Weight[11];
+                GlobalVar.Results.Vert[26] = GlobalVar.Results.Weight[11];
                 GlobalVar.Results.Vert[8] = GlobalVar.Results.Weight[8];
             }
             else
             {
                 GlobalVar.Results.Vert[7] = 0.0;
-                GlobalVar.Results.Vert[0x1a] = 0.0;
+                GlobalVar.Results.Vert[26] = 0.0;
                 GlobalVar.Results.Vert[8] = 0.0;
             }
 
@@ -480,106 +480,106 @@ namespace Analysis
             {
                 if (_Section.NCMAVForce_zero && !_Section.MultiDepth)
                 {
-                    flag = true;
+                    vforceZero = true;
                 }
                 else
                 {
-                    flag = false;
+                    vforceZero = false;
                 }
             }
             else
             {
-                flag = false;
+                vforceZero = false;
             }
 
-            double num14;
-            double num15;
+            double T;
+            double CohesionTemp;
 
-            if (num12 > 0.0)
+            if (FPaC > 0.0)
             {
                 if (_structure.Geometry.water && _structure.GeoPts.W_ElevFront.Y >= 0)
                 {
-                    num14 = num3 + num4 + num5 + x + y + num11 + num10;
-                    if ((num14 - num12) <= 0.0)
+                    T = FPaw1 + FPaw2 + FPaw3 + FPaS + FPaS2 + FPaSD + FPaSMNDot;
+                    if ((T - FPaC) <= 0.0)
                     {
                         GlobalVar.Results.Vert[9] = 0.0;
                         GlobalVar.Results.Vert[10] = 0.0;
                         GlobalVar.Results.Vert[11] = 0.0;
-                        GlobalVar.Results.Vert[0x13] = 0.0;
-                        GlobalVar.Results.Vert[0x19] = 0.0;
+                        GlobalVar.Results.Vert[19] = 0.0;
+                        GlobalVar.Results.Vert[25] = 0.0;
                     }
                     else
                     {
-                        num15 = num12;
-                        GlobalVar.Results.Vert[9] = (num3 + num4 + num5 - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
+                        CohesionTemp = FPaC;
+                        GlobalVar.Results.Vert[9] = (FPaw1 + FPaw2 + FPaw3 - CohesionTemp) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[9] < 0.0)
                         {
                             GlobalVar.Results.Vert[9] = 0.0;
-                            num15 -= (num3 + num4 + num5);
+                            CohesionTemp -= (FPaw1 + FPaw2 + FPaw3);
                         }
-                        else num15 = 0;
-                        GlobalVar.Results.Vert[11] = (num11 - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
+                        else CohesionTemp = 0;
+                        GlobalVar.Results.Vert[11] = (FPaSD - CohesionTemp) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[11] < 0.0)
                         {
                             GlobalVar.Results.Vert[11] = 0.0;
-                            num15 -= num11;
+                            CohesionTemp -= FPaSD;
                         }
-                        else num15 = 0;
-                        GlobalVar.Results.Vert[10] = (x - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
+                        else CohesionTemp = 0;
+                        GlobalVar.Results.Vert[10] = (FPaS - CohesionTemp) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[10] < 0.0)
                         {
                             GlobalVar.Results.Vert[10] = 0.0;
-                            num15 -= x;
+                            CohesionTemp -= FPaS;
                         }
-                        else num15 = 0;
-                        GlobalVar.Results.Vert[0x19] = (y - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
-                        if (GlobalVar.Results.Vert[0x19] < 0.0)
+                        else CohesionTemp = 0;
+                        GlobalVar.Results.Vert[25] = (FPaS2 - CohesionTemp) * Math.Sin(_structure.ExternalEP.ResultAngle);
+                        if (GlobalVar.Results.Vert[25] < 0.0)
                         {
-                            GlobalVar.Results.Vert[0x19] = 0.0;
-                            num15 -= y;
+                            GlobalVar.Results.Vert[25] = 0.0;
+                            CohesionTemp -= FPaS2;
                         }
                     }
                 }
                 else
                 {
-                    num14 = num2 + x + y + num11 + num10;
-                    if ((num14 - num12) <= 0.0)
+                    T = FaTemp + FPaS + FPaS2 + FPaSD + FPaSMNDot;
+                    if ((T - FPaC) <= 0.0)
                     {
                         GlobalVar.Results.Vert[9] = 0.0;
                         GlobalVar.Results.Vert[10] = 0.0;
                         GlobalVar.Results.Vert[11] = 0.0;
-                        GlobalVar.Results.Vert[0x13] = 0.0;
-                        GlobalVar.Results.Vert[0x19] = 0.0;
+                        GlobalVar.Results.Vert[19] = 0.0;
+                        GlobalVar.Results.Vert[25] = 0.0;
                     }
                     else
                     {
-                        num15 = num12;
-                        GlobalVar.Results.Vert[9] = (num2 - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
+                        CohesionTemp = FPaC;
+                        GlobalVar.Results.Vert[9] = (FaTemp - CohesionTemp) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[9] < 0.0)
                         {
                             GlobalVar.Results.Vert[9] = 0.0;
-                            num15 -= num2;
+                            CohesionTemp -= FaTemp;
                         }
-                        else num15 = 0;
-                        GlobalVar.Results.Vert[11] = (num11 - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
+                        else CohesionTemp = 0;
+                        GlobalVar.Results.Vert[11] = (FPaSD - CohesionTemp) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[11] < 0.0)
                         {
                             GlobalVar.Results.Vert[11] = 0.0;
-                            num15 -= num11;
+                            CohesionTemp -= FPaSD;
                         }
-                        else num15 = 0;
-                        GlobalVar.Results.Vert[10] = (x - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
+                        else CohesionTemp = 0;
+                        GlobalVar.Results.Vert[10] = (FPaS - CohesionTemp) * Math.Sin(_structure.ExternalEP.ResultAngle);
                         if (GlobalVar.Results.Vert[10] < 0.0)
                         {
                             GlobalVar.Results.Vert[10] = 0.0;
-                            num15 -= x;
+                            CohesionTemp -= FPaS;
                         }
-                        else num15 = 0;
-                        GlobalVar.Results.Vert[0x19] = (y - num15) * Math.Sin(_structure.ExternalEP.ResultAngle);
-                        if (GlobalVar.Results.Vert[0x19] < 0.0)
+                        else CohesionTemp = 0;
+                        GlobalVar.Results.Vert[25] = (FPaS2 - CohesionTemp) * Math.Sin(_structure.ExternalEP.ResultAngle);
+                        if (GlobalVar.Results.Vert[25] < 0.0)
                         {
-                            GlobalVar.Results.Vert[0x19] = 0.0;
-                            num15 -= y;
+                            GlobalVar.Results.Vert[25] = 0.0;
+                            CohesionTemp -= FPaS2;
                         }
                     }
 
@@ -602,20 +602,20 @@ namespace Analysis
                     GlobalVar.Results.Vert[10] = _structure.ExternalEP.FPaS * Math.Sin(_structure.ExternalEP.ResultAngle);
 
                 GlobalVar.Results.Vert[11] = _structure.ExternalEP.FPaSD * Math.Sin(_structure.ExternalEP.ResultAngle);
-                GlobalVar.Results.Vert[0x13] = _structure.ExternalEP.FPaSMNDot * Math.Sin(_structure.ExternalEP.ResultAngle);
-                GlobalVar.Results.Vert[0x19] = _structure.ExternalEP.FPaS2 * Math.Sin(_structure.ExternalEP.ResultAngle);
+                GlobalVar.Results.Vert[19] = _structure.ExternalEP.FPaSMNDot * Math.Sin(_structure.ExternalEP.ResultAngle);
+                GlobalVar.Results.Vert[25] = _structure.ExternalEP.FPaS2 * Math.Sin(_structure.ExternalEP.ResultAngle);
 
             }
 
             if ((GlobalVar.Gravity && !_Section.MultiDepth) || !GlobalVar.Gravity)
             {
-                if (flag)
+                if (vforceZero)
                 {
                     GlobalVar.Results.Vert[9] = 0.0;
                     GlobalVar.Results.Vert[10] = 0.0;
                     GlobalVar.Results.Vert[11] = 0.0;
-                    GlobalVar.Results.Vert[0x13] = 0.0;
-                    GlobalVar.Results.Vert[0x19] = 0.0;
+                    GlobalVar.Results.Vert[19] = 0.0;
+                    GlobalVar.Results.Vert[25] = 0.0;
                 }
             }
 
@@ -624,11 +624,11 @@ namespace Analysis
                 if ((GlobalVar.Gravity && !_Section.MultiDepth) || !GlobalVar.Gravity)
                 {
                     GlobalVar.Results.Vert[10] = 0.0;
-                    GlobalVar.Results.Vert[0x19] = 0.0;
+                    GlobalVar.Results.Vert[25] = 0.0;
                 }
             }
 
-            for (num = 12; num <= 0x11; num++)
+            for (num = 12; num <= 17; num++)
             {
                 GlobalVar.Results.Vert[num] = 0.0;
             }
@@ -639,8 +639,8 @@ namespace Analysis
                 GlobalVar.Results.Vert[13] = 0.0;
                 GlobalVar.Results.Vert[14] = 0.0;
                 GlobalVar.Results.Vert[15] = 0.0;
-                GlobalVar.Results.Vert[0x10] = _structure.ExternalEP.FPae * Math.Sin(_structure.ExternalEP.ResultAngle);
-                GlobalVar.Results.Vert[0x11] = 0.0;
+                GlobalVar.Results.Vert[16] = _structure.ExternalEP.FPae * Math.Sin(_structure.ExternalEP.ResultAngle);
+                GlobalVar.Results.Vert[17] = 0.0;
 
                 if (GlobalVar.Preferences.Pif_Gravity)
                     _structure.ExternalEP.FPif = (GlobalVar.Results.Vert[0] + GlobalVar.Results.Vert[1] + GlobalVar.Results.Vert[2]) * _structure.Seismic.fKh;
@@ -648,20 +648,20 @@ namespace Analysis
                     _structure.ExternalEP.FPif = (GlobalVar.Results.Vert[0] + GlobalVar.Results.Vert[1]) * _structure.Seismic.fKh;
             }
 
-            double num16 = 0.0;
+            double lpWidth = 0.0;
 
             if (GlobalVar.Calc_Levelpd)
             {
                 if (_structure.LevelingPad == LevelingPdTypes.lpConcrete)
                 {
-                    num16 = (_structure.WallBlocks[_structure.WallBlocks.Count - 1].Length + _structure.Geometry.LPWidthFront) + _structure.Geometry.LPWidthRear;
+                    lpWidth = (_structure.WallBlocks[_structure.WallBlocks.Count - 1].Length + _structure.Geometry.LPWidthFront) + _structure.Geometry.LPWidthRear;
                 }
                 else
                 {
-                    num16 = _structure.WallBlocks[_structure.WallBlocks.Count - 1].Length + _structure.Geometry.LPThickness / 2;
+                    lpWidth = _structure.WallBlocks[_structure.WallBlocks.Count - 1].Length + _structure.Geometry.LPThickness / 2;
                 }
 
-                GlobalVar.Results.Vert[18] = num16 * _structure.Geometry.LPThickness * Proc.GetLevelingPadBouyantWeight(_structure, _structure.WallBlocks);
+                GlobalVar.Results.Vert[18] = lpWidth * _structure.Geometry.LPThickness * Proc.GetLevelingPadBouyantWeight(_structure, _structure.WallBlocks);
                 GlobalVar.Results_LvlPd.Vert[18] = GlobalVar.Results.Vert[18];
             }
             else
@@ -669,24 +669,24 @@ namespace Analysis
                 if (_structure.Geometry.DesignHt > (_structure.Geometry.Ht - 0.1))
                 {
                     if (_structure.LevelingPad == LevelingPdTypes.lpConcrete)
-                        num16 = (_structure.WallBlocks[_structure.WallBlocks.Count - 1].Length + _structure.Geometry.LPWidthFront) + _structure.Geometry.LPWidthRear;
+                        lpWidth = (_structure.WallBlocks[_structure.WallBlocks.Count - 1].Length + _structure.Geometry.LPWidthFront) + _structure.Geometry.LPWidthRear;
                     else
-                        num16 = _structure.WallBlocks[_structure.WallBlocks.Count - 1].Length + _structure.Geometry.LPThickness / 2;
+                        lpWidth = _structure.WallBlocks[_structure.WallBlocks.Count - 1].Length + _structure.Geometry.LPThickness / 2;
                     if (GlobalVar.LevelingPad == LevelingPdTypes.lpGravel)
-                        GlobalVar.Results.Vert[18] = num16 * _structure.Geometry.LPThickness * Proc.GetLevelingPadBouyantWeight(_structure, _structure.WallBlocks);
+                        GlobalVar.Results.Vert[18] = lpWidth * _structure.Geometry.LPThickness * Proc.GetLevelingPadBouyantWeight(_structure, _structure.WallBlocks);
                     else
                     {
-                        GlobalVar.Results.Vert[18] = num16 * _structure.Geometry.LPThickness * Proc.GetLevelingPadBouyantWeight(_structure, _structure.WallBlocks);
+                        GlobalVar.Results.Vert[18] = lpWidth * _structure.Geometry.LPThickness * Proc.GetLevelingPadBouyantWeight(_structure, _structure.WallBlocks);
                     }
 
-                    _structure.Geometry.LPWidth = num16;
+                    _structure.Geometry.LPWidth = lpWidth;
                     GlobalVar.Results_LvlPd.Vert[18] = GlobalVar.Results.Vert[18];
                 }
             }
 
-            GlobalVar.Results.Vert[0x15] = (_structure.Geometry.ParapetWallHeight * _structure.Geometry.ParapetWallWidth) * _structure.Geometry.ParapetWallDensity;
-            GlobalVar.Results.Vert[0x16] = 0.0;
-            GlobalVar.Results.Vert[0x17] = 0.0;
+            GlobalVar.Results.Vert[21] = (_structure.Geometry.ParapetWallHeight * _structure.Geometry.ParapetWallWidth) * _structure.Geometry.ParapetWallDensity;
+            GlobalVar.Results.Vert[22] = 0.0;
+            GlobalVar.Results.Vert[23] = 0.0;
 
             if (GlobalVar.Calc_Levelpd)
             {
