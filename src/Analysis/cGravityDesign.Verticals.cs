@@ -8,21 +8,21 @@ namespace Analysis
     {
         public virtual void CalcCenterOfMassSoil()
         {
-            double num = 0.0;
-            double num2 = 0.0;
-            double num3 = 0.0;
-            double num4 = 0.0;
-            double num5 = 0.0;
-            double num6 = 0.0;
-            double num7 = 0.0;
-            double num8 = 0.0;
-            double num9 = 0.0;
-            double num10 = 0.0;
-            double num11 = 0.0;
-            double num12 = 0.0;
-            double num13 = 0.0;
-            double num14 = 0.0;
-            double num15 = 0.0;
+            double cx = 0.0;
+            double cy = 0.0;
+            double depth = 0.0;
+            double tilt = 0.0;
+            double faceAngle = 0.0;
+            double gamma = 0.0;
+            double height = 0.0;
+            double rectWidth = 0.0;
+            double triWidth = 0.0;
+            double rectWeight = 0.0;
+            double triWeight = 0.0;
+            double weight = 0.0;
+            double momentX = 0.0;
+            double momentY = 0.0;
+            double totalWeight = 0.0;
 
             #region Calc centroid
 
@@ -37,54 +37,54 @@ namespace Analysis
                     {
                         int cnt = _structure.WallBlocks.Count - 1;
 
-                        num = _structure.SoilBlocksLvlpad[i].Origin.X - _structure.WallBlocks[cnt].Origin.X
+                        cx = _structure.SoilBlocksLvlpad[i].Origin.X - _structure.WallBlocks[cnt].Origin.X
                                      + _structure.SoilBlocksLvlpad[i].Centroid.X
                                      + _structure.SoilBlocksLvlpad[i].Centroid.Y * Math.Tan(_structure.Geometry.Tilt);
-                        num2 = _structure.SoilBlocksLvlpad[i].Origin.Y - _structure.WallBlocks[cnt].Origin.Y
+                        cy = _structure.SoilBlocksLvlpad[i].Origin.Y - _structure.WallBlocks[cnt].Origin.Y
                                      + _structure.SoilBlocksLvlpad[i].Centroid.Y
                                      - _structure.SoilBlocksLvlpad[i].Centroid.X * Math.Tan(_structure.Geometry.Tilt);
 
-                        num3 = _structure.SoilBlocksLvlpad[i].Depth;
-                        num4 = _structure.Geometry.Tilt;
-                        num5 = _structure.ExternalEP.FFaceAngle;
-                        num6 = _structure.ExternalSoil.Gamma;
-                        num7 = _structure.SoilBlocksLvlpad[i].Height;
-                        num8 = -1.0;
-                        num9 = -1.0;
-                        num10 = -1.0;
-                        num11 = -1.0;
-                        num12 = -1.0;
+                        depth = _structure.SoilBlocksLvlpad[i].Depth;
+                        tilt = _structure.Geometry.Tilt;
+                        faceAngle = _structure.ExternalEP.FFaceAngle;
+                        gamma = _structure.ExternalSoil.Gamma;
+                        height = _structure.SoilBlocksLvlpad[i].Height;
+                        rectWidth = -1.0;
+                        triWidth = -1.0;
+                        rectWeight = -1.0;
+                        triWeight = -1.0;
+                        weight = -1.0;
 
-                        if ((num3 - num7 * Math.Tan(num4 + Math.Abs(num5))) > 0)
+                        if ((depth - height * Math.Tan(tilt + Math.Abs(faceAngle))) > 0)
                         {
-                            num8 = num3 - (num7 * Math.Tan(num4 + Math.Abs(num5)));
-                            num9 = (num7 * Math.Tan(num4 + Math.Abs(num5)));
+                            rectWidth = depth - (height * Math.Tan(tilt + Math.Abs(faceAngle)));
+                            triWidth = (height * Math.Tan(tilt + Math.Abs(faceAngle)));
 
                             if (GlobalVar.LevelingPad == LevelingPdTypes.lpConcrete && _structure.Geometry.LPThickness >= MyUtilities.Util.ft_mt(1))
                             {
-                                num10 = num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
-                                num11 = 0.5 * num9 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
+                                rectWeight = rectWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
+                                triWeight = 0.5 * triWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
                             }
                             else
                             {
-                                num10 = num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
-                                num11 = 0.5 * num9 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
+                                rectWeight = rectWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
+                                triWeight = 0.5 * triWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
                             }
-                            num12 = num10 + num11;
+                            weight = rectWeight + triWeight;
                                                         
-                            num13 += (num * num12);
-                            num14 += (num2 * num12);
-                            num15 += num12;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }                        
                         else
                         {
-                            num8 = num7 * Math.Tan(num4 + Math.Abs(num5));
-                            num10 = 0.5 * num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
-                            num12 = num10;
+                            rectWidth = height * Math.Tan(tilt + Math.Abs(faceAngle));
+                            rectWeight = 0.5 * rectWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocksLvlpad[i]);
+                            weight = rectWeight;
 
-                            num13 += (num * num12);
-                            num14 += (num2 * num12);
-                            num15 += num12;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
 
@@ -93,13 +93,13 @@ namespace Analysis
                     {
                         for (int ii = 0; ii < _structure.WallBlocks.Count; ii++)
                         {
-                            num = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[ii].Height_M / 2;
-                            num9 = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[ii].Height_M / 2;
+                            weight = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
 
@@ -107,13 +107,13 @@ namespace Analysis
                     {
                         for (int ii = 0; ii < _structure.WallBlocks.Count; ii++)
                         {
-                            num = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[ii].Height_M / 2;
-                            num9 = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[ii].Height_M / 2;
+                            weight = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
 
@@ -121,13 +121,13 @@ namespace Analysis
                     {
                         for (int ii = 0; ii < _structure.WallBlocks.Count; ii++)
                         {
-                            num = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[ii].Height_M / 2;
-                            num9 = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[ii].Height_M / 2;
+                            weight = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
                     #endregion
@@ -138,54 +138,54 @@ namespace Analysis
                     {
                         int cnt = _structure.WallBlocks.Count - 1;
 
-                        num = _structure.SoilBlocks[i].Origin.X - _structure.WallBlocks[cnt].Origin.X
+                        cx = _structure.SoilBlocks[i].Origin.X - _structure.WallBlocks[cnt].Origin.X
                                      + _structure.SoilBlocks[i].Centroid.X
                                      + _structure.SoilBlocks[i].Centroid.Y * Math.Tan(_structure.Geometry.Tilt);
-                        num2 = _structure.SoilBlocks[i].Origin.Y - _structure.WallBlocks[cnt].Origin.Y
+                        cy = _structure.SoilBlocks[i].Origin.Y - _structure.WallBlocks[cnt].Origin.Y
                                      + _structure.SoilBlocks[i].Centroid.Y
                                      - _structure.SoilBlocks[i].Centroid.X * Math.Tan(_structure.Geometry.Tilt);
 
-                        num3 = _structure.SoilBlocks[i].Depth;
-                        num4 = _structure.Geometry.Tilt;
-                        num5 = _structure.ExternalEP.FFaceAngle;
-                        num6 = _structure.ExternalSoil.Gamma;
-                        num7 = _structure.SoilBlocks[i].Height;
-                        num8 = -1.0;
-                        num9 = -1.0;
-                        num10 = -1.0;
-                        num11 = -1.0;
-                        num12 = -1.0;
+                        depth = _structure.SoilBlocks[i].Depth;
+                        tilt = _structure.Geometry.Tilt;
+                        faceAngle = _structure.ExternalEP.FFaceAngle;
+                        gamma = _structure.ExternalSoil.Gamma;
+                        height = _structure.SoilBlocks[i].Height;
+                        rectWidth = -1.0;
+                        triWidth = -1.0;
+                        rectWeight = -1.0;
+                        triWeight = -1.0;
+                        weight = -1.0;
 
-                        if ((num3 - num7 * Math.Tan(num4 + Math.Abs(num5))) > 0)
+                        if ((depth - height * Math.Tan(tilt + Math.Abs(faceAngle))) > 0)
                         {
-                            num8 = num3 - (num7 * Math.Tan(num4 + Math.Abs(num5)));
-                            num9 = (num7 * Math.Tan(num4 + Math.Abs(num5)));
+                            rectWidth = depth - (height * Math.Tan(tilt + Math.Abs(faceAngle)));
+                            triWidth = (height * Math.Tan(tilt + Math.Abs(faceAngle)));
 
                             if (GlobalVar.LevelingPad == LevelingPdTypes.lpConcrete && _structure.Geometry.LPThickness >= MyUtilities.Util.ft_mt(1))
                             {
-                                num10 = num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
-                                num11 = 0.5 * num9 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
+                                rectWeight = rectWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
+                                triWeight = 0.5 * triWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
                             }
                             else
                             {
-                                num10 = num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
-                                num11 = 0.5 * num9 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
+                                rectWeight = rectWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
+                                triWeight = 0.5 * triWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
                             }
-                            num12 = num10 + num11;
+                            weight = rectWeight + triWeight;
 
-                            num13 += (num * num12);
-                            num14 += (num2 * num12);
-                            num15 += num12;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                         else
                         {
-                            num8 = num7 * Math.Tan(num4 + Math.Abs(num5));
-                            num10 = 0.5 * num8 * num7 * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
-                            num12 = num10;
+                            rectWidth = height * Math.Tan(tilt + Math.Abs(faceAngle));
+                            rectWeight = 0.5 * rectWidth * height * Proc.GetSoilBouyantWeight(_structure, _structure.SoilBlocks[i]);
+                            weight = rectWeight;
 
-                            num13 += (num * num12);
-                            num14 += (num2 * num12);
-                            num15 += num12;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
 
@@ -194,13 +194,13 @@ namespace Analysis
                     {
                         for (int ii = 0; ii < _structure.WallBlocks.Count; ii++)
                         {
-                            num = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[ii].Height_M / 2;
-                            num9 = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[ii].Height_M / 2;
+                            weight = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
 
@@ -208,13 +208,13 @@ namespace Analysis
                     {
                         for (int ii = 0; ii < _structure.WallBlocks.Count; ii++)
                         {
-                            num = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[ii].Height_M / 2;
-                            num9 = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[ii].Height_M / 2;
+                            weight = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
 
@@ -222,13 +222,13 @@ namespace Analysis
                     {
                         for (int ii = 0; ii < _structure.WallBlocks.Count; ii++)
                         {
-                            num = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[ii].Height_M / 2;
-                            num9 = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[ii].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[ii].Height_M / 2;
+                            weight = (_structure.WallBlocks[ii].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[ii].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
                 }
@@ -242,47 +242,47 @@ namespace Analysis
                     {
                         int cnt = _structure.WallBlocks.Count - 1;
 
-                        num = _structure.SoilBlocks[i].Origin.X - _structure.WallBlocks[cnt].Origin.X
+                        cx = _structure.SoilBlocks[i].Origin.X - _structure.WallBlocks[cnt].Origin.X
                                      + _structure.SoilBlocks[i].Centroid.X
                                      + _structure.SoilBlocks[i].Centroid.Y * Math.Tan(_structure.Geometry.Tilt);
-                        num2 = _structure.SoilBlocks[i].Origin.Y - _structure.WallBlocks[cnt].Origin.Y
+                        cy = _structure.SoilBlocks[i].Origin.Y - _structure.WallBlocks[cnt].Origin.Y
                                      + _structure.SoilBlocks[i].Centroid.Y
                                      - _structure.SoilBlocks[i].Centroid.X * Math.Tan(_structure.Geometry.Tilt);
 
-                        num3 = _structure.SoilBlocks[i].Depth;
-                        num4 = _structure.Geometry.Tilt;
-                        num5 = _structure.ExternalEP.FFaceAngle;
-                        num6 = _structure.ExternalSoil.Gamma;
-                        num7 = _structure.SoilBlocks[i].Height;
-                        num8 = -1.0;
-                        num9 = -1.0;
-                        num10 = -1.0;
-                        num11 = -1.0;
-                        num12 = -1.0;
+                        depth = _structure.SoilBlocks[i].Depth;
+                        tilt = _structure.Geometry.Tilt;
+                        faceAngle = _structure.ExternalEP.FFaceAngle;
+                        gamma = _structure.ExternalSoil.Gamma;
+                        height = _structure.SoilBlocks[i].Height;
+                        rectWidth = -1.0;
+                        triWidth = -1.0;
+                        rectWeight = -1.0;
+                        triWeight = -1.0;
+                        weight = -1.0;
 
-                        if ((num3 - num7 * Math.Tan(num4 + Math.Abs(num5))) > 0)
+                        if ((depth - height * Math.Tan(tilt + Math.Abs(faceAngle))) > 0)
                         {
-                            num8 = num3 - (num7 * Math.Tan(num4 + Math.Abs(num5)));
-                            num9 = (num7 * Math.Tan(num4 + Math.Abs(num5)));
+                            rectWidth = depth - (height * Math.Tan(tilt + Math.Abs(faceAngle)));
+                            triWidth = (height * Math.Tan(tilt + Math.Abs(faceAngle)));
 
-                            num10 = num8 * num7 * num6;
-                            num11 = 0.5 * num9 * num7 * num6;
+                            rectWeight = rectWidth * height * gamma;
+                            triWeight = 0.5 * triWidth * height * gamma;
 
-                            num12 = num10 + num11;
+                            weight = rectWeight + triWeight;
 
-                            num13 += (num * num12);
-                            num14 += (num2 * num12);
-                            num15 += num12;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                         else
                         {
-                            num8 = num7 * Math.Tan(num4 + Math.Abs(num5));
-                            num10 = 0.5 * num8 * num7 * num6;
-                            num12 = num10;
+                            rectWidth = height * Math.Tan(tilt + Math.Abs(faceAngle));
+                            rectWeight = 0.5 * rectWidth * height * gamma;
+                            weight = rectWeight;
 
-                            num13 += (num * num12);
-                            num14 += (num2 * num12);
-                            num15 += num12;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
 
@@ -291,13 +291,13 @@ namespace Analysis
                     {
                         for (int i = 0; i < _structure.WallBlocks.Count; i++)
                         {
-                            num = _structure.WallBlocks[i].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[i].Height_M / 2;
-                            num9 = (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[i].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[i].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[i].Height_M / 2;
+                            weight = (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[i].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
                     }
 
@@ -305,13 +305,13 @@ namespace Analysis
                     {
                         for (int i = 0; i < _structure.WallBlocks.Count; i++)
                         {
-                            num = _structure.WallBlocks[i].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[i].Height_M / 2;
-                            num9 = (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[i].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[i].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[i].Height_M / 2;
+                            weight = (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[i].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
 
                     }
@@ -320,13 +320,13 @@ namespace Analysis
                     {
                         for (int i = 0; i < _structure.WallBlocks.Count; i++)
                         {
-                            num = _structure.WallBlocks[i].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) / 2;
-                            num2 = _structure.WallBlocks[i].Height_M / 2;
-                            num9 = (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[i].Height_M * _structure.InternalSoil.Gamma;
+                            cx = _structure.WallBlocks[i].Origin.X - _structure.WallBlocks[_structure.WallBlocks.Count - 1].Origin.X + (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) / 2;
+                            cy = _structure.WallBlocks[i].Height_M / 2;
+                            weight = (_structure.WallBlocks[i].Length - MyUtilities.Util.ft_mt(2)) * _structure.WallBlocks[i].Height_M * _structure.InternalSoil.Gamma;
 
-                            num13 += (num * num9);
-                            num14 += (num2 * num9);
-                            num15 += num9;
+                            momentX += (cx * weight);
+                            momentY += (cy * weight);
+                            totalWeight += weight;
                         }
 
                     }
@@ -336,13 +336,10 @@ namespace Analysis
 
             #endregion
 
-            num10 = num13;
-            num11 = num14;
-
-            if (num15 > 0.0)
+            if (totalWeight > 0.0)
             {
-                _structure.CenterOfMassSoil.X = (float)(num10 / num15);
-                _structure.CenterOfMassSoil.Y = (float)(num11 / num15);
+                _structure.CenterOfMassSoil.X = (float)(momentX / totalWeight);
+                _structure.CenterOfMassSoil.Y = (float)(momentY / totalWeight);
             }
             else
             {
@@ -353,11 +350,9 @@ namespace Analysis
 
         public virtual void CalcCenterOfMassBlockSoil()
         {
-            double num = 0.0;
-            double num2 = 0.0;
-            double num3 = 0.0;
-            double num4 = 0.0;
-            double num5 = 0.0;
+            double momentX = 0.0;
+            double momentY = 0.0;
+            double totalWeight = 0.0;
             int cnt = _structure.WallBlocks.Count - 1;
 
             if (_structure.WallBlocks.Count > 0)
@@ -369,20 +364,17 @@ namespace Analysis
                     dX = _structure.WallBlocks[i].Origin.X - _structure.WallBlocks[cnt].Origin.X + _structure.WallBlocks[i].Granular_CG.X + _structure.WallBlocks[i].Granular_CG.Y * Math.Tan(_structure.Geometry.Tilt);
                     dY = _structure.WallBlocks[i].Origin.Y - _structure.WallBlocks[cnt].Origin.Y + _structure.WallBlocks[i].Granular_CG.Y - _structure.WallBlocks[i].Granular_CG.X * Math.Tan(_structure.Geometry.Tilt);
 
-                    num5 += _structure.WallBlocks[i].Granular_V * _structure.WallBlocks[i].Granular_M;
-                    num += _structure.WallBlocks[i].Granular_V * _structure.WallBlocks[i].Granular_M * dX;
-                    num2 += _structure.WallBlocks[i].Granular_V * _structure.WallBlocks[i].Granular_M * dY;
+                    totalWeight += _structure.WallBlocks[i].Granular_V * _structure.WallBlocks[i].Granular_M;
+                    momentX += _structure.WallBlocks[i].Granular_V * _structure.WallBlocks[i].Granular_M * dX;
+                    momentY += _structure.WallBlocks[i].Granular_V * _structure.WallBlocks[i].Granular_M * dY;
 
                 }
             }
 
-            num3 = num;
-            num4 = num2;
-
-            if (num5 > 0.0)
+            if (totalWeight > 0.0)
             {
-                _structure.CenterOfMassBlockSoil.X = (float)(num / num5);
-                _structure.CenterOfMassBlockSoil.Y = (float)(num2 / num5);
+                _structure.CenterOfMassBlockSoil.X = (float)(momentX / totalWeight);
+                _structure.CenterOfMassBlockSoil.Y = (float)(momentY / totalWeight);
             }
             else
             {
@@ -393,27 +385,27 @@ namespace Analysis
 
         public virtual double GetPa_with_Cohesion(double vcoh)
         {
-            double num = vcoh / _structure.Geometry.DesignHt;
-            double num2 = 0.0;
+            double cohesionPressure = vcoh / _structure.Geometry.DesignHt;
+            double basePressure = 0.0;
 
             if (_structure.Geometry.water && _structure.GeoPts.W_ElevFront.Y >= 0)
             {
-                num2 = 2 * (_structure.ExternalEP.FPaw1 + _structure.ExternalEP.FPaw2 + _structure.ExternalEP.FPaw3) / _structure.Geometry.DesignHt - num;
+                basePressure = 2 * (_structure.ExternalEP.FPaw1 + _structure.ExternalEP.FPaw2 + _structure.ExternalEP.FPaw3) / _structure.Geometry.DesignHt - cohesionPressure;
             }
             else
-                num2 = 2 * _structure.ExternalEP.FPa / _structure.Geometry.DesignHt - num;
+                basePressure = 2 * _structure.ExternalEP.FPa / _structure.Geometry.DesignHt - cohesionPressure;
 
-            double num3 = 0.5 * num2 * _structure.Geometry.DesignHt;
-            if (num3 > 0.0)
+            double pa = 0.5 * basePressure * _structure.Geometry.DesignHt;
+            if (pa > 0.0)
             {
-                return num3;
+                return pa;
             }
             return 0.0;
         }
 
         public virtual void CalcVerticals()
         {
-            int num;
+            int k;
             double FaTemp = -1.0;
             double FPaw1 = 0.0;
             double FPaw2 = 0.0;
@@ -628,9 +620,9 @@ namespace Analysis
                 }
             }
 
-            for (num = 12; num <= 17; num++)
+            for (k = 12; k <= 17; k++)
             {
-                GlobalVar.Results.Vert[num] = 0.0;
+                GlobalVar.Results.Vert[k] = 0.0;
             }
 
             if (_structure.Seismic.SeismicOn)
@@ -690,24 +682,23 @@ namespace Analysis
 
             if (GlobalVar.Calc_Levelpd)
             {
-                for (num = 0; num < 26; num++)
+                for (k = 0; k < 26; k++)
                 {
-                    GlobalVar.Results_LvlPd.Vert[num] = GlobalVar.Results.Vert[num];
+                    GlobalVar.Results_LvlPd.Vert[k] = GlobalVar.Results.Vert[k];
                 }
             }
             else
             {
-                for (num = 0; num < 26; num++)
+                for (k = 0; k < 26; k++)
                 {
-                    _structure.ResultData.Vert[num] = GlobalVar.Results.Vert[num];
+                    _structure.ResultData.Vert[k] = GlobalVar.Results.Vert[k];
                 }
             }
         }
 
         public virtual double CalcSeismicMass(int vidx)
         {
-            int num = vidx;
-            if (num != 1)
+            if (vidx != 1)
             {
             }
             else return Convert.ToSingle(GlobalVar.Results.Vert[1] + GlobalVar.Results.Vert[2]);
