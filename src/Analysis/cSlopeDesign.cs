@@ -1792,8 +1792,6 @@ namespace Analysis
                     case 12:
                         RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, (PointF)_slope.GeoPts.SlopeToe));
                         aindex++;
-                        RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, new PointF((float)_slope.GeoPts.MaxXTop.X, (float)(Math.Tan(_slope.Geometry.SlopeAngle) * (_slope.GeoPts.MaxXTop.X - _slope.GeoPts.SlopeToe.X) + _slope.GeoPts.SlopeToe.Y))));
-                        aindex++;
                         RetainedFill.FacePt.Add(new cFacePts(aindex, aindex + 1, aindex - 1, (PointF)_slope.GeoPts.MaxXTop));
                         aindex++;
                         break;
