@@ -792,11 +792,11 @@ a1+
                     GlobalVar.Results.MomX[10] * _structure.Factors.Gd_LL[2] +
                     GlobalVar.Results.MomX[25] * _structure.Factors.Gd_LL[2] +
                     GlobalVar.Results.MomX[11] * _structure.Factors.Gd_ES[2] +
-                    GlobalVar.Results.MomY[13] * _structure.Factors.Gd_DC[2] +
-                    GlobalVar.Results.MomY[16] * _structure.Factors.Gd_EH[2] +
-                    GlobalVar.Results.MomY[18] * _structure.Factors.Gd_DC[3] +
-                    GlobalVar.Results.MomY[19] * _structure.Factors.Gd_EV[2] +
-                    GlobalVar.Results.MomY[21] * _structure.Factors.Gd_DC[3];
+                    GlobalVar.Results.MomX[13] * _structure.Factors.Gd_DC[2] +
+                    GlobalVar.Results.MomX[16] * _structure.Factors.Gd_EH[2] +
+                    GlobalVar.Results.MomX[18] * _structure.Factors.Gd_DC[3] +
+                    GlobalVar.Results.MomX[19] * _structure.Factors.Gd_EV[2] +
+                    GlobalVar.Results.MomX[21] * _structure.Factors.Gd_DC[3];
 
                 GlobalVar.Results.SumMomDrSLRFD_Pae_S1a =
                 GlobalVar.Results.MomX[9] * _structure.Factors.Gd_EH[2] +
@@ -846,11 +846,11 @@ a1+
                     GlobalVar.Results.MomX[10] * _structure.Factors.Gd_LL[2] +
                     GlobalVar.Results.MomX[25] * _structure.Factors.Gd_LL[2] +
                     GlobalVar.Results.MomX[11] * _structure.Factors.Gd_ES[2] +
-                    GlobalVar.Results.MomY[13] * _structure.Factors.Gd_DC[2] +
-                    GlobalVar.Results.MomY[16] * _structure.Factors.Gd_EH[2] +
-                    GlobalVar.Results.MomY[18] * _structure.Factors.Gd_DC[2] +
-                    GlobalVar.Results.MomY[19] * _structure.Factors.Gd_EV[2] +
-                    GlobalVar.Results.MomY[21] * _structure.Factors.Gd_DC[2];
+                    GlobalVar.Results.MomX[13] * _structure.Factors.Gd_DC[2] +
+                    GlobalVar.Results.MomX[16] * _structure.Factors.Gd_EH[2] +
+                    GlobalVar.Results.MomX[18] * _structure.Factors.Gd_DC[2] +
+                    GlobalVar.Results.MomX[19] * _structure.Factors.Gd_EV[2] +
+                    GlobalVar.Results.MomX[21] * _structure.Factors.Gd_DC[2];
 
 
 
