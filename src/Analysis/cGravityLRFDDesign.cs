@@ -245,7 +245,7 @@ namespace Analysis
                      GlobalVar.Results.Vert[19] * _structure.Factors.Gd_EV[3] +
                      GlobalVar.Results.Vert[21] * _structure.Factors.Gd_DC[3];
     if (GlobalVar.Results.Vert[9] * _structure.Factors.Gd_EH[2] > 0.5 * GlobalVar.Results.Vert[9] * _structure.Factors.Gd_EH[2] + 0.5 * GlobalVar.Results.Vert[16] * _structure.Factors.Gd_EH[2]) 
-        a1 = 0.5 * GlobalVar.Results.Vert[9] * _structure.Factors.Gd_EH[2]; 
+        a1 = GlobalVar.Results.Vert[9] * _structure.Factors.Gd_EH[2]; 
     else a1 = 0.5 * GlobalVar.Results.Vert[9] * _structure.Factors.Gd_EH[2] + 0.5 * GlobalVar.Results.Vert[16] * _structure.Factors.Gd_EH[2];
                 GlobalVar.Results.SumVsLRFD_Pir_S1a =
                     GlobalVar.Results.Vert[0] * _structure.Factors.Gd_EV[3] +
