@@ -785,7 +785,7 @@ a1+
                     GlobalVar.Results.MomY[18] * _structure.Factors.Gd_DC[3] +
                     GlobalVar.Results.MomY[19] * _structure.Factors.Gd_EV[3] +
                     GlobalVar.Results.MomY[21] * _structure.Factors.Gd_DC[3] +
-                    GlobalVar.Results.MomY[24] * _structure.Factors.Gd_EH[3];
+                    GlobalVar.Results.MomY[24] * _structure.Factors.RF_PS[1];
 
                 GlobalVar.Results.SumMomDrSLRFD_S1a =
                     GlobalVar.Results.MomX[9] * _structure.Factors.Gd_EH[2] +
