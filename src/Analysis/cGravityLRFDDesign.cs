@@ -1303,7 +1303,7 @@ a1+
                     = _structure.QultsS1a / _structure.sBearingLRFD_S1a;
                 _structure.seisOFoS.BearingLRFD_S1b
                     = _structure.QultsS1b / _structure.sBearingLRFD_S1b;
-                _structure.seisOFoS.BearingLRFD_Service = _structure.QultService / _structure.sBearingLRFD_Service;
+                _structure.seisOFoS.BearingLRFD_Service = _structure.QultsService / _structure.sBearingLRFD_Service;
             }
             _structure.BearingLRFD_S1a = GlobalVar.Results.SumV1LRFD_S1a / (bwx - 2 * _structure.OFoS.EccLRFD_S1a);
             _structure.BearingLRFD_S1b = GlobalVar.Results.SumV1LRFD_S1b / (bwx - 2 * _structure.OFoS.EccLRFD_S1b);
