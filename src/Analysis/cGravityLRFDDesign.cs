@@ -1281,11 +1281,11 @@ a1+
                 if (_structure.LevelingPad == LevelingPdTypes.lpConcrete && _structure.Geometry.LPThickness >= Util.ft_mt(1))
                 {
                     _structure.sBearingLRFD_S1a = (GlobalVar.Results.SumVs1LRFD_S1a /
-                        (_structure.GeoPts.BottomBackLvlPd.X - _structure.GeoPts.BottomFrontLvlPd.X - 2 * _structure.OFoS.EccLRFD_S1aF + lpthick));
+                        (_structure.GeoPts.BottomBackLvlPd.X - _structure.GeoPts.BottomFrontLvlPd.X - 2 * _structure.seisOFoS.EccLRFD_S1aF + lpthick));
                     _structure.sBearingLRFD_S1b = (GlobalVar.Results.SumVs1LRFD_S1b /
-                        (_structure.GeoPts.BottomBackLvlPd.X - _structure.GeoPts.BottomFrontLvlPd.X - 2 * _structure.OFoS.EccLRFD_S1bF + lpthick));
+                        (_structure.GeoPts.BottomBackLvlPd.X - _structure.GeoPts.BottomFrontLvlPd.X - 2 * _structure.seisOFoS.EccLRFD_S1bF + lpthick));
                     _structure.sBearingLRFD_Service = (GlobalVar.Results.SumVs1LRFD_Service /
-                        (_structure.GeoPts.BottomBackLvlPd.X - _structure.GeoPts.BottomFrontLvlPd.X - 2 * _structure.OFoS.EccLRFD_ServiceF + lpthick));
+                        (_structure.GeoPts.BottomBackLvlPd.X - _structure.GeoPts.BottomFrontLvlPd.X - 2 * _structure.seisOFoS.EccLRFD_Service + lpthick));
                 }
                 else
                 {
