@@ -151,6 +151,14 @@ namespace WallDesign.Tests
                 Assert.True(r.SPullout >= r.TSTension * i.Pullout || r.SPullout >= r.Tult_M, printout);
                 Assert.True(r.SeisOFoS.SlidingRein >= 1 && r.SeisOFoS.SlidingRein < 100, printout);
             }
+
+            // cohesive fill: where the net pressure is not positive, no cohesion is taken off the layer's tension
+            s = Load("reinforced.wall", TDesignMethod.NCMA_09_3rd_Ed);
+            s.TheWall.Seismic.SeismicOn = true;
+            s.TheWall.Seismic.Acceleration = 0.2;
+            s.TheWall.InternalSoil.Coh = 100;
+            printout = Design(s);
+            Assert.All(s.TheWall.Reinforcing, r => Assert.True(r.Tension1 >= 0 && r.TSTension >= r.STension, printout));
         }
 
         // a 9 ft wall under a 6 ft live-load strip; it leaves half a unit above its top grid,

@@ -285,8 +285,8 @@ namespace Analysis
                                 + vrein.Tension_Pasdl + vrein.Tension_Pasmndl + vrein.Tension_PasBous;
                 }
                 else
-                {   // cross at higher layer get presumed past force and compute _tension contributions from all layers
-                    PastTensionOnly = _structure.InternalEP.FPaC / _structure.InternalEP.FLocalHeight * Math.Cos(_structure.InternalEP.ResultAngle);
+                {   // as in the static case, conservative is to not subtract the past force
+                    PastTensionOnly = 0;
                     vrein.Tension_Pa = ((2 * _structure.InternalEP.FPa)) / _structure.InternalEP.FLocalHeight * Math.Cos(_structure.InternalEP.ResultAngle) - PastTensionOnly;
                     
                     if (ht1 == 0)
