@@ -70,6 +70,18 @@ namespace WallDesign.Tests
         }
 
         [Fact]
+        public void AashtoGridsReachTheMinimumEmbedmentPastTheRankinePlane()
+        {
+            cSection s = Load("reinforced.wall", TDesignMethod.AASHTO_2002);
+            s.TheWall.Geometry.MinEmbedmentLength = 1.5;
+            string printout = Design(s);
+            cWallStructure w = s.TheWall;
+            double chord = Math.Tan(Math.PI / 4 + w.InternalSoil.Phi / 2);
+            Assert.All(w.Reinforcing, r => Assert.True(r.Lngth + r.Origin.Y * Math.Tan(w.Geometry.Batter) - r.Origin.Y / chord
+                - w.GeoPts.BottomBack.X >= 1.5 - 1e-6, printout));
+        }
+
+        [Fact]
         public void RecheckGivesTheSameFactorsAndShortGridsFail()
         {
             cSection designed = Load("reinforced.wall", TDesignMethod.NCMA_09_3rd_Ed);

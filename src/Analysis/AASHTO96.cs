@@ -483,7 +483,7 @@ namespace Analysis
             {
                 fp = Lngth + Embedment;
                 _Section.TheWall.Reinforcing[idx].Lngth = _Section.TheWall.Geometry.Increment
-                    * Math.Round((fp - _Section.TheWall.Reinforcing[idx].Origin.Y * Math.Tan(_Section.TheWall.Geometry.Batter)) / _Section.TheWall.Geometry.Increment);
+                    * Math.Ceiling((fp - _Section.TheWall.Reinforcing[idx].Origin.Y * Math.Tan(_Section.TheWall.Geometry.Batter)) / _Section.TheWall.Geometry.Increment);
             }
             return fp - Lngth;
         }
