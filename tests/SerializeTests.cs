@@ -80,6 +80,13 @@ namespace WallDesign.Tests
             Assert.Equal(3, grids._grid.Count);
             Assert.Equal(4, grids._grid[0].Ci_idx.Length);
             Assert.True(grids._grid[2].Tult_M > grids._grid[1].Tult_M);
+            // a grid keeps its seismic allowable tension through a save
+            grids._grid[1].STAllow = 1234;
+            again = new cSaveItems();
+            grids.SaveObjectData(again);
+            reread = new DataObjectToSerialize();
+            reread.LoadObjectData(again);
+            Assert.Equal(1234, reread._grid[1].STAllow, 6);
         }
 
         [Fact]

@@ -188,6 +188,7 @@ namespace Analysis
                 Alpha = items.GetValue("Alpha", 0.0);
                 ltds = items.GetValue("LTDS", 1.0);
                 tallow = items.GetValue("TAllow", 1.0);
+                stallow = items.GetValue("STAllow", 0.0);
 
                 _vendor = new Vendor(items.GetObjectItems("Vendor"));
             }
@@ -213,6 +214,7 @@ namespace Analysis
                 items.AddValue("ConnCr", ConnCreep);
                 items.AddValue("LTDS", ltds);
                 items.AddValue("TAllow", tallow);
+                items.AddValue("STAllow", stallow);
                 items.AddValue("Alpha", Alpha);
                 _vendor.SaveObjectData(items.AddObject("Vendor"));
             }
