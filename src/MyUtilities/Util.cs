@@ -9,7 +9,7 @@ namespace MyUtilities
         //****** Variables *********/
         public const double ft3tomt3 = 0.028316580458357794; // (1M/3.2808399ft =0.3048)
         public const double pcftoknm3 = 0.15708746051282005; // (1 lb/ft3 * 22.4519* m/39.3701in * 12in/ =0.15708746051282)
-        public const double intomt = 3.6575999720947268;
+        public const double intomt = 0.0254;
         public const double intomm = 25.399999618530273;
         public const double in2tomm2 = 645.1599731445312;
         public const double psitoMPa = 0.006894745092428258;
