@@ -62,19 +62,39 @@ namespace WallDesign.Tests
             return double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
         }
 
-        // AASHTO LRFD checks one seismic case; LRFD 2012 and CSA check the dynamic thrust and the wall's inertia apart
+        // AASHTO LRFD checks one seismic case; LRFD 2012 and CSA check the dynamic thrust and the wall's inertia apart.
+        // The seismic overturning moment takes the horizontal moments of the inertia and the dynamic thrust, and the
+        // inertia case the whole static thrust where it exceeds half the seismic one.
         [Theory]
-        [InlineData(TDesignMethod.AASHTO_LRFD)]
-        [InlineData(TDesignMethod.AASHTO_LRFD_2012)]
-        [InlineData(TDesignMethod.CAN_CSA_S6)]
-        public void SeismicGravityDesignPrintsTheSeismicRatiosItsMethodComputes(TDesignMethod method)
+        [InlineData(TDesignMethod.AASHTO_LRFD, 0.204)]
+        [InlineData(TDesignMethod.AASHTO_LRFD_2012, 0.193)]
+        [InlineData(TDesignMethod.CAN_CSA_S6, 0.348)]
+        public void SeismicGravityDesignPrintsTheSeismicRatiosItsMethodComputes(TDesignMethod method, double eccentricity)
         {
             string printout;
             Run("seismic.wall", method, out printout);
             Assert.Contains("gravity wall, designed", printout);
             Assert.True(Printed(printout, "seismic bearing (CDR)") >= 1.0, printout);
-            Assert.True(Printed(printout, "seismic eccentricity") > 0, printout);
+            Assert.Equal(eccentricity, Printed(printout, "seismic eccentricity"), 3);
             Assert.DoesNotContain(" NG", printout);
+        }
+
+        [Fact]
+        public void SeismicInertiaCaseTakesThePassiveMomentByThePassiveFactor()
+        {
+            double[] ecc = new double[2];
+            for (int k = 0; k < 2; k++)
+            {
+                cSection s = Program.Load(Paths.Example("seismic.wall"), Paths.Data).Sections[0];
+                s.DesignMethod = TDesignMethod.AASHTO_LRFD_2012;
+                GlobalVar.Preferences.PassiveResistance = true;
+                GlobalVar.Preferences.ckbPassiveDepth = true;
+                s.TheWall.Factors.RF_PS[1] = k == 0 ? 1f : 0.5f;
+                Program.Design(s, new StringWriter());
+                Assert.Equal(5, s.TheWall.WallBlocks.Count);
+                ecc[k] = s.TheWall.seisOFoS.Eccentricity_Pir_S1a;
+            }
+            Assert.True(ecc[1] > ecc[0], ecc[1] + " <= " + ecc[0]);
         }
 
         [Fact]
