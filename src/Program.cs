@@ -142,6 +142,7 @@ namespace Analysis
             wall.ExternalSoil = loaded.ExternalSoil;
             wall.FoundationSoil = loaded.FoundationSoil;
             wall.LevelingPadSoil = loaded.LevelingPadSoil;
+            wall.LevelingPad = loaded.LevelingPad;
             wall.IFoS = loaded.IFoS;
             wall.seisIFoS = loaded.seisIFoS;
             wall.Factors = loaded.Factors;

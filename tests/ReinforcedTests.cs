@@ -106,6 +106,14 @@ namespace WallDesign.Tests
                 Assert.Equal(a.OFoS.SlidingRein, b.OFoS.SlidingRein, 6);
             }
 
+            // a concrete leveling pad stays one in the rechecked layout
+            string pad = Paths.Temp("pad.wall"), padSaved = Paths.Temp("pad.bin");
+            File.WriteAllText(pad, File.ReadAllText(Paths.Example("reinforced.wall")).Replace("lpGravel", "lpConcrete"));
+            Assert.Equal(0, Program.Main(new[] { pad, padSaved }));
+            s = Program.Load(padSaved, Paths.Data).Sections[0];
+            Assert.Contains("reinforced wall, checked", Design(s));
+            Assert.Equal(LevelingPdTypes.lpConcrete, s.TheWall.LevelingPad);
+
             // the same layout with every grid 3 ft long: the check reports the failing factors
             s = Program.Load(saved, Paths.Data).Sections[0];
             foreach (cReinforcing r in s.TheWall.Reinforcing) r.Lngth = 3;

@@ -367,6 +367,7 @@ namespace Analysis
             ExternalSoil = new cSoils(items.GetObjectItems("ExtSoil"));
             FoundationSoil = new cSoils(items.GetObjectItems("FndSoil"));
             LevelingPadSoil = new cSoils(items.GetObjectItems("LevelingPadSoil"));
+            LevelingPad = LevelingPadSoil.LevelingPad;
             IFoS = new cFactorsOfSafety(items.GetObjectItems("FactorsOfSafety"));
             seisIFoS = new cFactorsOfSafety(items.GetObjectItems("SeisFactorsOfSafety"));
             Factors = new cFactors(items.GetObjectItems("Factors"));
@@ -419,8 +420,8 @@ namespace Analysis
             if (items is null)
                 return;
 
-            // Only IFoS and seisIFoS are written; OFoS, seisOFoS, GeoPts, the Bousq lists,
-            // LevelingPad and HingeHeight are not among the saved keys.
+            // Only IFoS and seisIFoS are written; OFoS, seisOFoS, GeoPts, the Bousq lists and
+            // HingeHeight are not among the saved keys. LevelingPad is saved with LevelingPadSoil.
             Geometry.SaveObjectData(items.AddObject("Geom"));
             InternalSoil.SaveObjectData(items.AddObject("IntSoil"));
             ExternalSoil.SaveObjectData(items.AddObject("ExtSoil"));
